@@ -1,0 +1,42 @@
+using jalriNor.UI;
+using UnityEngine;
+
+public class NGUIClick : UIEvent
+{
+	public event OnClick onClick;
+
+	public object obj;
+
+	private static float lastTime = 0f;//上次点击时间
+
+	private void Awake()
+	{
+		UIEventListener.Get(base.gameObject).onClick += new UIEventListener.VoidDelegate(this.ButtonClick);
+		UIEventListener.Get(base.gameObject).onPress += new UIEventListener.BoolDelegate(this.ButtonPressed);
+	}
+
+	private void ButtonClick(GameObject button)
+	{
+        if (Time.realtimeSinceStartup - lastTime > 0.5f)//防止快速点击
+        {
+            lastTime = Time.realtimeSinceStartup; 
+		    base.DoAction();
+		    if (this.onClick != null)
+		    {
+			    this.onClick(base.gameObject, this.obj);
+		    }
+        }
+	}
+
+	private void ButtonPressed(GameObject button, bool state)
+	{
+		jalriNor.Unity.SingletonScript<UIActionHandler>.Instance.HandlePressed(button, state);
+	}
+
+	public void ClearListener()
+	{
+		this.onClick = null;
+	}
+
+	public delegate void OnClick(GameObject go, object obj);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShipItem  {
+    public ShipController ship;
+    public UIAnchor icon;
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class tiaozhengdaxiao : MonoBehaviour {
+
+    // Use this for initialization
+
+    void Awake () {
+        float ratio = (float)Screen.width*1f/Screen.height;
+        transform.localScale = new Vector3(ratio, 1,1f);
+    }
+	
+    // Update is called once per frame
+    void Update () {
+	
+    }
+}

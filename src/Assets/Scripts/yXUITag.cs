@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class yXUITag : MonoBehaviour
+{
+    public bool editable = true;
+}

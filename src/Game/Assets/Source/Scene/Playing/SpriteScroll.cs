@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class SpriteScroll : MonoBehaviour {
+    UISprite pic;
+    public float num = 0;
+    public float target_num = 0;
+
+    float time = 0;
+
+    public float now_num = 0;
+
+    public float interval  = 1;
+
+	// Use this for initialization
+	void Awake () {
+        pic = GetComponent<UISprite>();
+        if (pic == null)
+        {
+            GameObject.Destroy(this);
+        }
+	}
+
+    public void changeNum(float n)
+    {
+        if (target_num == n)
+        {
+            return;
+        }
+        target_num = n;
+        if (time > 0)
+        {
+            num = now_num;
+        }
+        time = interval;
+    }
+
+    public void setNum(float n)
+    {
+        num = target_num = n;
+        now_num = n;
+        pic.fillAmount = n;
+        time = 0;
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        if (time > 0)
+        {
+            time -= Time.deltaTime;
+            if (time <= 0)
+            {
+                time = 0;
+                now_num = num = target_num;
+                pic.fillAmount = num;
+            }
+            else
+            {
+                now_num = Mathf.Lerp(num, target_num, (interval - time) / interval);
+                pic.fillAmount = now_num;
+            }
+        }
+	}
+}

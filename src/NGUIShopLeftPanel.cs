@@ -1,0 +1,86 @@
+using UnityEngine;
+using Saber.Constant;
+public class NGUIShopLeftPanel : MonoBehaviour {
+//一个根据名字自动找GameObject的for循环函数
+	private MyEnvironment en;
+	public GameObject ship_type_ca,ship_type_bb,ship_type_dd;
+	
+	private UILabel ship_name;
+	
+	public GameObject[] lvs = new GameObject[7];
+	private void find(Transform t)
+	{
+		
+		if(t.name.Equals("ship_type_ca"))
+		{
+			ship_type_ca = t.gameObject;
+		}
+		if(t.name.Equals("ship_name"))
+		{
+			ship_name = t.GetComponent<UILabel>();
+		}
+		if(t.name.Equals("ship_type_bb"))
+		{
+			ship_type_bb = t.gameObject;
+		}
+		if(t.name.Equals("ship_type_dd"))
+		{
+			ship_type_dd = t.gameObject;
+		}
+		if(t.name.Contains("ship_lv_"))
+		{
+			lvs[MyUtil.getNum(t.name)] = t.gameObject;
+		}
+		
+		for(int i =0;i<t.GetChildCount();i++)
+		{		
+			find(t.GetChild(i));
+		}
+	}
+	
+	public void onshipchange(int num)
+	{
+		
+	}
+	
+	public void OnShipUpgrade()
+	{
+		
+	}
+	
+	void OnDestroy()
+	{
+		KBEngine.Event.deregisterOut(this);
+		en.onshipchange-=onshipchange;
+	}
+	void Awake()
+	{
+		en = MyEnvironment.GetInstance();
+		en.onshipchange+=onshipchange;
+		find(transform);
+		
+		KBEngine.Event.registerOut("OnShipUpgrade", this, "OnShipUpgrade");
+	}
+	void OnEnable()
+	{
+		string key = en.getShopShip().key;
+		if(key.Contains("dd"))
+		{
+			ship_type_dd.active = true;
+		}
+		if(key.Contains("ca"))
+		{
+			ship_type_ca.active = true;
+		}
+		if(key.Contains("bb"))
+		{
+			ship_type_bb.active = true;
+		}
+		lvs[en.getShopShip().level].active = true;
+
+		ship_name.text = en.getShopShip().name;
+	}
+	// Update is called once per frame
+	void Update () {
+	}
+}

@@ -1,0 +1,13 @@
+namespace KBEngine
+{
+using UnityEngine;
+	
+public enum DEBUGLEVEL
+{
+	DEBUG,
+	INFO,
+	WARNING,
+	ERROR,
+	NOLOG
+};
+}

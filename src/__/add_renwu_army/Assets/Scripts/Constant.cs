@@ -1,0 +1,3 @@
+public class Constant {
+    public static string shan = "shan";
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class moni : MonoBehaviour {
+    void Start () {
+    }
+    void Update () {
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Net;
+
+namespace jalriNor.Net
+{
+    /// <summary>
+    /// Http request creator.
+    /// </summary>
+    public class HttpRequestCreator : IWebRequestCreate
+    {
+        public WebRequest Create(Uri uri)
+        {
+            return new HttpWebRequest(uri);
+        }
+    }
+}

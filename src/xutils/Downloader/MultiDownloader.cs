@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+
+namespace jalriNor.Net
+{
+    /// <summary>
+    /// 下载器.
+    /// </summary>
+    public class MultiDownloader : IDownloader
+    {
+        Action<IDownloader> onFinish;
+        Action<IDownloader> onProgress;
+
+        private List<IDownloader> downloaders;
+
+        public MultiDownloader(string ids, string srcs, string dsts = "", string md5s = "")
+        {
+            this.Id = ids;
+            string[] idsArray = ids.Split(',');
+            string[] srcsArray = srcs.Split(',');
+            string[] dstsArray = dsts.Split(',');
+            string[] md5sArray = md5s.Split(',');
+
+            downloaders = new List<IDownloader>();
+            for (int i = 0; i < srcsArray.Length; i++)
+            {
+                MultiInfo info = new MultiInfo(ids + i, srcsArray[i], dstsArray[(i >= dstsArray.Length - 1) ? dstsArray.Length - 1 : i], md5sArray[(i >= md5sArray.Length - 1) ? md5sArray.Length - 1 : i]);
+                SingleDownloader singleDownloader = new SingleDownloader(info.id, info.src, info.dst, info.md5);
+                downloaders.Add(singleDownloader);
+            }
+				
+        }
+
+        public MultiDownloader(string id, params MultiInfo[] infos)
+        {
+            this.Id = id;
+            downloaders = new List<IDownloader>();
+            for (int i = 0; i < infos.Length; i++)
+            {
+                MultiInfo info = infos[i];
+                SingleDownloader singleDownloader = new SingleDownloader(info.id, info.src, info.dst, info.md5);
+                downloaders.Add(singleDownloader);
+            }
+
+        }
+
+        #region Properties
+
+        public string Id { get; set; }
+        public string Src { get; set; }
+        public string Dst { get; set; }
+        public string Md5 { get; set; }
+        public State CurrentState { get; set; }
+
+        public float Progress
+        {
+            get
+            {
+                return CurrentSize * 1.0f / TotalSize; 
+            }
+            set
+            {
+            }
+        }
+
+        public long TotalSize
+        {
+            get
+            {
+                long totalSize = 0;
+                for (int i = 0; i < downloaders.Count; i++)
+                {
+                    totalSize += downloaders[i].TotalSize;
+                }
+                return totalSize;
+            }
+            set
+            {
+            }
+        }
+        /// <summary>
+        /// 当前下载的字节大小
+        /// </summary>
+        public long CurrentSize
+        {
+            get
+            {
+                long totalSize = 0;
+                for (int i = 0; i < downloaders.Count; i++)
+                {
+                    totalSize += downloaders[i].CurrentSize;
+                }
+                return totalSize;
+            }
+            set
+            {
+            }
+        }
+        public string Error { get; set; }
+
+        #endregion
+
+        #region Methods
+
+        public void Start(Action<IDownloader> onFinish = null, Action<IDownloader> onProgress = null, int timeout = 30)
+        {
+            if (CurrentState == State.Downloading || CurrentState == State.Paused)
+                return;
+            this.onFinish = onFinish;
+            this.onProgress = onProgress;
+            CurrentState = State.Downloading;
+            for (int i = 0; i < downloaders.Count; i++)
+            {
+                downloaders[i].Start(OnChildFinish, OnChildProgress, timeout);
+            }
+        }
+
+
+        /// <summary>
+        /// 停止下载
+        /// </summary>
+        public void Stop()
+        {
+            if (CurrentState == State.Downloading || CurrentState == State.Paused)
+            {
+                for (int i = 0; i < downloaders.Count; i++)
+                {
+                    downloaders[i].Stop();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 暂停下载
+        /// </summary>
+        public void Pause()
+        {
+            if (CurrentState == State.Downloading)
+            {
+                for (int i = 0; i < downloaders.Count; i++)
+                {
+                    downloaders[i].Pause();
+                }
+            }
+        }
+        /// <summary>
+        /// 继续下载
+        /// </summary>
+        public void Continue()
+        {
+            if (CurrentState == State.Paused)
+            {
+                for (int i = 0; i < downloaders.Count; i++)
+                {
+                    downloaders[i].Continue();
+                }
+            }
+        }
+
+
+        #region Background worker events
+
+        private void OnChildFinish(IDownloader downloader)
+        {
+            bool isComplete = true;
+            for (int i = 0; i < downloaders.Count; i++)
+            {
+                isComplete &= downloaders[i].CurrentState == State.Completed || downloaders[i].CurrentState == State.Error || downloaders[i].CurrentState == State.ErrorMd5;
+            }
+
+            if (isComplete && onFinish != null)
+                onFinish(this);
+        }
+
+        private void OnChildProgress(IDownloader downloader)
+        {
+            if (onProgress != null)
+                onProgress(this);
+        }
+
+        #endregion
+
+        #endregion
+		#region inner class
+		
+		
+        public class MultiInfo
+        {
+            /// <summary>
+            /// 请求
+            /// </summary>
+            public string id;
+            /// <summary>
+            /// 源
+            /// </summary>
+            public string src;
+            /// <summary>
+            /// 目标
+            /// </summary>
+            public string dst;
+            /// <summary>
+            /// 对应MD5码
+            /// </summary>
+            public string md5;
+
+            public MultiInfo(string id, string src, string dst = null, string md5 = null)
+            {
+                this.id = id;
+                this.src = src;
+                this.dst = dst;
+                this.md5 = md5;
+                if (string.IsNullOrEmpty(dst))
+                    this.dst = DownloadManager.DIR + DownloadManager.GetFileNameWithExt(src);
+            }
+        }
+		
+		#endregion
+    }
+}
