@@ -16,8 +16,8 @@ public class NGUILimitedPanel : MonoBehaviour {
 
     public void onLimitedOfferBuy(int diamond, int time)
     {
-        Jalrinor.Cs.Singleton<FlurryLogger>.Instance.LimitedOffer_Purchase(diamond, time / 3600);
-        Jalrinor.Cs.Singleton<FlurryLogger>.Instance.Ship_Purchase("ship_sp_01_limited");
+        jalriNor.Cs.Singleton<FlurryLogger>.Instance.LimitedOffer_Purchase(diamond, time / 3600);
+        jalriNor.Cs.Singleton<FlurryLogger>.Instance.Ship_Purchase("ship_sp_01_limited");
 
         if (ui.now == MainUIStatus.LimitedOffer)
         {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using KBEngine;
 using Saber.Constant;
 using Saber.Info;
-using Jalrinor.Cs;
 
 public class GameController : MonoBehaviour {
 	public List<ShipItem> enemy_ships;
@@ -46,6 +45,7 @@ public class GameController : MonoBehaviour {
 	public ShipController teammate;//队友
 	public int ship_count=0;
 	public bool low;
+	public bool receive=false;//true时友军出生时隐藏
 	List<KBEngine.Entity> entities=new List<Entity>();
 	List<boomCall> booms=new List<boomCall>();
 	List<Vector3> baozha_ing=new List<Vector3>();

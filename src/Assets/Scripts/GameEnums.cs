@@ -43,13 +43,13 @@ public enum PogressType
 
 public enum RechargeType
 {
-    money_1,
+    BUCK,
     money_2
 }
 
 public enum ToggleType
 {
-    Sound,
+    Music,
     Notification
 }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jalrinor.Cs;
 using Saber.Constant;
 
 public class UpgradeCm : MonoBehaviour {

@@ -121,7 +121,7 @@ public class torpedoController : MonoBehaviour {
 			
         }else{
             if (!ship.ai)
-				Yx.Cs.SingletonScript<AudioManager>.Instance.Yulei();
+				jalriNor.Unity.SingletonScript<AudioManager>.Instance.Yulei();
             float xx = handu.x;
             float zz = handu.z;
             

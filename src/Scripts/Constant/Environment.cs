@@ -1,7 +1,7 @@
 using Saber.Info;
 using UnityEngine;
 using System.Collections;
-using Yx.Cs;
+using jalriNor.Cs;
 using System.Collections.Generic;
 namespace Saber.Constant
 {

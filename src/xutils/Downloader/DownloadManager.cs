@@ -61,13 +61,7 @@ namespace jalriNor.Net
 		static DownloadManager()
 		{
 			// 扩展http请求的协议类型
-			Type type = typeof(WebRequest);
-			FieldInfo fieldInfo = type.GetField("prefixes", BindingFlags.NonPublic | BindingFlags.Static);
-			HybridDictionary list = (HybridDictionary)fieldInfo.GetValue(null);
-			if (!list.Contains("http"))
-			{
-				WebRequest.RegisterPrefix("http", new HttpRequestCreator());
-			}
+			WebRequest.RegisterPrefix("http://", new HttpRequestCreator());
 			// 校验Https证书
 			ServicePointManager.ServerCertificateValidationCallback = (obj, x509Certificate, x509Chain, sslPolicyErrors) =>
 			{

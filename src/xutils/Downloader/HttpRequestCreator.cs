@@ -10,7 +10,7 @@ namespace jalriNor.Net
     {
         public WebRequest Create(Uri uri)
         {
-            return new HttpWebRequest(uri);
+            return WebRequest.CreateHttp(uri);
         }
     }
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Yx.Cs;
+using jalriNor.Unity;
 
 public class ShipAnimation : MonoBehaviour {
 	bool dead;

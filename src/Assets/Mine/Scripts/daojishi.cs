@@ -1,5 +1,4 @@
 using UnityEngine;
-using Yx.Cs;
 public class daojishi : MonoBehaviour {
     public  GameController game;
     UILabel txt;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Jalrinor.Sounds
 {
-    public class AbsSoundManager<TInstance> : Jalrinor.Cs.SingletonScript<TInstance>
+    public class AbsSoundManager<TInstance> : jalriNor.Unity.SingletonScript<TInstance>
         where TInstance : AbsSoundManager<TInstance>
     {
         private int musicCount = 10;

@@ -18,7 +18,7 @@ public class Loading : MonoBehaviour
 		System.GC.Collect();
 		
 		int tip = Random.Range(0,tips.GetChildCount());
-		tips.gameObject.SetActiveRecursively(false);
+		for (int i = 0; i < tips.GetChildCount(); i++) tips.GetChild(i).gameObject.SetActiveRecursively(false);
 		tips.GetChild(tip).gameObject.SetActiveRecursively(true);
 		if(sceneManager.GetSceneParams("Loading") == null)
 		{

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Saber.Constant;
-using Saber.UI;
 using KBEngine;
 
 public class NGUIRankItem : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Saber.Constant;
 using Saber.Info;
-using Saber.Audio;
 
 public class NGUIShipItem : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Saber.Constant;
 using Saber.Info;
-using Saber.Battle;
 
 public class NGUIXuetiaoItem : MonoBehaviour
 {

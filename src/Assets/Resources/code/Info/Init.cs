@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Saber.Character;
-using Saber.UI;
-using Saber.Scene;
-using Saber.Common;
 using System.Collections.Generic;
-using Saber.Map;
 
 namespace Saber.Info
 {

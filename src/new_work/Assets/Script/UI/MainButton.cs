@@ -959,6 +959,11 @@ public class MainButton : UIButtonListenner
 		rank_bonus_panel.GetComponent<NGUIRankBonusPanel>().On(num, rank);
 	}
 
+	public override bool ButtonClick(jalriNor.UI.UIEvent button)
+	{
+		return false;
+	}
+
 	public override void Awake()
 	{
 		if (instance != null) {

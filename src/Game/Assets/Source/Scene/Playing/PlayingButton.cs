@@ -5,7 +5,6 @@ using jalriNor.UI;
 using Saber.Scenes;
 using jalriNor.Unity;
 using KBEngine;
-using Yx.Cs;
 using Saber.Constant;
 
 public class PlayingButton : UIButtonListenner
@@ -792,14 +791,14 @@ public class PlayingButton : UIButtonListenner
         }
         if (!button.name.Equals("shoot_fire_button") && !button.name.Equals("shoot_yulei_button"))
         {
-            Yx.Cs.SingletonScript<AudioManager>.Instance.click();
+            jalriNor.Unity.SingletonScript<AudioManager>.Instance.click();
         }
         
         if (game.freshman)
         {
             if (button.name.Contains("skip"))
             {
-                Yx.Cs.Singleton<FlurryLogger>.Instance.Tutorial("Skip");
+                jalriNor.Cs.Singleton<FlurryLogger>.Instance.Tutorial("Skip");
                 game.Skip();
                 game.fresh_step = 11;
                 rate();
@@ -828,7 +827,7 @@ public class PlayingButton : UIButtonListenner
             {
                 quit();
                 testAndroid.Rate();
-                Yx.Cs.Singleton<FlurryLogger>.Instance.Rate_Click();
+                jalriNor.Cs.Singleton<FlurryLogger>.Instance.Rate_Click();
                 return true;
             }
             return true;

@@ -1,0 +1,47 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Saber.Constant;
+
+namespace KBEngine
+{
+    /// <summary>
+    /// 登录后的账号实体 (主界面)
+    /// </summary>
+    public class Account : Entity
+    {
+        // 角色列表, 空时不能进入PVP
+        public ICollection avatar_array
+        {
+            get { return getDefinedProperty("avatar_array") as ICollection; }
+        }
+
+        // 已拥有的船 ("ship_ca_01"...)
+        public List<string> list_av
+        {
+            get
+            {
+                List<string> list = new List<string>();
+                object v = getDefinedProperty("list_av");
+                if (v is string)
+                    return new List<string>(((string)v).Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries));
+                if (v is IEnumerable)
+                    foreach (object o in (IEnumerable)v)
+                        list.Add(o.ToString());
+                return list;
+            }
+        }
+
+        // 已注册PVP(firstTimePvp 设置了名字)
+        public bool isRegister()
+        {
+            return !string.IsNullOrEmpty(getDefinedProperty("name") as string);
+        }
+
+        // 每日奖励可领 (服务器事件 onDaily 设置)
+        public bool daily()
+        {
+            return MyEnvironment.GetInstance().daily;
+        }
+    }
+}

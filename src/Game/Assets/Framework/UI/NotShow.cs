@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// 标记: show() 打开此物体, 但不打开它的子物体
+public class NotShow : MonoBehaviour {
+}

@@ -1,0 +1,79 @@
+// Stand-in for NGUI 3.x containers and controls (UITable with the project's patch field `show`, UIProgressBar/UISlider, UIButton, UIImageButton, scroll views).
+using UnityEngine;
+
+public class UIWidgetContainer : MonoBehaviour
+{
+}
+
+public class UITable : UIWidgetContainer
+{
+	public bool show = true;
+
+	bool mReposition;
+
+	public bool repositionNow
+	{
+		get { return mReposition; }
+		set { if (value) { mReposition = true; enabled = true; } }
+	}
+
+	void LateUpdate()
+	{
+		if (mReposition) Reposition();
+	}
+
+	public void Reposition()
+	{
+		mReposition = false;
+	}
+}
+
+public class UIProgressBar : UIWidgetContainer
+{
+	[SerializeField] float mValue = 1f;
+
+	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+}
+
+public class UISlider : UIProgressBar
+{
+}
+
+public class UIButtonColor : UIWidgetContainer
+{
+	public Color disabledColor = Color.grey;
+}
+
+public class UIButton : UIButtonColor
+{
+	public virtual bool isEnabled
+	{
+		get
+		{
+			if (!enabled) return false;
+			Collider c = GetComponent<Collider>();
+			return c == null || c.enabled;
+		}
+		set
+		{
+			Collider c = GetComponent<Collider>();
+			if (c != null) c.enabled = value;
+			else enabled = value;
+		}
+	}
+}
+
+public class UIImageButton : MonoBehaviour
+{
+	public UISprite target;
+	public string normalSprite;
+}
+
+public class UIScrollView : MonoBehaviour
+{
+}
+
+public class UIDragScrollView : MonoBehaviour
+{
+	public UIScrollView scrollView;
+}
