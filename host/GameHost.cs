@@ -14,6 +14,7 @@ public static class GameHost
         Player.Reset(dataDir);
         SysInfoManager.SysLevelHigh = !low;
         Scenes.RegisterAll();
+        Prefabs.RegisterAll();
         Player.LoadScene("Loading");
     }
 
@@ -38,6 +39,9 @@ public static class GameHost
                 case "type": TouchScreenKeyboard.HostType(line.Trim().Substring(4).Trim()); Player.Frame(); return "";
                 case "show": return Show(a.Length > 1 ? a[1] : null);
                 case "server": return Server(a.Skip(1).ToArray());
+                case "download": return Downloads.Download(a.Skip(1).ToArray());
+                case "bundle": return Downloads.Bundle(a.Skip(1).ToArray());
+                case "video": return Video();
                 case "quit": Player.QuitRequested = true; return "";
                 default: return "unknown command: " + a[0];
             }
@@ -65,9 +69,10 @@ public static class GameHost
         return go;
     }
 
-    // A tap as NGUI delivers it (OnClick to the object's scripts and its UIEventListener), and as FingerGestures sees a finger.
+    // A tap as NGUI delivers it (OnClick to the object's scripts and its UIEventListener; a disabled button takes none), and as FingerGestures sees a finger.
     static string Click(GameObject go)
     {
+        if (go.GetComponent<UIButton>() != null && !go.GetComponent<UIButton>().isEnabled) return "disabled: " + go.name;
         Vector2 pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
         Finger("OnFingerDown", new FingerDownEvent { Finger = new FingerGestures.Finger { Index = 0 }, Position = pos });
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -75,6 +80,16 @@ public static class GameHost
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         Finger("OnTap", new TapGesture { Position = pos });
         Finger("OnFingerUp", new FingerUpEvent { Finger = new FingerGestures.Finger { Index = 0 }, Position = pos });
+        Player.Frame();
+        return "";
+    }
+
+    // The ad SDK's messages for a video watched to its end, sent as its UnitySendMessage does: to the object named AndroidReceiver.
+    static string Video()
+    {
+        GameObject r = Need("AndroidReceiver");
+        r.SendMessage("onVideoCompleted");
+        r.SendMessage("onVideoHide");
         Player.Frame();
         return "";
     }
@@ -119,12 +134,13 @@ public static class GameHost
         if (!t.gameObject.active) return;
         sb.Append(new string(' ', depth * 2)).Append(t.name);
         Component[] comps = t.GetComponents<Component>().Where(c => !(c is Transform)).ToArray();
-        if (comps.Length > 0) sb.Append(" [").Append(string.Join(", ", comps.Select(c => c.GetType().Name))).Append(']');
+        if (comps.Length > 0) sb.Append(" [").Append(string.Join(", ", comps.Select(c => c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " off" : "")))).Append(']');
         foreach (Component c in comps)
         {
             if (c is UILabel) sb.Append(" \"").Append(((UILabel)c).text).Append('"');
             else if (c is UISprite) sb.Append(" sprite=").Append(((UISprite)c).spriteName);
             else if (c is UIProgressBar) sb.Append(" value=").Append(((UIProgressBar)c).value.ToString("0.##", CultureInfo.InvariantCulture));
+            if (c is UIWidget && ((UIWidget)c).color != Color.white) sb.Append(" color=").Append(((UIWidget)c).color);
         }
         sb.Append('\n');
         for (int i = 0; i < t.GetChildCount(); i++) Show(t.GetChild(i), depth + 1, sb);
@@ -144,6 +160,7 @@ public static class GameHost
                 KBEngine.ServerStandIn.CreateEntity(a[1], int.Parse(a[2]), props);
                 break;
             case "player": KBEngine.ServerStandIn.SetPlayer(int.Parse(a[1])); break;
+            case "destroy": KBEngine.ServerStandIn.DestroyEntity(int.Parse(a[1])); break;
             case "event": KBEngine.ServerStandIn.FireEvent(a[1], a.Skip(2).ToArray<object>()); break;
             case "calls": return string.Join("\n", KBEngine.ServerStandIn.Calls);
             default: return "unknown server command: " + a[0];

@@ -66,7 +66,7 @@ public class NGUIResourcesTitle : MonoBehaviour {
 
 	public void PvpScore(int pvp)
 	{
-		rank_icon.spriteName = "bg_rank_icon0"+Mathf.FloorToInt(pvp/1000f);
+		rank_icon.spriteName = "bg_rank_icon0"+MyUtil.fenji(pvp);
 	}
 	
 	private void find(Transform t)

@@ -7,6 +7,11 @@ public static partial class Scenes
     public static void RegisterAll()
     {
         Player.RegisterScene("Loading", Loading);
+        Player.RegisterScene("cao", Cao);
+        RegisterMenu();
+        Player.RegisterScene("ri", Ri);
+        Player.RegisterScene("freshman", Freshman);
+        Player.RegisterScene("Playing_Low", PlayingLow);
     }
 
     // The first scene: the loading bar with its tips, and the boot objects.

@@ -104,7 +104,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            try { task = url.StartsWith("file://") ? Task.FromResult(File.ReadAllBytes(new Uri(url).LocalPath)) : http.GetByteArrayAsync(url); }
+            try { task = url.StartsWith("file://") ? Task.FromResult(File.ReadAllBytes(new Uri("file:///" + url.Substring(7).TrimStart('/')).LocalPath)) : http.GetByteArrayAsync(url); }
             catch (Exception e) { task = Task.FromException<byte[]>(e); }
         }
         public bool isDone => task.IsCompleted;

@@ -112,7 +112,7 @@ namespace UnityEngine
             {
                 float r = s.radius + inflate; var oc = ray.origin - s.center;
                 float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r;
-                if (c <= 0) return true;
+                if (c <= 0) return false; // as in Unity, a cast ignores the colliders it starts in
                 float disc = b * b - c;
                 if (b > 0 || disc < 0) return false;
                 dist = -b - (float)Math.Sqrt(disc);
@@ -134,7 +134,7 @@ namespace UnityEngine
                 if (tmin > tmax) return false;
             }
             if (tmax < 0) return false;
-            if (tmin <= 0) return true;
+            if (tmin <= 0) return false;
             dist = tmin;
             var ln = new Vector3(axis == 0 ? -Math.Sign(dir.x) : 0, axis == 1 ? -Math.Sign(dir.y) : 0, axis == 2 ? -Math.Sign(dir.z) : 0);
             normal = s.rot * ln;

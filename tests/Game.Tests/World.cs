@@ -25,6 +25,8 @@ public static class World
         ClearStatics(typeof(Saber.Constant.MyEnvironment).Assembly);
         KBEngine.ServerStandIn.Reset();
         GameHost.Start(dir, low);
+        // Statics that held the data layer take the new one, as their initializers would in a new process.
+        foreach (FieldInfo f in first.Keys) if (first[f] is Saber.Constant.MyEnvironment) f.SetValue(null, Saber.Constant.MyEnvironment.GetInstance());
     }
 
     public static string Run(params string[] commands)
@@ -55,7 +57,7 @@ public static class World
         {
             object v = kv.Value;
             if ((v is IList && !(v is Array)) || v is IDictionary) v = Activator.CreateInstance(v.GetType());
-            kv.Key.SetValue(null, v);
+            kv.Key.SetValue(null, v is Saber.Constant.MyEnvironment ? null : v);
         }
     }
 }

@@ -528,7 +528,7 @@ public class GameController : MonoBehaviour {
 				p.name="shuihua";
 				shuihuas.AddLast(p);	
 			}
-			ship_boom=Resources.Load("Texiao/ship_boom ") as GameObject;
+			ship_boom=Resources.Load("Texiao/ship_boom") as GameObject;
 			ship_foward=Resources.Load("Texiao/ship_foward_effect") as GameObject;
 			ship_back=Resources.Load("Texiao/ship_back_effect") as GameObject;
 			paokoupenhuo=Resources.Load("Texiao/paokoupenhuo") as GameObject;
@@ -551,7 +551,7 @@ public class GameController : MonoBehaviour {
 			{
 				environment.FirstBattle=false;
 				FileUtils ff=FileUtils.getInstance();
-				if(ff.ReadFile(level.key+"jinru")!=null)
+				if(ff.ReadFile(level.key+"jinru")==null)
 				{
 					ff.WriteFile(level.key+"jinru",11);
 					FlurryLogger.Instance.Level_Play_First(environment.Level);

@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
 /// 服务器实体(KBEngine.Entity)与场景物体之间的桥: 多人模式的战舰, 对象池里的炮弹和鱼雷
-/// hp, max_hp, move_speed 读自实体的同名属性
+/// hp, max_hp, move_speed, position, direction 读自实体的同名属性
 /// </summary>
 public class GameEntity : MonoBehaviour {
     public KBEngine.Entity en;
@@ -23,9 +25,34 @@ public class GameEntity : MonoBehaviour {
     }
 
     public Vector3 move_speed {
-        get {
-            object v = en.getDefinedProperty("move_speed");
-            return v == null ? Vector3.zero : (Vector3)v;
-        }
+        get { return Vec(en.getDefinedProperty("move_speed")); }
+    }
+
+    // 出生时就位; 别人的实体每帧跟随服务器位置, 自己的船只在出生和复活时
+    void Start() {
+        if (en != null && !isPaodan)
+            place();
+    }
+
+    void Update() {
+        if (en != null && !isPaodan && !isPlayer)
+            place();
+    }
+
+    public void place() {
+        object p = en.getDefinedProperty("position"), d = en.getDefinedProperty("direction");
+        if (p != null)
+            transform.position = Vec(p);
+        if (d != null)
+            transform.eulerAngles = Vec(d);
+    }
+
+    public static Vector3 Vec(object v) {
+        if (v == null)
+            return Vector3.zero;
+        if (v is Vector3)
+            return (Vector3)v;
+        IList l = (IList)v;
+        return new Vector3(Convert.ToSingle(l[0], CultureInfo.InvariantCulture), Convert.ToSingle(l[1], CultureInfo.InvariantCulture), Convert.ToSingle(l[2], CultureInfo.InvariantCulture));
     }
 }

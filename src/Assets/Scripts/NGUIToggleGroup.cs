@@ -16,7 +16,7 @@ public class NGUIToggleGroup : MonoBehaviour
 		{
 			nguitoggle.SetGroup(this);
 		}
-		this.Choose(this.toggles[0]);
+		if (!this.isMultipleChoose) this.Choose(this.toggles[0]);
 	}
 
 	public void Choose(NGUIToggle toggle)

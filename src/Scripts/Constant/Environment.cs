@@ -211,6 +211,7 @@ namespace Saber.Constant
                 if (level == value) return;
                 data.WriteFile("level", value);
                 level = value;
+                scene = (level - 1) / 4;
                 if (onLevelChange != null) onLevelChange.Invoke(level);
             }
         }
@@ -362,6 +363,7 @@ namespace Saber.Constant
             KBEngine.Event.registerOut("PvpScore", this, "Pvp_Score");
             KBEngine.Event.registerOut("onLevelComplete", this, "onLevelComplete");
             KBEngine.Event.registerOut("getDailyBonus_Ship", this, "ssgetDailyBonus_Ship");
+            KBEngine.Event.registerOut("OnShipUpgrade", this, "OnShipUpgrade");
             #endregion
             if (data.ReadFile("flag") != null)
             {
@@ -576,7 +578,7 @@ namespace Saber.Constant
        
         public Info.DailyReward getAward(int num)
         {
-            string key = "date_award_" + num;
+            string key = "DailyRewardInfo_0" + num;
             return info[key] as Info.DailyReward;
         }
         string id;
@@ -795,6 +797,13 @@ namespace Saber.Constant
            }
        }
 
+       public void OnShipUpgrade()
+       {
+           ShipInfo s = getShip();
+           s.ship_level[chosed_system]++;
+           s.save();
+       }
+
        public void UpgradeFirst()
        {
            data.WriteFile("First_Upgrade", 1);
@@ -928,6 +937,9 @@ namespace Saber.Constant
           }else if(payId <12)
           {
               buyBuck(payId-5);
+          }else
+          {
+              LimitedOfferBuy();
           }
       }
     }

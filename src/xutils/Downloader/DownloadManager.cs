@@ -18,7 +18,7 @@ namespace jalriNor.Net
 	/// </summary>
 	public class DownloadManager : Singleton<DownloadManager>
 	{
-		public const string DOWNLOAD_DIR = "http://assets.example/v1/ResourcesBundles/";
+		public static string DOWNLOAD_DIR = Environment.GetEnvironmentVariable("GAME_DOWNLOAD_DIR") ?? "http://127.0.0.1:8000/v1/ResourcesBundles/";
 
 		/// <summary>
 		/// 同时允许下载的上限值。
@@ -54,6 +54,8 @@ namespace jalriNor.Net
 		/// 下载进度的分发回调
 		/// </summary>
 		public event Action<IDownloader> onProgress;
+
+		Dictionary<string, Action<IDownloader>[]> callbacks = new Dictionary<string, Action<IDownloader>[]>();
 
 		private object mutexWaitingObject = new object();
 		private object mutexDownLoadingObject = new object();
@@ -146,6 +148,7 @@ namespace jalriNor.Net
 		{
 			if (string.IsNullOrEmpty(dst))
 				dst = DIR + GetFileNameWithExt(src);
+			callbacks[id] = new Action<IDownloader>[] { onFinish, onProgress };
 
 			IDownloader downloader = null;
 			// 如果已经有正在执行的下载，直接返回该下载器，
@@ -181,6 +184,8 @@ namespace jalriNor.Net
 		{
 			if (downloader != null)
 			{
+				Action<IDownloader>[] given;
+				if (onFinish == null && onProgress == null && callbacks.TryGetValue(downloader.Id, out given)) { onFinish = given[0]; onProgress = given[1]; }
 				if (!downloadings.ContainsKey(downloader.Id))
 				{
 					downloadings.Add(downloader.Id, downloader);

@@ -127,6 +127,7 @@ namespace jalriNor.Net
                 {
                     downloaders[i].Stop();
                 }
+                CurrentState = State.Idle;
             }
         }
 
@@ -141,6 +142,7 @@ namespace jalriNor.Net
                 {
                     downloaders[i].Pause();
                 }
+                CurrentState = State.Paused;
             }
         }
         /// <summary>
@@ -154,6 +156,7 @@ namespace jalriNor.Net
                 {
                     downloaders[i].Continue();
                 }
+                CurrentState = State.Downloading;
             }
         }
 
@@ -165,8 +168,10 @@ namespace jalriNor.Net
             bool isComplete = true;
             for (int i = 0; i < downloaders.Count; i++)
             {
-                isComplete &= downloaders[i].CurrentState == State.Completed || downloaders[i].CurrentState == State.Error || downloaders[i].CurrentState == State.ErrorMd5;
+                isComplete &= downloaders[i].CurrentState != State.Downloading && downloaders[i].CurrentState != State.Paused;
             }
+            if (isComplete && CurrentState == State.Downloading)
+                CurrentState = downloaders.TrueForAll(d => d.CurrentState == State.Completed) ? State.Completed : State.Error;
 
             if (isComplete && onFinish != null)
                 onFinish(this);

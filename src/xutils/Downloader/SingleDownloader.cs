@@ -240,7 +240,7 @@ namespace jalriNor.Net
                     CurrentSize = 0;
                     int progressPercentage = 0;
 
-                    while (CurrentSize < TotalSize)
+                    while (TotalSize < 0 || CurrentSize < TotalSize)
                     {
                         if (worker.CancellationPending)
                         {
@@ -251,11 +251,12 @@ namespace jalriNor.Net
                         if (CurrentState == State.Downloading)
                         {
                             int size = readStream.Read(bytes, 0, sBufferSize);
+                            if (size == 0) break;
                             fileStream.Write(bytes, 0, size);
                             CurrentSize += size;
 
 
-                            if (CurrentSize > 0)
+                            if (TotalSize > 0)
                             {
                                 progressPercentage = (int)((CurrentSize * 100) / TotalSize);
                             }
@@ -274,13 +275,15 @@ namespace jalriNor.Net
                     fileStream.Close();
                     readStream.Close();
                     webResponse.Close();
-                    if (!IsMatchMd5(Dst + TMP))
+                    if (e.Cancel || CurrentState == State.Error || CurrentState == State.Idle)
+                        File.Delete(Dst + TMP);
+                    else if (!IsMatchMd5(Dst + TMP))
                     {
                         CurrentState = State.ErrorMd5;
 						File.Delete(Dst + TMP);
                     }else 
                     {
-                        File.Move(Dst + TMP, Dst);
+                        File.Move(Dst + TMP, Dst, true);
                     }
                 }
             }
@@ -303,7 +306,9 @@ namespace jalriNor.Net
 
         public void OnDownloadCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (!IsMatchMd5())
+            if (e.Cancelled || CurrentState == State.Idle)
+                CurrentState = State.Idle;
+            else if (!IsMatchMd5())
             {
                 CurrentState = State.ErrorMd5;
             }

@@ -37,6 +37,10 @@ public class UIProgressBar : UIWidgetContainer
 
 public class UISlider : UIProgressBar
 {
+	public float length = 400f;
+
+	// A drag along the track moves the thumb by the finger's motion over the track's length in pixels.
+	void OnDrag(Vector2 delta) { value += delta.x / length; }
 }
 
 public class UIButtonColor : UIWidgetContainer

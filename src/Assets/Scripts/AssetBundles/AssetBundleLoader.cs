@@ -293,7 +293,8 @@ public class AssetBundleLoader : MonoBehaviour
             switch (assetBundleData.assetBundleType)
             {
                 case AssetBundleType.Asset:
-                    Instantiate(assetBundleData.assetBundle.Load(assetBundleData.name));
+                    if (assetBundleEvent == AssetBundleEvent.Loaded)
+                        Instantiate(assetBundleData.assetBundle.Load(assetBundleData.name));
                     break;
                 case AssetBundleType.Scene:
                     break;
@@ -312,7 +313,8 @@ public class AssetBundleLoader : MonoBehaviour
             switch (assetBundleData.assetBundleType)
             {
                 case AssetBundleType.Asset:
-                    Instantiate(assetBundleData.assetBundle.Load(assetBundleData.name));
+                    if (assetBundleEvent == AssetBundleEvent.Loaded)
+                        Instantiate(assetBundleData.assetBundle.Load(assetBundleData.name));
                     break;
                 case AssetBundleType.Scene:
                     break;

@@ -69,7 +69,7 @@ public class AudioManager : Jalrinor.Sounds.AbsSoundManager<AudioManager> {
         w_n++;
         w_n %= 10;
         AudioSource tp = getAudio(water + w_n);
-        tp.volume = 0.3f + Mathf.Lerp(0, 0.6f, dis / 30f);
+        tp.volume = 0.3f + Mathf.Lerp(0.6f, 0, dis / 30f);
         PlayEffect(water + w_n);
     }
 
@@ -77,7 +77,7 @@ public class AudioManager : Jalrinor.Sounds.AbsSoundManager<AudioManager> {
     {
         if (dis > 60f) return;
         AudioSource tp = getAudio(die);
-        tp.volume = 0.4f + Mathf.Lerp(0, 0.6f, dis / 60f);
+        tp.volume = 0.4f + Mathf.Lerp(0.6f, 0, dis / 60f);
         PlayEffect(die);
     }
 
@@ -92,7 +92,7 @@ public class AudioManager : Jalrinor.Sounds.AbsSoundManager<AudioManager> {
         b_n++;
         b_n %= 10;
         AudioSource tp = getAudio(baozha + b_n);
-        tp.volume = 0.3f + Mathf.Lerp(0, 0.6f, dis / 30f);
+        tp.volume = 0.3f + Mathf.Lerp(0.6f, 0, dis / 30f);
         PlayEffect(baozha + b_n);
     }
 

@@ -38,6 +38,12 @@ namespace KBEngine
             return !string.IsNullOrEmpty(getDefinedProperty("name") as string);
         }
 
+        // 服务器开出限时优惠: 回到主界面时弹出 (MainButton.LateUpdate)
+        public void set_limited_offer_time(object old)
+        {
+            MyEnvironment.GetInstance().Limited_show = true;
+        }
+
         // 每日奖励可领 (服务器事件 onDaily 设置)
         public bool daily()
         {

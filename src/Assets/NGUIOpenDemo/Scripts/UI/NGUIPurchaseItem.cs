@@ -57,12 +57,12 @@ public class NGUIPurchaseItem : MonoBehaviour
 			Event.fireOut("juhua",new object[]{true});
 			if(type == RechargeType.BUCK)
 			{
-				testAndroid.purchase(num-1);
+				testAndroid.purchase(num+5);
 			}
 			else
 			{
 
-				testAndroid.purchase(num+6);
+				testAndroid.purchase(num-1);
 			}
 		}
 	}

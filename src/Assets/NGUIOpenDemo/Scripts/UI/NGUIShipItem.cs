@@ -12,7 +12,7 @@ public class NGUIShipItem : MonoBehaviour
 	
 	public GameObject upgrade;
 	
-	private MyEnvironment environment;
+	private MyEnvironment environment = MyEnvironment.GetInstance();
 	
 	private UISprite icon;
 	
@@ -58,6 +58,7 @@ public class NGUIShipItem : MonoBehaviour
 	{
  		if(num <= 0)
 			return;
+		init();
 		always_show.SetActiveRecursively(gameObject.active);
 		//设置是否为选择的船的item（显示效果不同）
 		chosed.active = environment.Ship == num;

@@ -52,6 +52,7 @@ public class NGUIShopItem : MonoBehaviour
 		bg.spriteName = "ship0"+num;
 		if(num > 9)
 			bg.spriteName = "ship"+num;
+		OnEnable();
 	}
 	
 	private void OnDestroy()

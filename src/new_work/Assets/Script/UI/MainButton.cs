@@ -10,7 +10,7 @@ using Event = KBEngine.Event;
 
 public class MainButton : UIButtonListenner
 {
-	private List<MainUIStatus> stack;
+	private List<MainUIStatus> stack = new List<MainUIStatus>();
 	public GameObject juhua;
 	public MainUIStatus now;
 	public MainUIStatus last;
@@ -60,7 +60,7 @@ public class MainButton : UIButtonListenner
 	public PopText pop_text;
 	public UIImageButton list_bu;
 	public UIImageButton list_all_bu;
-	public Dictionary<string, int> chuans;
+	public Dictionary<string, int> chuans = new Dictionary<string, int>();
 	public Color arrow;
 	public bool quanjing;
 	public gangkaichuan cc;
@@ -68,7 +68,7 @@ public class MainButton : UIButtonListenner
 	public static MainButton instance;
 	private float button_click_time;
 	public int list_wait_count;
-	private Dictionary<int, GameObject> shop_ships;
+	private Dictionary<int, GameObject> shop_ships = new Dictionary<int, GameObject>();
 	private int ship_num;
 	private bool low;
 	public string name;
@@ -743,7 +743,7 @@ public class MainButton : UIButtonListenner
 			Hashtable p = new Hashtable();
 			if (environment.getHigh()) {
 				Debug.Log("+++ show Playing");
-				p.Add("Scene", "cao");
+				p.Add("Scene", environment.Freshman ? "freshman" : "cao");
 			} else {
 				p.Add("Scene", "Playing_Low");
 			}
@@ -762,8 +762,8 @@ public class MainButton : UIButtonListenner
             cm.eulerAngles = new Vector3(0, 124, 0);
 			if (environment.Ship != environment.shop_ship) {
 				ship.SetActiveRecursively(false);
-				shop_ship = getShip(environment.shop_ship);
 			}
+			shop_ship = getShip(environment.shop_ship);
 			if (environment.getShopShip().have == 0 && environment.getHigh()) {
 				cm2.GetComponent<CameraEffect>().On();
 			}
@@ -912,7 +912,17 @@ public class MainButton : UIButtonListenner
 
 	public void OthersInfo(Dictionary<string, object> infos)
 	{
+		others_info_panel.GetComponent<NGUIOthersInfoPanel>().OthersInfo(infos);
 		Change(MainUIStatus.OthersInfo);
+	}
+
+	private void request(string method, params object[] args)
+	{
+		if (KBEngineApp.app.isConnect() && KBEngineApp.app.player() != null) {
+			KBEngineApp.app.player().baseCall(method, args);
+		} else {
+			Event.fireOut("PopText", "Network connection failed");
+		}
 	}
 
 	private void pvp()
@@ -961,6 +971,139 @@ public class MainButton : UIButtonListenner
 
 	public override bool ButtonClick(jalriNor.UI.UIEvent button)
 	{
+		if (juhua.active) {
+			return true;
+		}
+		AudioManager.Instance.click();
+		button_click_time = Time.time;
+		NGUIShipItem item = button.GetComponent<NGUIShipItem>();
+		if (item != null) {
+			item.Click();
+			if (now == MainUIStatus.level_choose) {
+				back();
+			}
+			return true;
+		}
+		NGUIShopItem shop_item = button.GetComponent<NGUIShopItem>();
+		if (shop_item != null) {
+			shop_item.click();
+			Change(MainUIStatus.Shop_2);
+			return true;
+		}
+		if (button.name.StartsWith("list_")) {
+			list_bu.target.spriteName = list_bu.normalSprite = "filter_" + list_bu.name.Substring(5);
+			list_bu = button.GetComponent<UIImageButton>();
+			list_bu.target.spriteName = list_bu.normalSprite = "guangxiao_" + list_bu.name.Substring(5);
+			on(main_panel);
+			return true;
+		}
+		NGUIRankItem rank_item = button.GetComponent<NGUIRankItem>();
+		if (rank_item != null) {
+			rank_item.click();
+			return true;
+		}
+		if (button.name.StartsWith("flag_") && MyUtil.getNum(button.name) > 0) {
+			flag_info_panel.chooseFlag(MyUtil.getNum(button.name));
+			return true;
+		}
+		if (button.name.StartsWith("chapter_mission_")) {
+			environment.Level = environment.scene * 4 + MyUtil.getNum(button.name);
+			return true;
+		}
+		NGUIPurchaseItem purchase_item = button.GetComponent<NGUIPurchaseItem>();
+		if (purchase_item != null) {
+			purchase_item.purchase();
+			return true;
+		}
+		switch (button.name) {
+		case "Shop_1":
+		case "Upgrade":
+		case "Settings":
+		case "Recharge_1":
+		case "Recharge_2":
+		case "BuySlot":
+		case "Info":
+		case "Rank":
+		case "rank_dialog_1":
+		case "rank_dialog_2":
+		case "level":
+		case "ship_info":
+			Change((MainUIStatus)Enum.Parse(typeof(MainUIStatus), button.name));
+			return true;
+		case "change_ship":
+			Change(MainUIStatus.level_choose);
+			return true;
+		case "move":
+			quanjing = !quanjing;
+			Event.fireOut("move");
+			return true;
+		case "chapter_left":
+			environment.Level = (environment.scene - 1) * 4 + 1;
+			return true;
+		case "chapter_right":
+			environment.Level = (environment.scene + 1) * 4 + 1;
+			return true;
+		case "mission_start_button":
+			Change(MainUIStatus.Playing);
+			return true;
+		case "daily_claim":
+			environment.last_cash1 = environment.Cash_1;
+			environment.getAward(environment.getAward(environment.daily_day));
+			back();
+			return true;
+		case "alone_next":
+			alone_panel.GetComponent<NGUIAlonePanel>().nextBattle();
+			return true;
+		case "quit_yes":
+			testAndroid.Exit();
+			return true;
+		case "quit_no":
+			if (low) {
+				lowBack();
+			} else {
+				back();
+			}
+			return true;
+		case "jinbi_button":
+			request("buyShip", environment.getShopShip().key, 2);
+			return true;
+		case "yinbi_button":
+			request("buyShip", environment.getShopShip().key, 1);
+			return true;
+		case "upgrade_button":
+			if (environment.getShip().ship_level[environment.ChosedSystem] < 4) {
+				request("ShipUpgrade", environment.getShip().key, environment.ChosedSystem);
+			}
+			return true;
+		case "slot_buy":
+			request("buySlot");
+			return true;
+		case "limited_buy":
+			testAndroid.purchase(12);
+			return true;
+		case "pvp":
+			pvp();
+			return true;
+		case "flag_left_button":
+			flag_info_panel.flagLeft();
+			return true;
+		case "flag_right_button":
+			flag_info_panel.flagRight();
+			return true;
+		case "register_flag_button":
+			flag_info_panel.showFlag();
+			return true;
+		case "register_name_button":
+			flag_info_panel.InputName();
+			return true;
+		case "register_ok_button":
+			flag_info_panel.register();
+			return true;
+		}
+		if (button.name.Contains("back")) {
+			back();
+			return true;
+		}
 		return false;
 	}
 
@@ -1116,6 +1259,7 @@ public class MainButton : UIButtonListenner
 			        PanelOff(ship_list_dd.transform);
 			        PanelOff(ship_list_bb.transform);
 			        PanelOff(ship_list_ca.transform);
+			        now = MainUIStatus.MainPage;
 				}
 				resource.Change();
 		    }

@@ -77,6 +77,7 @@ public class PlayingButton : UIButtonListenner
 		Transform t = ((GameObject)entity.renderObj).transform;
 		GameObject g = Instantiate(hp_text) as GameObject;
 		g.transform.parent = hp_text.transform.parent;
+		g.active = true;
 		g.GetComponent<UILabel> ().text = "" +  sh_text [entity.id];
 		g.GetComponent<hp> ().go (t);
 		sh_text.Remove (entity.id);
@@ -87,6 +88,7 @@ public class PlayingButton : UIButtonListenner
 		Transform t = ship.transform;
 		GameObject g = Instantiate(hp_text) as GameObject;
 		g.transform.parent = hp_text.transform.parent;
+		g.active = true;
 		g.GetComponent<UILabel> ().text = "" + sh_text [ship.id];
 		g.GetComponent<hp> ().go (t);
 		sh_text.Remove (ship.id);

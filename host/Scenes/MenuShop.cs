@@ -1,0 +1,44 @@
+// The menu's shop, upgrade, energy and limited-offer panel contents that Menu.cs's panel methods add: stat bars, systems, price labels and buy buttons.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    // Shop_2: the description and the eight stat bars beside the big ship.
+    static void ShopDetail(GameObject panel)
+    {
+        GameObject right = Kit.Obj("shop_right", panel);
+        MenuLabel(right, "shipinfo_info_txt");
+        right.AddComponent<NGUIShipRightPanel>();
+        foreach (PogressType t in System.Enum.GetValues(typeof(PogressType)))
+        {
+            GameObject bar = Kit.Obj("bar_" + t, panel);
+            Kit.Obj("progress_1", bar).AddComponent<UIStretch>();
+            MenuLabel(bar, "num_txt");
+            bar.AddComponent<NGUIShopPogressBar>().type = t;
+        }
+    }
+
+    // The four systems (NotShow leaves their max, chosed and arrow marks to NGUIUpgradeItem), the next step's level and price, the upgrade button.
+    static void UpgradeContents(GameObject panel)
+    {
+        string[] systems = { "weapon_system", "armor_system", "engine_system", "fire_control_system" };
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject item = Kit.Obj(systems[i], Kit.Obj("system_" + i, panel));
+            item.AddComponent<NotShow>();
+            Kit.Add<NGUIUpgradeItem>(item).num = i;
+        }
+        Kit.Add<NGUIUpgradePanelRight>(Kit.Obj("upgrade_right", panel));
+        MenuButton("upgrade_button", panel);
+    }
+
+    static void SlotContents(GameObject panel)
+    {
+        MenuButton("slot_buy", panel);
+    }
+
+    static void LimitedContents(GameObject panel)
+    {
+        MenuButton("limited_buy", panel);
+    }
+}

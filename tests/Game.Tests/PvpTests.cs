@@ -1,0 +1,207 @@
+// PVP: the gates, registration, matchmaking and the server-run battle in ri, the statement, the rank list and the profiles.
+using System.Linq;
+using KBEngine;
+using Saber.Constant;
+using UnityEngine;
+using Xunit;
+
+public class PvpTests
+{
+    static string Text(string name) { return World.Get<UILabel>(name).text; }
+
+    static string Sprite(string name) { return World.Get<UISprite>(name).spriteName; }
+
+    // The menu after level 1-4, logged in with a registered account.
+    static void Menu(bool registered = true)
+    {
+        World.Start();
+        World.Run("wait 5");
+        MyEnvironment.GetInstance().getLevel(4).complete = 1;
+        World.Run("server login", "server prop player avatar_array [1]", "server prop player pvp_score 800",
+            "server prop player energy_time 0", "server prop player now_time 0", "server prop player energy 6", "server event refreshCash 100 5 6");
+        if (registered) World.Run("server prop player name Bob");
+    }
+
+    static string Avatar(int id, int team, string name, string pos)
+    {
+        return "server entity Avatar " + id + " modelID=" + (10000 + id) + " name=" + name + " team=" + team + " flag=" + id
+            + " kills=0 death=0 damage=0 hp=900 max_hp=1000 position=" + pos;
+    }
+
+    // From the menu's PVP button into ri, with the map loaded and my Avatar queueing.
+    static void EnterRi()
+    {
+        Menu();
+        World.Run("click pvp", "wait 3", "server event onLoadChangejing 1", "server player 7", Avatar(7, 0, "Me", "[0,0,-60]"));
+    }
+
+    // The match found: time and scores on my Avatar, and the other five ships.
+    static void Match()
+    {
+        World.Run("server event onPaidui", "server prop 7 time 300", "server prop 7 score0 2", "server prop 7 score1 1",
+            Avatar(8, 0, "Ally1", "[10,0,-60]"), Avatar(9, 0, "Ally2", "[-10,0,-60]"),
+            Avatar(10, 1, "Foe1", "[0,0,60]"), Avatar(11, 1, "Foe2", "[10,0,60]"), Avatar(12, 1, "Foe3", "[-10,0,60]"), "wait 1");
+    }
+
+    [Fact]
+    public void PvpButtonGatesInOrder()
+    {
+        World.Start();
+        World.Run("wait 5", "click pvp");
+        Assert.Equal("COMPLETE LEVEL 1-4 TO UNLOCK", Text("pop_text"));
+        MyEnvironment.GetInstance().getLevel(4).complete = 1;
+        World.Run("wait 0.6", "click pvp");
+        Assert.Equal("Network connection failed", Text("pop_text"));
+        World.Run("server login", "server prop player avatar_array [1]", "server prop player energy_time 0", "server prop player now_time 0",
+            "server prop player energy 1", "wait 0.6", "click pvp");
+        Assert.NotNull(World.Find("register_panel"));
+        World.Run("server prop player name Bob", "server event refreshCash 100 5 1", "click register_panel_back", "wait 0.6", "click pvp");
+        Assert.NotNull(World.Find("slot_panel"));
+        World.Run("server event refreshCash 100 5 2", "click slot_panel_back", "wait 0.6", "click pvp", "wait 3");
+        Assert.Equal("ri", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void RegisterWithFlagAndKeyboardName()
+    {
+        Menu(false);
+        World.Run("click pvp", "wait 0.6", "click flag_right_button", "wait 0.6", "click flag_14_button",
+            "wait 0.6", "click register_name_button", "type Bob!! the_Great", "wait 0.6", "click register_ok_button");
+        Assert.Equal("Bob the", Text("name_txt"));
+        Assert.Equal("Account.firstTimePvp(Bob the, 14)", ServerStandIn.Calls.Last());
+        World.Run("server prop player name Bob", "server event ChangeName Bob", "server event ChangeFlag 14", "server event onRegister", "wait 3");
+        Assert.Equal("ri", Application.loadedLevelName);
+        Assert.Equal("Bob", MyEnvironment.GetInstance().Name);
+        Assert.Equal(14, MyEnvironment.GetInstance().Flag);
+    }
+
+    // Too short after the filter, and the untouched default name: each refused on screen, nothing sent.
+    [Fact]
+    public void RegisterRefusesBadNames()
+    {
+        Menu(false);
+        World.Run("click pvp", "wait 0.6", "click register_ok_button");
+        Assert.Equal("name is wrong.", Text("pop_text"));
+        World.Run("wait 0.6", "click register_name_button", "type A!?", "wait 0.6", "click register_ok_button");
+        Assert.Equal("A", World.Find("register_panel").transform.Find("name_txt").GetComponent<UILabel>().text);
+        Assert.Equal("name is wrong.", Text("pop_text"));
+        Assert.DoesNotContain(ServerStandIn.Calls, c => c.Contains("firstTimePvp"));
+    }
+
+    [Fact]
+    public void MatchmakingAndServerRunBattle()
+    {
+        EnterRi();
+        World.Run("wait 10");
+        Assert.NotNull(World.Find("matching"));
+        Assert.Equal(2, ServerStandIn.Calls.Count(c => c == "Avatar.paidui()"));
+        Match();
+        World.Run("wait 6");
+        Assert.Equal(2, ServerStandIn.Calls.Count(c => c == "Avatar.paidui()"));
+        Assert.Null(World.Find("matching"));
+        Assert.Equal("HP:900/1000 05:00 2 1", Text("hp") + " " + Text("time") + " " + Text("tem1") + " " + Text("tem2"));
+        World.Run("server prop 10 position [5,0,40]");
+        Assert.Equal(new Vector3(5, 0, 40), World.Find("player_Foe1").transform.position);
+
+        ServerStandIn.Calls.Clear();
+        World.Run("press shoot_fire_button", "wait 0.5", "release shoot_fire_button");
+        World.Run("server entity Paodan 100 owner=10 position=[0,3,0] target=[0,0,-60] time=2", "wait 3");
+        World.Run("server entity Box 200 type=2 position=[0,0,-60]", "wait 1");
+        World.Run("drag shoot_scroll 300 0", "drag shoot_scroll 300 0", "drag shoot_scroll 300 0", "drag shoot_scroll 300 0");
+        World.Run("press shoot_yulei_button", "wait 0.5", "release shoot_yulei_button");
+        Assert.StartsWith("Avatar.shootTorpedo(", ServerStandIn.Calls.Last());
+        Assert.StartsWith("Avatar.Fire(", ServerStandIn.Calls[0]);
+        Assert.Contains(ServerStandIn.Calls, c => c.StartsWith("Avatar.PaodanBoom(100, ") && c.EndsWith(", 7)"));
+        Assert.Contains("Avatar.eatBox(200)", ServerStandIn.Calls);
+
+        World.Run("server event addHP 10 120", "wait 0.3");
+        Assert.Equal("120", Text("hp_text(Clone)"));
+        World.Run("server event onKilled 10 7", "server event KilledBy Foe1", "server prop 7 hp 0", "server event MVPGET 10", "wait 0.5");
+        Assert.Equal("killed by [ff0000]Foe1[-]", Text("killed_by_txt"));
+        Assert.Equal("[D2691E]Foe1       [-]killed[00F5FF]         Me[-]", Text("item(Clone)"));
+        World.Run("server prop 7 hp 1000", "wait 0.5");
+        Assert.Null(World.Find("die"));
+        World.Run("click shoot_info_button");
+        Transform foe = World.Find("player_item_4").transform;
+        Assert.Equal("Foe1", foe.Find("playername").GetComponent<UILabel>().text);
+        Assert.Equal(1f, foe.Find("mvp_icon").GetComponent<UISprite>().alpha);
+    }
+
+    [Fact]
+    public void GameOverShowsStatementInMenu()
+    {
+        EnterRi();
+        Match();
+        World.Run("server event onGameOver {win:1,mvp:1,pvp_score:25,cash:500,damage:1200,kills:2,hit_time:14,death:1}", "wait 0.5");
+        Assert.NotNull(World.Find("player_item_1"));
+        World.Run("server player 1", "server prop 1 pvp_score 825", "wait 0.6", "click info_back", "wait 4");
+        Assert.NotNull(World.Find("winlose_logo_win"));
+        Assert.Null(World.Find("winlose_logo_lose"));
+        Assert.Equal("+200 300 20 1200 2 14 1", string.Join(" ", new[] { "cash_mvp_txt", "cash_count_txt", "pvp_count_txt",
+            "damage_count_txt", "kills_count_txt", "hits_count_txt", "death_count_txt" }.Select(Text)));
+        Assert.Equal("bg_rank_icon02 500 999", Sprite("honor_rank_0") + " " + Text("honor0_txt") + " " + Text("honor1_txt"));
+        TweenStretch bar = World.Get<TweenStretch>("honor_progress_1");
+        Assert.Equal(325f / 499, bar.to.x, 3);
+        Assert.Equal(300f / 499, bar.from.x, 3);
+    }
+
+    [Fact]
+    public void BackToAccountReturnsWithoutResults()
+    {
+        EnterRi();
+        World.Run("server player 1", "server event onBackToAccount 1", "wait 4");
+        Assert.Equal("test", Application.loadedLevelName);
+        Assert.NotNull(World.Find("main_panel"));
+        Assert.Null(World.Find("statement_panel"));
+    }
+
+    [Fact]
+    public void RankListAndProfiles()
+    {
+        Menu();
+        World.Run("server event PvpScore 800");
+        Assert.Equal("bg_rank_icon02", Sprite("rank_icon"));
+        World.Run("click Rank", "wait 0.5", "server event rankRefresh1 21 Ann 3200 5", "server event rankRefresh2 22 Cid 2900 9",
+            "server event rankClose2", "server event rankRefresh2 22 Cid 2900 9", "server event rankClose3", "server event MyRank 12",
+            "server event onGetNextTime 200000");
+        Transform row = World.Find("rank_item_001").transform;
+        Assert.Equal("1 Ann 3200 Belgium.jpg", Text("num_txt") == null ? "" : row.Find("num_txt").GetComponent<UILabel>().text + " "
+            + row.Find("name_txt").GetComponent<UILabel>().text + " " + row.Find("pvp_score_txt").GetComponent<UILabel>().text + " "
+            + row.Find("rank_flag_icon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("12 2d 7h 500", World.Find("my_rank").transform.Find("num_txt").GetComponent<UILabel>().text + " "
+            + Text("rank_time_txt") + " " + Text("reward_count_txt"));
+
+        World.Run("click rank_item_002", "server event OthersInfo {season:5,win_season:2,death:7,max_damage:4000,mvp_time:3,pvp_score:2900,"
+            + "kills:25,hit_time:50,shoot_time:100,damage:12000,flag:9,name:Cid,last_ship:ship_bb_02}", "server event juhua false", "wait 0.5");
+        Transform others = World.Find("others_info_panel").transform;
+        Assert.Equal("Cid 2900/3000 50%", others.Find("name_txt").GetComponent<UILabel>().text + " "
+            + others.Find("pvp_score_txt").GetComponent<UILabel>().text + " " + others.Find("accuracy_txt").GetComponent<UILabel>().text);
+        World.Run("click others_info_panel_back", "wait 0.6", "click rank_item_001", "server event OthersInfo {season:8,win_season:4,death:9,"
+            + "max_damage:5000,mvp_time:6,pvp_score:3200,kills:40,hit_time:80,shoot_time:160,damage:20000,flag:5,name:Ann,last_ship:ship_ca_02}",
+            "server event juhua false", "wait 0.5");
+        Assert.Equal("Ann", others.Find("name_txt").GetComponent<UILabel>().text);
+        Assert.Equal(new[] { "Account.reqRankList()", "Account.getPlayerInfo(22)", "Account.getPlayerInfo(21)" }, ServerStandIn.Calls);
+
+        World.Run("click others_info_panel_back", "wait 0.6", "click rank_panel_back", "wait 0.6", "click Rank", "wait 0.6");
+        Assert.Single(ServerStandIn.Calls, "Account.reqRankList()");
+        World.Run("click rank_panel_back", "wait 20", "click Rank", "wait 0.6");
+        Assert.Equal(2, ServerStandIn.Calls.Count(c => c == "Account.reqRankList()"));
+    }
+
+    [Fact]
+    public void OwnCareerAndSeasonBonusOnce()
+    {
+        Menu();
+        foreach (string p in new[] { "season 4", "win_season 1", "death 6", "max_damage 3100", "mvp_time 2", "kills 10", "hit_time 30",
+            "shoot_time 120", "damage 9000", "last_ship ship_dd_01" })
+            World.Run("server prop player " + p);
+        World.Run("click Info", "wait 0.5");
+        Transform info = World.Find("info_panel").transform;
+        Assert.Equal("Bob 25% 2250 800/999", string.Join(" ", new[] { "name_txt", "accuracy_txt", "average_damage_txt", "pvp_score_txt" }
+            .Select(n => info.Find(n).GetComponent<UILabel>().text)));
+        World.Run("click info_panel_back", "wait 0.6", "server event onGetRankBonus 500 2", "wait 0.5");
+        Assert.Equal("You got [ff5809][ Rank 3 ][-] in this season. x500", Text("info_txt") + " " + Text("cash_txt"));
+        World.Run("click rank_bonus_panel_back", "wait 1");
+        Assert.Null(World.Find("rank_bonus_panel"));
+    }
+}
