@@ -109,10 +109,13 @@ public static partial class Scenes
         Button("quit", ui.setting_panel);
         Button("setting_back", ui.setting_panel);
         BattleSettings(ui);
+        // Help: the PVP info page and the torpedo page open only when they apply (NotShow keeps them shut).
         ui.help_panel = Kit.Obj("help_panel", hud);
-        ui.info_help = Kit.Obj("info_help", ui.help_panel);
-        ui.yulei_help = Kit.Obj("yulei_help", ui.help_panel);
         Button("help_back", ui.help_panel);
+        GameObject pages = Kit.Obj("pages", ui.help_panel);
+        pages.AddComponent<NotShow>();
+        ui.info_help = Kit.Obj("info_help", pages);
+        ui.yulei_help = Kit.Obj("yulei_help", pages);
         ui.quit_panel = Kit.Obj("quit_panel", hud);
         Button("quit_yes", ui.quit_panel);
         Button("quit_back", ui.quit_panel);

@@ -134,6 +134,8 @@ public static partial class Scenes
         info.AddComponent<NGUIShipInfo>();
         GameObject buttons = Kit.Obj("main_buttons", main);
         foreach (string b in new[] { "level", "Shop_1", "Upgrade", "Rank", "pvp", "ship_info" }) MenuButton(b, buttons);
+        MenuSprite(buttons.transform.Find("level").gameObject, "freshman_battle").gameObject.AddComponent<NGUIFreshmanBattle>();
+        MenuSprite(buttons.transform.Find("Upgrade").gameObject, "freshman_upgrade").gameObject.AddComponent<NGUIFreshmanUpgrade>();
         buttons.AddComponent<MoveShow>();
         MenuButton("move", main);
         GameObject lists = Kit.Obj("ship_lists", main);

@@ -158,6 +158,7 @@ public class BattleTests
         Assert.Equal(0f, Time.timeScale);
         World.Run("frames 16", "click help");
         Assert.NotNull(World.Find("help_panel"));
+        Assert.Null(World.Find("info_help"));
         Assert.Null(World.Find("setting_panel"));
         World.Run("frames 16", "click help_back");
         Assert.Null(World.Find("help_panel"));

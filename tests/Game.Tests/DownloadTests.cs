@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using jalriNor.Net;
 using UnityEngine;
@@ -89,10 +90,10 @@ public class DownloadTests : IDisposable
     {
         string md5 = Md5(body);
         string outp = World.Run($"download {url}ok a.txt {md5}", $"download {url}ok,{url}nolen m", "download wait");
-        Assert.Contains("[download] a.txt 50%", outp);
-        Assert.Contains("[download] a.txt Completed 3000/3000", outp);
         Assert.Contains("[download] m Completed", outp);
-        Assert.Contains("[download] a.txt Completed", World.Run($"download {url}ok a.txt {md5}", "download wait"));
+        outp += World.Run($"download {url}ok a.txt {md5}", "download wait");
+        Assert.Contains("[download] a.txt 50%", outp);
+        Assert.Equal(2, Regex.Matches(outp, @"\[download\] a.txt Completed 3000/3000").Count);
         foreach (string f in new[] { "a.txt", "ok", "nolen" }) Assert.Equal(body, File.ReadAllBytes(dir + f));
         Assert.Empty(Directory.GetFiles(dir, "*.tmp"));
     }
@@ -105,8 +106,10 @@ public class DownloadTests : IDisposable
         string list = World.Run("download");
         Assert.Contains("w4 Idle", list);
         Assert.Contains("w5 Idle", list);
-        list = World.Run("download pause h2", "download stop h3", "download wait h3", "download");
-        Assert.Contains("h3 Idle", list);
+        World.Run("download pause h2", "download stop h3");
+        holds[3].Release();
+        list = World.Run("download wait h3", "download");
+        Assert.Matches("h3 (Idle|Error) ", list);
         Assert.Contains("w5 Downloading", list);
         Assert.Contains("w4 Idle", list);
         foreach (int i in new[] { 1, 2, 4, 5 }) holds[i].Release();

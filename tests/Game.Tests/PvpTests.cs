@@ -11,6 +11,14 @@ public class PvpTests
 
     static string Sprite(string name) { return World.Get<UISprite>(name).spriteName; }
 
+    // The texts (or sprite names) of an active object's children, joined by spaces.
+    static string Shown(string parent, params string[] children)
+    {
+        Transform t = World.Find(parent).transform;
+        return string.Join(" ", children.Select(c => t.Find(c).GetComponent<UILabel>() != null
+            ? t.Find(c).GetComponent<UILabel>().text : t.Find(c).GetComponent<UISprite>().spriteName));
+    }
+
     // The menu after level 1-4, logged in with a registered account.
     static void Menu(bool registered = true)
     {
@@ -67,12 +75,12 @@ public class PvpTests
         Menu(false);
         World.Run("click pvp", "wait 0.6", "click flag_right_button", "wait 0.6", "click flag_14_button",
             "wait 0.6", "click register_name_button", "type Bob!! the_Great", "wait 0.6", "click register_ok_button");
-        Assert.Equal("Bob the", Text("name_txt"));
+        Assert.Equal("Bob the Denmark.jpg", Shown("register_panel", "name_txt", "choosed_flag"));
         Assert.Equal("Account.firstTimePvp(Bob the, 14)", ServerStandIn.Calls.Last());
-        World.Run("server prop player name Bob", "server event ChangeName Bob", "server event ChangeFlag 14", "server event onRegister", "wait 3");
+        World.Run("server prop player name Bob", "server event ChangeName Bob", "server event ChangeFlag 14", "frames 1");
+        Assert.Equal("Bob Denmark.jpg", Shown("main_id_info", "name_txt", "flag_icon"));
+        World.Run("server event onRegister", "wait 3");
         Assert.Equal("ri", Application.loadedLevelName);
-        Assert.Equal("Bob", MyEnvironment.GetInstance().Name);
-        Assert.Equal(14, MyEnvironment.GetInstance().Flag);
     }
 
     // Too short after the filter, and the untouched default name: each refused on screen, nothing sent.
@@ -83,7 +91,7 @@ public class PvpTests
         World.Run("click pvp", "wait 0.6", "click register_ok_button");
         Assert.Equal("name is wrong.", Text("pop_text"));
         World.Run("wait 0.6", "click register_name_button", "type A!?", "wait 0.6", "click register_ok_button");
-        Assert.Equal("A", World.Find("register_panel").transform.Find("name_txt").GetComponent<UILabel>().text);
+        Assert.Equal("A", Shown("register_panel", "name_txt"));
         Assert.Equal("name is wrong.", Text("pop_text"));
         Assert.DoesNotContain(ServerStandIn.Calls, c => c.Contains("firstTimePvp"));
     }
@@ -93,38 +101,39 @@ public class PvpTests
     {
         EnterRi();
         World.Run("wait 10");
+        Assert.NotNull(GameController.instance.changjing);
         Assert.NotNull(World.Find("matching"));
         Assert.Equal(2, ServerStandIn.Calls.Count(c => c == "Avatar.paidui()"));
         Match();
-        World.Run("wait 6");
-        Assert.Equal(2, ServerStandIn.Calls.Count(c => c == "Avatar.paidui()"));
         Assert.Null(World.Find("matching"));
         Assert.Equal("HP:900/1000 05:00 2 1", Text("hp") + " " + Text("time") + " " + Text("tem1") + " " + Text("tem2"));
         World.Run("server prop 10 position [5,0,40]");
         Assert.Equal(new Vector3(5, 0, 40), World.Find("player_Foe1").transform.position);
 
-        ServerStandIn.Calls.Clear();
+        int queued = ServerStandIn.Calls.Count;
         World.Run("press shoot_fire_button", "wait 0.5", "release shoot_fire_button");
         World.Run("server entity Paodan 100 owner=10 position=[0,3,0] target=[0,0,-60] time=2", "wait 3");
         World.Run("server entity Box 200 type=2 position=[0,0,-60]", "wait 1");
         World.Run("drag shoot_scroll 300 0", "drag shoot_scroll 300 0", "drag shoot_scroll 300 0", "drag shoot_scroll 300 0");
         World.Run("press shoot_yulei_button", "wait 0.5", "release shoot_yulei_button");
         Assert.StartsWith("Avatar.shootTorpedo(", ServerStandIn.Calls.Last());
-        Assert.StartsWith("Avatar.Fire(", ServerStandIn.Calls[0]);
+        Assert.StartsWith("Avatar.Fire(", ServerStandIn.Calls[queued]);
         Assert.Contains(ServerStandIn.Calls, c => c.StartsWith("Avatar.PaodanBoom(100, ") && c.EndsWith(", 7)"));
         Assert.Contains("Avatar.eatBox(200)", ServerStandIn.Calls);
+        World.Run("server event onFire 7 2");
+        Assert.True(GameController.instance.ship.paokong.paotas[1].transform.Find("paokoupenhuo(Clone)").gameObject.active);
 
         World.Run("server event addHP 10 120", "wait 0.3");
         Assert.Equal("120", Text("hp_text(Clone)"));
-        World.Run("server event onKilled 10 7", "server event KilledBy Foe1", "server prop 7 hp 0", "server event MVPGET 10", "wait 0.5");
+        World.Run("server event onKilled 10 7", "server event KilledBy Foe1", "server prop 7 hp 0", "server prop 10 kills 1", "server event MVPGET 10", "wait 0.5");
         Assert.Equal("killed by [ff0000]Foe1[-]", Text("killed_by_txt"));
         Assert.Equal("[D2691E]Foe1       [-]killed[00F5FF]         Me[-]", Text("item(Clone)"));
         World.Run("server prop 7 hp 1000", "wait 0.5");
         Assert.Null(World.Find("die"));
         World.Run("click shoot_info_button");
-        Transform foe = World.Find("player_item_4").transform;
-        Assert.Equal("Foe1", foe.Find("playername").GetComponent<UILabel>().text);
-        Assert.Equal(1f, foe.Find("mvp_icon").GetComponent<UISprite>().alpha);
+        Assert.Equal("Foe1 1", Shown("player_item_4", "playername", "killcount"));
+        Assert.Equal(1f, World.Find("player_item_4").transform.Find("mvp_icon").GetComponent<UISprite>().alpha);
+        Assert.Equal(2, ServerStandIn.Calls.Count(c => c == "Avatar.paidui()"));
     }
 
     [Fact]
@@ -133,7 +142,7 @@ public class PvpTests
         EnterRi();
         Match();
         World.Run("server event onGameOver {win:1,mvp:1,pvp_score:25,cash:500,damage:1200,kills:2,hit_time:14,death:1}", "wait 0.5");
-        Assert.NotNull(World.Find("player_item_1"));
+        Assert.Equal("Me", Shown("player_item_1", "playername"));
         World.Run("server player 1", "server prop 1 pvp_score 825", "wait 0.6", "click info_back", "wait 4");
         Assert.NotNull(World.Find("winlose_logo_win"));
         Assert.Null(World.Find("winlose_logo_lose"));
@@ -162,24 +171,20 @@ public class PvpTests
         World.Run("server event PvpScore 800");
         Assert.Equal("bg_rank_icon02", Sprite("rank_icon"));
         World.Run("click Rank", "wait 0.5", "server event rankRefresh1 21 Ann 3200 5", "server event rankRefresh2 22 Cid 2900 9",
-            "server event rankClose2", "server event rankRefresh2 22 Cid 2900 9", "server event rankClose3", "server event MyRank 12",
-            "server event onGetNextTime 200000");
-        Transform row = World.Find("rank_item_001").transform;
-        Assert.Equal("1 Ann 3200 Belgium.jpg", Text("num_txt") == null ? "" : row.Find("num_txt").GetComponent<UILabel>().text + " "
-            + row.Find("name_txt").GetComponent<UILabel>().text + " " + row.Find("pvp_score_txt").GetComponent<UILabel>().text + " "
-            + row.Find("rank_flag_icon").GetComponent<UISprite>().spriteName);
-        Assert.Equal("12 2d 7h 500", World.Find("my_rank").transform.Find("num_txt").GetComponent<UILabel>().text + " "
-            + Text("rank_time_txt") + " " + Text("reward_count_txt"));
+            "server event rankRefresh3 23 Dan 2000 1", "server event rankClose3", "server event MyRank 12", "server event onGetNextTime 200000");
+        Assert.Equal("1 Ann 3200 Belgium.jpg", Shown("rank_item_001", "num_txt", "name_txt", "pvp_score_txt", "rank_flag_icon"));
+        Assert.Equal("3 Player 0 flag0", Shown("rank_item_003", "num_txt", "name_txt", "pvp_score_txt", "rank_flag_icon"));
+        Assert.Equal("12 Bob 800", Shown("my_rank", "num_txt", "name_txt", "pvp_score_txt"));
+        Assert.Equal("2d 7h 500", Text("rank_time_txt") + " " + Text("reward_count_txt"));
 
+        string[] career = { "name_txt", "pvp_score_txt", "accuracy_txt", "flag_icon" };
         World.Run("click rank_item_002", "server event OthersInfo {season:5,win_season:2,death:7,max_damage:4000,mvp_time:3,pvp_score:2900,"
             + "kills:25,hit_time:50,shoot_time:100,damage:12000,flag:9,name:Cid,last_ship:ship_bb_02}", "server event juhua false", "wait 0.5");
-        Transform others = World.Find("others_info_panel").transform;
-        Assert.Equal("Cid 2900/3000 50%", others.Find("name_txt").GetComponent<UILabel>().text + " "
-            + others.Find("pvp_score_txt").GetComponent<UILabel>().text + " " + others.Find("accuracy_txt").GetComponent<UILabel>().text);
+        Assert.Equal("Cid 2900/3000 50% Canada.jpg", Shown("others_info_panel", career));
         World.Run("click others_info_panel_back", "wait 0.6", "click rank_item_001", "server event OthersInfo {season:8,win_season:4,death:9,"
             + "max_damage:5000,mvp_time:6,pvp_score:3200,kills:40,hit_time:80,shoot_time:160,damage:20000,flag:5,name:Ann,last_ship:ship_ca_02}",
             "server event juhua false", "wait 0.5");
-        Assert.Equal("Ann", others.Find("name_txt").GetComponent<UILabel>().text);
+        Assert.Equal("Ann 3200/9999 50% Belgium.jpg", Shown("others_info_panel", career));
         Assert.Equal(new[] { "Account.reqRankList()", "Account.getPlayerInfo(22)", "Account.getPlayerInfo(21)" }, ServerStandIn.Calls);
 
         World.Run("click others_info_panel_back", "wait 0.6", "click rank_panel_back", "wait 0.6", "click Rank", "wait 0.6");
@@ -196,9 +201,7 @@ public class PvpTests
             "shoot_time 120", "damage 9000", "last_ship ship_dd_01" })
             World.Run("server prop player " + p);
         World.Run("click Info", "wait 0.5");
-        Transform info = World.Find("info_panel").transform;
-        Assert.Equal("Bob 25% 2250 800/999", string.Join(" ", new[] { "name_txt", "accuracy_txt", "average_damage_txt", "pvp_score_txt" }
-            .Select(n => info.Find(n).GetComponent<UILabel>().text)));
+        Assert.Equal("Bob 25% 2250 800/999", Shown("info_panel", "name_txt", "accuracy_txt", "average_damage_txt", "pvp_score_txt"));
         World.Run("click info_panel_back", "wait 0.6", "server event onGetRankBonus 500 2", "wait 0.5");
         Assert.Equal("You got [ff5809][ Rank 3 ][-] in this season. x500", Text("info_txt") + " " + Text("cash_txt"));
         World.Run("click rank_bonus_panel_back", "wait 1");
