@@ -7,42 +7,8 @@ public class NGUIVideoReward : MonoBehaviour {
 
     public UILabel info_txt;
 
-    bool is_init;
-
-    private void find(Transform t)
-    {
-        if (is_init)
-        {
-            return;
-        }
-
-        for (int i = 0; i < t.GetChildCount(); i++)
-        {
-            find(t.GetChild(i));
-        }
-
-        if (t.name.Contains("info_txt"))
-        {
-            info_txt = t.GetComponent<UILabel>();
-        }
-
-        if (t.name.Contains("cash_icon"))
-        {
-            cash_icon = t.GetComponent<UISprite>();
-        }
-    }
-
-    void Awake()
-    {
-        find(this.transform);
-        is_init = true;
-    }
-
     public void On(int type)
     {
-        find(this.transform);
-        is_init = true;
-
         if (type == (int)VideoType.qian)
         {
             cash_icon.spriteName = "yinbi03";

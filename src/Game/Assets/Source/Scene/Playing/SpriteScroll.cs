@@ -38,10 +38,15 @@ public class SpriteScroll : MonoBehaviour {
     {
         num = target_num = n;
         now_num = n;
-        pic.fillAmount = n;
+        show(n);
         time = 0;
     }
 	
+    protected virtual void show(float n)
+    {
+        pic.fillAmount = n;
+    }
+
 	// Update is called once per frame
 	void Update () {
         if (time > 0)
@@ -51,12 +56,12 @@ public class SpriteScroll : MonoBehaviour {
             {
                 time = 0;
                 now_num = num = target_num;
-                pic.fillAmount = num;
+                show(num);
             }
             else
             {
                 now_num = Mathf.Lerp(num, target_num, (interval - time) / interval);
-                pic.fillAmount = now_num;
+                show(now_num);
             }
         }
 	}
