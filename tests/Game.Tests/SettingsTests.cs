@@ -28,14 +28,15 @@ public class SettingsTests
         Assert.NotNull(World.Find("notice_off"));
     }
 
-    // Each switch shows what was saved (not the group's first switch), and sound stays off from the start.
+    // Each switch shows what was saved (not the group's first switch), and sound stays off from the start;
+    // also when another panel closed the settings panel before it was first opened.
     [Fact]
     public void SwitchesShowTheSavedStateAfterARestart()
     {
         string dir = World.Start();
         World.Run("wait 5", "click Settings", "click sound_on", "click notice_on");
         World.Restart(dir);
-        World.Run("wait 5", "click Settings", "frames 1");
+        World.Run("wait 5", "click Shop_1", "wait 1", "key Escape", "wait 1", "click Settings", "frames 1");
         Assert.NotNull(World.Find("sound_off"));
         Assert.Null(World.Find("sound_on"));
         Assert.NotNull(World.Find("notice_off"));
