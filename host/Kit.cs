@@ -63,7 +63,7 @@ public static class Kit
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
-                if (f.IsNotSerialized || f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null) continue;
                 Type ft = f.FieldType;
                 if (ft == typeof(string)) f.SetValue(c, "");
                 else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
