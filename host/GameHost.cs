@@ -29,8 +29,8 @@ public static class GameHost
                 case "frames": Player.Frames(int.Parse(a[1])); return "";
                 case "wait": Player.Wait(F(a[1])); return "";
                 case "click": return Click(Need(a[1]));
-                case "press": Need(a[1]).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); Player.Frame(); return "";
-                case "release": Need(a[1]).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver); Player.Frame(); return "";
+                case "press":
+                case "release": Need(a[1]).SendMessage("OnPress", a[0] == "press", SendMessageOptions.DontRequireReceiver); Player.Frame(); return "";
                 case "drag": return Drag(Need(a[1]), new Vector2(F(a[2]), F(a[3])));
                 case "pinch": Finger("OnPinch", new PinchGesture { Delta = F(a[1]) }); Player.Frame(); return "";
                 case "key": Input.PressKey(Key(a[1])); Player.Frame(); return "";
@@ -72,14 +72,16 @@ public static class GameHost
     // A tap as NGUI delivers it (OnClick to the object's scripts and its UIEventListener; a disabled button takes none), and as FingerGestures sees a finger.
     static string Click(GameObject go)
     {
-        if (go.GetComponent<UIButton>() != null && !go.GetComponent<UIButton>().isEnabled) return "disabled: " + go.name;
+        UIButton button = go.GetComponent<UIButton>();
+        if (button != null && !button.isEnabled) return "disabled: " + go.name;
         Vector2 pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
-        Finger("OnFingerDown", new FingerDownEvent { Finger = new FingerGestures.Finger { Index = 0 }, Position = pos });
+        FingerGestures.Finger f = new FingerGestures.Finger { Index = 0 };
+        Finger("OnFingerDown", new FingerDownEvent { Finger = f, Position = pos });
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         Finger("OnTap", new TapGesture { Position = pos });
-        Finger("OnFingerUp", new FingerUpEvent { Finger = new FingerGestures.Finger { Index = 0 }, Position = pos });
+        Finger("OnFingerUp", new FingerUpEvent { Finger = f, Position = pos });
         Player.Frame();
         return "";
     }
@@ -155,13 +157,13 @@ public static class GameHost
             case "login": KBEngine.ServerStandIn.Login(); break;
             case "prop": KBEngine.ServerStandIn.SetProp(a[1], a[2], string.Join(" ", a.Skip(3))); break;
             case "entity":
-                Dictionary<string, object> props = new Dictionary<string, object>();
+                Dictionary<string, string> props = new Dictionary<string, string>();
                 foreach (string kv in a.Skip(3)) props[kv.Substring(0, kv.IndexOf('='))] = kv.Substring(kv.IndexOf('=') + 1);
                 KBEngine.ServerStandIn.CreateEntity(a[1], int.Parse(a[2]), props);
                 break;
             case "player": KBEngine.ServerStandIn.SetPlayer(int.Parse(a[1])); break;
             case "destroy": KBEngine.ServerStandIn.DestroyEntity(int.Parse(a[1])); break;
-            case "event": KBEngine.ServerStandIn.FireEvent(a[1], a.Skip(2).ToArray<object>()); break;
+            case "event": KBEngine.ServerStandIn.FireEvent(a[1], a.Skip(2).ToArray()); break;
             case "calls": return string.Join("\n", KBEngine.ServerStandIn.Calls);
             default: return "unknown server command: " + a[0];
         }

@@ -1,6 +1,5 @@
 // What a scene or prefab file would hold: objects named as the scripts look them up, with their fields serialized.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -34,17 +33,6 @@ public static class Kit
         T c = go.AddComponent<T>();
         Fill(c);
         return c;
-    }
-
-    // Children named after their path under parent, e.g. "panels/shop/list".
-    public static GameObject Path(GameObject parent, string path)
-    {
-        foreach (string part in path.Split('/'))
-        {
-            Transform t = parent.transform.Find(part);
-            parent = t != null ? t.gameObject : Obj(part, parent);
-        }
-        return parent;
     }
 
     // Activates the scene's roots: Awake and OnEnable run as when Unity loads a scene.

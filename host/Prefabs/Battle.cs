@@ -69,13 +69,6 @@ public static partial class Prefabs
         return g;
     }
 
-    static GameObject At(string name, GameObject parent, Vector3 local)
-    {
-        GameObject g = Kit.Obj(name, parent);
-        g.transform.localPosition = local;
-        return g;
-    }
-
     // A map: the player's start, the enemies' and shore turrets' spawn points over the sea, and the map's edge.
     static GameObject Map(int num)
     {

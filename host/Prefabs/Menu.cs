@@ -10,12 +10,7 @@ public static partial class Prefabs
             GameObject g = new GameObject("Ship_Show");
             ShipShow s = g.AddComponent<ShipShow>();
             s.cams = new Transform[5];
-            for (int i = 0; i < 5; i++)
-            {
-                s.cams[i] = new GameObject("cam_" + i).transform;
-                s.cams[i].parent = g.transform;
-                s.cams[i].localPosition = new Vector3(i % 2 == 0 ? -8 : 8, 3, i * 4 - 8);
-            }
+            for (int i = 0; i < 5; i++) s.cams[i] = At("cam_" + i, g, new Vector3(i % 2 == 0 ? -8 : 8, 3, i * 4 - 8)).transform;
             CapsuleCollider hull = g.AddComponent<CapsuleCollider>();
             hull.direction = 2;
             hull.radius = 2;

@@ -13,15 +13,9 @@ public static partial class Scenes
     public static GameController Battle(bool ai, bool freshman)
     {
         // The camera rig comes first: its LateUpdate reads a drag before the HUD's clears it.
-        GameObject rig = Kit.Root("CameraController");
-        CameraController ca = rig.AddComponent<CameraController>();
-        GameObject cam = Kit.Obj("Main Camera", rig);
-        cam.tag = "MainCamera";
-        cam.transform.localPosition = new Vector3(0, 6, -12);
-        ca.c = cam.AddComponent<Camera>();
-        cam.AddComponent<cameraShake>();
-        cam.AddComponent<AudioListener>();
-        ca.cm = cam.transform;
+        CameraController ca = CameraRig();
+        ca.cm.gameObject.AddComponent<cameraShake>();
+        ca.cm.gameObject.AddComponent<AudioListener>();
 
         // The HUD, away from the sea so that its colliders meet no ship.
         GameObject root = Kit.Root("UI Root");
@@ -39,13 +33,13 @@ public static partial class Scenes
         ui.tem1 = Label("tem1", ui.playerInfo, "0");
         ui.tem2 = Label("tem2", ui.playerInfo, "0");
         ui.alone_target = Kit.Obj("alone_target", hud);
-        ui.alone_title = Label("alone_title", ui.alone_target, "");
-        ui.alone_txt = Label("alone_txt", ui.alone_target, "");
+        ui.alone_title = Label("alone_title", ui.alone_target);
+        ui.alone_txt = Label("alone_txt", ui.alone_target);
         ui.die = Kit.Obj("die", hud);
-        ui.killed_by_txt = Label("killed_by_txt", ui.die, "");
+        ui.killed_by_txt = Label("killed_by_txt", ui.die);
         ui.gear = Kit.Obj("gear", hud).AddComponent<UIAnchor>();
         ui.gear.gameObject.AddComponent<UISprite>();
-        ui.xuetiao = Kit.Obj("xuetiao", hud).AddComponent<UISprite>();
+        ui.xuetiao = Sprite("xuetiao", hud);
         ui.xuetiao.gameObject.AddComponent<SpriteScroll>();
         ui.kills_txt = Label("kills_txt", hud, "0").gameObject.AddComponent<NumScroll>();
         ui.damage_txt = Label("damage_txt", hud, "0").gameObject.AddComponent<NumScroll>();
@@ -58,7 +52,7 @@ public static partial class Scenes
         ui.sudu = Kit.Obj("buff_sudu", hud).AddComponent<Buff>();
         ui.border_alarm = Kit.Obj("border_alarm", hud).AddComponent<TimeToClose>();
         ui.border_alarm.gameObject.AddComponent<UISprite>();
-        Label("alarm_txt", ui.border_alarm.gameObject, "");
+        Label("alarm_txt", ui.border_alarm.gameObject);
         ui.Mission_complete = Label("Mission_complete", hud, "Mission complete").gameObject;
         ui.Mission_complete.AddComponent<TweenAlpha>();
         ui.Mission_failed = Label("Mission_failed", hud, "Mission failed").gameObject;
@@ -74,7 +68,7 @@ public static partial class Scenes
         ui.box_icon = Kit.Obj("box_icon", hud);
         ui.box_icon.AddComponent<UISprite>();
         ui.box_icon.AddComponent<UIAnchor>();
-        ui.hp_text = Label("hp_text", hud, "").gameObject;
+        ui.hp_text = Label("hp_text", hud).gameObject;
         ui.hp_text.AddComponent<hp>();
         ui.hp_text.AddComponent<UIAnchor>();
         ui.danji_xuetiao = HpBar("danji_xuetiao", hud, uc);
@@ -92,47 +86,43 @@ public static partial class Scenes
         ui.yulei.gameObject.AddComponent<UISprite>();
 
         // Controls: press/drag ones carry DragAndPress, every button NGUIClick, named as ButtonClick and onPress expect.
-        ui.shoot_panel = Kit.Obj("shoot_panel", hud);
-        Button("shoot_fire_button", ui.shoot_panel, true, false);
-        ui.yulei_button = Button("shoot_yulei_button", ui.shoot_panel, true, false);
-        Button("shoot_left_button", ui.shoot_panel, true, false);
-        Button("shoot_right_button", ui.shoot_panel, true, false);
-        Button("shoot_up_button", ui.shoot_panel, true, true).AddComponent<BoxCollider>().size = new Vector3(100, 60, 1);
-        Button("shoot_down_button", ui.shoot_panel, true, true).AddComponent<BoxCollider>().size = new Vector3(100, 60, 1);
-        Button("shoot_scroll", ui.shoot_panel, true, true);
-        Button("shoot_aim_button", ui.shoot_panel);
-        Button("shoot_setting_icon", ui.shoot_panel);
-        ui.info_button = Button("shoot_info_button", ui.shoot_panel);
+        ui.shoot_panel = ShootPanel(hud);
+        ui.yulei_button = HudButton("shoot_yulei_button", ui.shoot_panel, true, false);
+        HudButton("shoot_aim_button", ui.shoot_panel);
+        HudButton("shoot_setting_icon", ui.shoot_panel);
+        ui.info_button = HudButton("shoot_info_button", ui.shoot_panel);
         ui.aim_panel = Kit.Obj("aim_panel", hud);
         ui.setting_panel = Kit.Obj("setting_panel", hud);
-        Button("help", ui.setting_panel);
-        Button("quit", ui.setting_panel);
-        Button("setting_back", ui.setting_panel);
-        BattleSettings(ui);
+        HudButton("help", ui.setting_panel);
+        HudButton("quit", ui.setting_panel);
+        HudButton("setting_back", ui.setting_panel);
+        // SettingPanel shows the ad; the settings are the menu's.
+        Kit.Add<SettingPanel>(ui.setting_panel).ui = ui;
+        SettingsContents(ui.setting_panel);
         // Help: the PVP info page and the torpedo page open only when they apply (NotShow keeps them shut).
         ui.help_panel = Kit.Obj("help_panel", hud);
-        Button("help_back", ui.help_panel);
+        HudButton("help_back", ui.help_panel);
         GameObject pages = Kit.Obj("pages", ui.help_panel);
         pages.AddComponent<NotShow>();
         ui.info_help = Kit.Obj("info_help", pages);
         ui.yulei_help = Kit.Obj("yulei_help", pages);
         ui.quit_panel = Kit.Obj("quit_panel", hud);
-        Button("quit_yes", ui.quit_panel);
-        Button("quit_back", ui.quit_panel);
+        HudButton("quit_yes", ui.quit_panel);
+        HudButton("quit_back", ui.quit_panel);
         ui.rate_panel = Kit.Obj("rate_panel", hud);
-        Button("rate_button", ui.rate_panel);
-        Button("back", ui.rate_panel);
+        HudButton("rate_button", ui.rate_panel);
+        HudButton("back", ui.rate_panel);
         ui.info_panel = Kit.Obj("info_panel", hud);
-        Button("info_back", ui.info_panel);
+        HudButton("info_back", ui.info_panel);
 
         // The mission briefing: the game waits on it until the player goes on.
         ui.mission_info = Kit.Obj("mission_info", hud);
         ui.mission_info.AddComponent<NGUIMissionInfo>();
-        foreach (string n in new[] { "level_num_txt", "level_info_txt", "match_5_name_txt" }) Label(n, ui.mission_info, "");
+        Labels(ui.mission_info, "level_num_txt", "level_info_txt", "match_5_name_txt");
         foreach (string n in new[] { "ship_type_ca", "ship_type_bb", "ship_type_dd" }) Kit.Obj(n, ui.mission_info);
-        Kit.Obj("ship_icon", ui.mission_info).AddComponent<UISprite>();
+        Sprite("ship_icon", ui.mission_info);
         for (int i = 1; i <= 6; i++) Kit.Obj("ship_lv_" + i, ui.mission_info);
-        Button("mission_back", ui.mission_info);
+        HudButton("mission_back", ui.mission_info);
         Kit.Fill(ui);
 
         GameObject gc = Kit.Root("GameController");
@@ -146,17 +136,36 @@ public static partial class Scenes
         return game;
     }
 
-    static UILabel Label(string name, GameObject parent, string text)
+    // The main camera on its rig (CameraController), as both battle scenes hold it.
+    static CameraController CameraRig()
     {
-        UILabel l = Kit.Obj(name, parent).AddComponent<UILabel>();
-        l.text = text;
-        return l;
+        GameObject rig = Kit.Root("CameraController");
+        CameraController ca = rig.AddComponent<CameraController>();
+        GameObject cam = Kit.Obj("Main Camera", rig);
+        cam.tag = "MainCamera";
+        cam.transform.localPosition = new Vector3(0, 6, -12);
+        ca.c = cam.AddComponent<Camera>();
+        ca.cm = cam.transform;
+        return ca;
     }
 
-    static GameObject Button(string name, GameObject parent, bool press = false, bool drag = false)
+    // The steering and fire controls both battle scenes share.
+    static GameObject ShootPanel(GameObject hud)
     {
-        GameObject b = Kit.Obj(name, parent);
-        Kit.Add<NGUIClick>(b);
+        GameObject panel = Kit.Obj("shoot_panel", hud);
+        HudButton("shoot_fire_button", panel, true, false);
+        HudButton("shoot_left_button", panel, true, false);
+        HudButton("shoot_right_button", panel, true, false);
+        HudButton("shoot_up_button", panel, true, true).AddComponent<BoxCollider>().size = new Vector3(100, 60, 1);
+        HudButton("shoot_down_button", panel, true, true).AddComponent<BoxCollider>().size = new Vector3(100, 60, 1);
+        HudButton("shoot_scroll", panel, true, true);
+        return panel;
+    }
+
+    // A HUD button: a sprite, and DragAndPress when PlayingButton listens to its presses or drags.
+    static GameObject HudButton(string name, GameObject parent, bool press = false, bool drag = false)
+    {
+        GameObject b = Button(name, parent);
         b.AddComponent<UISprite>();
         if (press || drag)
         {
@@ -169,7 +178,7 @@ public static partial class Scenes
 
     static GameObject Feedback<T>(string name, GameObject parent) where T : MonoBehaviour
     {
-        GameObject g = Label(name, parent, "").gameObject;
+        GameObject g = Label(name, parent).gameObject;
         g.AddComponent<TweenAlpha>();
         g.AddComponent<T>();
         return g;
@@ -182,8 +191,8 @@ public static partial class Scenes
         g.AddComponent<UIAnchor>();
         NGUIXuetiaoItem item = Kit.Add<NGUIXuetiaoItem>(g);
         item.uc = uc;
-        Label("name", g, "");
-        Kit.Obj("xuetiao", g).AddComponent<UISprite>();
+        Label("name", g);
+        Sprite("xuetiao", g);
         return g;
     }
 }

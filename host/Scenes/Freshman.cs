@@ -19,7 +19,7 @@ public static partial class Scenes
         game.sp1 = SceneShip(2, "target", new Vector3(7, 0, 75), 90, true, 1);
         game.sp1.gameObject.active = false;
         game.tu = new GameObject[7];
-        for (int i = 0; i < game.tu.Length; i++) game.tu[i] = Kit.Obj("tu_" + i, game.ui.gameObject).AddComponent<UISprite>().gameObject;
+        for (int i = 0; i < game.tu.Length; i++) game.tu[i] = Sprite("tu_" + i, game.ui.gameObject).gameObject;
         Kit.Add<NGUIClick>(game.skip).gameObject.AddComponent<UISprite>();
         Changjing cj = Kit.Add<Changjing>(Kit.Root("Changjing"));
         cj.map_size = 120;

@@ -24,12 +24,12 @@ public static partial class Scenes
         SoundManager();
         if (low)
         {
-            MenuButton("mission_start_button", mb.main_panel);
+            Button("mission_start_button", mb.main_panel);
             Kit.Done();
             return;
         }
         mb.loading_panel = Kit.Obj("loading_panel", root);
-        MenuLabel(mb.loading_panel, "loading_txt", "Loading...");
+        Label("loading_txt", mb.loading_panel, "Loading...");
         mb.pop_text = MenuPopText(root);
         MenuMain(mb);
         mb.button = MenuShipItem(root);
@@ -39,54 +39,36 @@ public static partial class Scenes
         mb.daily_panel = MenuDaily(root);
         mb.shop_1_panel = MenuShop1(root);
         mb.shop_2_panel = MenuShop2(root);
-        mb.upgrade_panel = MenuUpgrade(root);
+        mb.upgrade_panel = MenuPanel(root, "upgrade_panel", UpgradeContents);
         mb.recharge_1_panel = MenuRecharge(root, 1);
         mb.recharge_2_panel = MenuRecharge(root, 2);
-        mb.slot_panel = MenuSlot(root);
-        mb.limited_panel = MenuLimited(root);
-        mb.settings_panel = MenuSettings(root);
-        mb.video_reward_panel = MenuVideoReward(root);
+        mb.slot_panel = MenuPanel(root, "slot_panel", MenuSlot);
+        mb.limited_panel = MenuPanel(root, "limited_panel", p => { Kit.Add<NGUILimitedPanel>(p); Button("limited_buy", p); });
+        mb.settings_panel = MenuPanel(root, "settings_panel", SettingsContents);
+        mb.video_reward_panel = MenuPanel(root, "video_reward_panel", p => Kit.Add<NGUIVideoReward>(p));
         mb.pvp_unlock_panel = MenuPanel(root, "pvp_unlock_panel");
-        mb.statement_panel = MenuStatement(root);
+        mb.statement_panel = MenuPanel(root, "statement_panel", PvpStatement);
         mb.alone_panel = MenuAlone(root);
-        mb.info_panel = MenuInfo(root);
-        mb.others_info_panel = MenuOthersInfo(root);
-        mb.rank_panel = MenuRank(root);
+        mb.info_panel = MenuPanel(root, "info_panel", PvpCareer<NGUIInfoPanel>);
+        mb.others_info_panel = MenuPanel(root, "others_info_panel", PvpCareer<NGUIOthersInfoPanel>);
+        mb.rank_panel = MenuPanel(root, "rank_panel", PvpRank);
         mb.rank_dialog_1 = MenuPanel(root, "rank_dialog_1_panel");
         mb.rank_dialog_2 = MenuPanel(root, "rank_dialog_2_panel");
-        mb.register_panel = MenuRegister(root);
-        mb.rank_bonus_panel = MenuRankBonus(root);
+        mb.register_panel = MenuPanel(root, "register_panel", PvpRegister);
+        mb.rank_bonus_panel = MenuPanel(root, "rank_bonus_panel", p => Kit.Add<NGUIRankBonusPanel>(p));
         MenuHangar(mb, uc.GetComponent<Camera>());
         Kit.Add<AndroidReceiver>(Kit.Root("AndroidReceiver"));
         Kit.Fill(mb);
         Kit.Done();
     }
 
-    static GameObject MenuButton(string name, GameObject parent)
-    {
-        GameObject go = Kit.Obj(name, parent);
-        Kit.Add<NGUIClick>(go);
-        return go;
-    }
-
-    static UILabel MenuLabel(GameObject parent, string name, string text = "")
-    {
-        UILabel l = Kit.Obj(name, parent).AddComponent<UILabel>();
-        l.text = text;
-        return l;
-    }
-
-    static UISprite MenuSprite(GameObject parent, string name)
-    {
-        return Kit.Obj(name, parent).AddComponent<UISprite>();
-    }
-
-    // A panel as the scene holds it: inactive until MainButton shows it, with its back button.
-    static GameObject MenuPanel(GameObject root, string name)
+    // A panel as the scene holds it: inactive until MainButton shows it, with its back button and its contents.
+    static GameObject MenuPanel(GameObject root, string name, System.Action<GameObject> contents = null)
     {
         GameObject p = Kit.Obj(name, root);
-        MenuButton(name + "_back", p);
+        Button(name + "_back", p);
         p.active = false;
+        if (contents != null) contents(p);
         return p;
     }
 
@@ -95,19 +77,19 @@ public static partial class Scenes
     {
         GameObject r = Kit.Obj("resource", root);
         GameObject id = Kit.Obj("main_id_info", r);
-        MenuLabel(id, "name_txt");
-        MenuSprite(id, "flag_icon");
-        MenuSprite(id, "rank_icon");
-        MenuButton("Info", id);
-        MenuLabel(r, "money1_txt").gameObject.AddComponent<NumScroll>();
-        MenuLabel(r, "money2_txt").gameObject.AddComponent<NumScroll>();
-        MenuSprite(r, "energy_count");
-        MenuSprite(r, "signal_icon");
-        MenuButton("Recharge_2", r);
-        MenuButton("Recharge_1", r);
-        MenuButton("BuySlot", r);
-        MenuButton("Settings", Kit.Obj("setting", r));
-        MenuButton("back_button", r);
+        Label("name_txt", id);
+        Sprite("flag_icon", id);
+        Sprite("rank_icon", id);
+        Button("Info", id);
+        Label("money1_txt", r).gameObject.AddComponent<NumScroll>();
+        Label("money2_txt", r).gameObject.AddComponent<NumScroll>();
+        Sprite("energy_count", r);
+        Sprite("signal_icon", r);
+        Button("Recharge_2", r);
+        Button("Recharge_1", r);
+        Button("BuySlot", r);
+        Button("Settings", Kit.Obj("setting", r));
+        Button("back_button", r);
         return r.AddComponent<NGUIResourcesTitle>();
     }
 
@@ -127,24 +109,24 @@ public static partial class Scenes
     {
         GameObject main = mb.main_panel;
         GameObject info = Kit.Obj("main_ship_info", main);
-        MenuLabel(info, "main_ship_name_txt");
+        Label("main_ship_name_txt", info);
         GameObject types = Kit.Obj("types", info);
         types.AddComponent<NotShow>();
-        foreach (string t in new[] { "ca", "dd", "bb" }) MenuSprite(types, "main_ship_type_" + t);
+        foreach (string t in new[] { "ca", "dd", "bb" }) Sprite("main_ship_type_" + t, types);
         info.AddComponent<NGUIShipInfo>();
         GameObject buttons = Kit.Obj("main_buttons", main);
-        foreach (string b in new[] { "level", "Shop_1", "Upgrade", "Rank", "pvp", "ship_info" }) MenuButton(b, buttons);
-        MenuSprite(buttons.transform.Find("level").gameObject, "freshman_battle").gameObject.AddComponent<NGUIFreshmanBattle>();
-        MenuSprite(buttons.transform.Find("Upgrade").gameObject, "freshman_upgrade").gameObject.AddComponent<NGUIFreshmanUpgrade>();
+        foreach (string b in new[] { "level", "Shop_1", "Upgrade", "Rank", "pvp", "ship_info" }) Button(b, buttons);
+        Sprite("freshman_battle", buttons.transform.Find("level").gameObject).gameObject.AddComponent<NGUIFreshmanBattle>();
+        Sprite("freshman_upgrade", buttons.transform.Find("Upgrade").gameObject).gameObject.AddComponent<NGUIFreshmanUpgrade>();
         buttons.AddComponent<MoveShow>();
-        MenuButton("move", main);
+        Button("move", main);
         GameObject lists = Kit.Obj("ship_lists", main);
         lists.AddComponent<UIAnchor>();
         lists.AddComponent<TweenAnchor>().enabled = false;
         lists.AddComponent<NGUIMove>();
         foreach (string t in new[] { "all", "ca", "dd", "bb" })
         {
-            GameObject tab = MenuButton("list_" + t, lists);
+            GameObject tab = Button("list_" + t, lists);
             UIImageButton ib = tab.AddComponent<UIImageButton>();
             ib.target = tab.AddComponent<UISprite>();
             ib.target.spriteName = ib.normalSprite = (t == "all" ? "guangxiao_" : "filter_") + t;
@@ -162,15 +144,15 @@ public static partial class Scenes
     // The owned-ship list item that MainButton clones into the lists; NotShow leaves its children to NGUIShipItem.
     static GameObject MenuShipItem(GameObject root)
     {
-        GameObject item = MenuButton("button", root);
+        GameObject item = Button("button", root);
         item.AddComponent<UISprite>();
         item.AddComponent<UIDragScrollView>();
         item.AddComponent<NotShow>();
         NGUIShipItem s = item.AddComponent<NGUIShipItem>();
         s.always_show = Kit.Obj("always_show", item);
-        MenuSprite(s.always_show, "main_ship_icon");
-        s.chosed = MenuSprite(item, "main_chosed_bg").gameObject;
-        s.upgrade = MenuSprite(item, "upgrade").gameObject;
+        Sprite("main_ship_icon", s.always_show);
+        s.chosed = Sprite("main_chosed_bg", item).gameObject;
+        s.upgrade = Sprite("upgrade", item).gameObject;
         return item;
     }
 
@@ -183,16 +165,15 @@ public static partial class Scenes
         lp.right.name = "chapter_right";
         Kit.Add<NGUIClick>(lp.left.gameObject);
         Kit.Add<NGUIClick>(lp.right.gameObject);
-        for (int i = 1; i <= 4; i++) MenuButton("chapter_mission_" + i, p);
+        for (int i = 1; i <= 4; i++) Button("chapter_mission_" + i, p);
         GameObject card = Kit.Obj("mission_card", p);
-        foreach (string l in new[] { "shipinfo_title_txt", "mission_info_txt", "task1_txt", "task2_txt", "task3_txt", "money1_txt", "money2_txt" })
-            MenuLabel(card, l);
-        MenuSprite(card, "mission_ship_info");
+        Labels(card, "shipinfo_title_txt", "mission_info_txt", "task1_txt", "task2_txt", "task3_txt", "money1_txt", "money2_txt");
+        Sprite("mission_ship_info", card);
         GameObject marks = Kit.Obj("marks", card);
         marks.AddComponent<NotShow>();
-        for (int i = 1; i <= 3; i++) MenuSprite(marks, "level_star" + i + "_on");
-        MenuButton("change_ship", marks);
-        GameObject start = MenuButton("mission_start_button", card);
+        for (int i = 1; i <= 3; i++) Sprite("level_star" + i + "_on", marks);
+        Button("change_ship", marks);
+        GameObject start = Button("mission_start_button", card);
         start.AddComponent<UISprite>();
         start.AddComponent<UIButton>();
         card.AddComponent<NGUILevelRightPanel>();
@@ -212,8 +193,8 @@ public static partial class Scenes
     static GameObject MenuQuit(GameObject root)
     {
         GameObject p = Kit.Obj("quit_panel", root);
-        MenuButton("quit_yes", p);
-        MenuButton("quit_no", p);
+        Button("quit_yes", p);
+        Button("quit_no", p);
         p.active = false;
         return p;
     }
@@ -225,9 +206,9 @@ public static partial class Scenes
         for (int i = 1; i <= 7; i++)
         {
             Saber.Info.DailyReward d = Saber.Constant.MyEnvironment.GetInstance().getDailyReward(i);
-            MenuLabel(p, "day_" + i, d.name + " X" + (d.cash > 0 ? d.cash : d.buck));
+            Label("day_" + i, p, d.name + " X" + (d.cash > 0 ? d.cash : d.buck));
         }
-        MenuButton("daily_claim", p);
+        Button("daily_claim", p);
         return p;
     }
 
@@ -237,9 +218,9 @@ public static partial class Scenes
         GameObject p = MenuPanel(root, "shop_1_panel");
         foreach (string key in MainButton.ship_names)
         {
-            GameObject item = MenuButton(key, p);
+            GameObject item = Button(key, p);
             item.AddComponent<UISprite>();
-            MenuSprite(item, "owned");
+            Sprite("owned", item);
             item.AddComponent<NGUIShopItem>();
         }
         return p;
@@ -254,8 +235,8 @@ public static partial class Scenes
         GameObject bottom = Kit.Obj("shop_bottom", p);
         bottom.AddComponent<NotShow>();
         foreach (string n in new[] { "text1", "text2", "text3" }) Kit.Obj(n, bottom).active = false;
-        MenuLabel(MenuButton("jinbi_button", bottom), "jinbi_txt");
-        MenuLabel(MenuButton("yinbi_button", bottom), "yinbi_txt");
+        Label("jinbi_txt", Button("jinbi_button", bottom));
+        Label("yinbi_txt", Button("yinbi_button", bottom));
         bottom.AddComponent<NGUIShopBottomPanel>();
         ShopDetail(p);
         return p;
@@ -265,20 +246,12 @@ public static partial class Scenes
     static GameObject MenuShipTitle(GameObject parent, string name)
     {
         GameObject t = Kit.Obj(name, parent);
-        MenuLabel(t, "ship_name");
+        Label("ship_name", t);
         GameObject marks = Kit.Obj("marks", t);
         marks.AddComponent<NotShow>();
         foreach (string n in new[] { "ship_type_ca", "ship_type_bb", "ship_type_dd" }) Kit.Obj(n, marks).active = false;
         for (int i = 1; i <= 6; i++) Kit.Obj("ship_lv_" + i, marks).active = false;
         return t;
-    }
-
-    static GameObject MenuUpgrade(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "upgrade_panel");
-        MenuShipTitle(p, "upgrade_left").AddComponent<NGUIUpgradeLeftPanel>();
-        UpgradeContents(p);
-        return p;
     }
 
     // Recharge_1 sells diamond packs (buck01..06), Recharge_2 coin packs (coin1..6).
@@ -287,51 +260,19 @@ public static partial class Scenes
         GameObject p = MenuPanel(root, "recharge_" + n + "_panel");
         for (int i = 1; i <= 6; i++)
         {
-            GameObject item = MenuButton((n == 1 ? "buck0" : "coin") + i, p);
-            MenuLabel(item, "dollor_count_txt");
-            MenuLabel(item, "num_count_txt");
+            GameObject item = Button((n == 1 ? "buck0" : "coin") + i, p);
+            Label("dollor_count_txt", item);
+            Label("num_count_txt", item);
             item.AddComponent<NGUIPurchaseItem>().type = n == 1 ? RechargeType.BUCK : RechargeType.money_2;
         }
         return p;
     }
 
-    static GameObject MenuSlot(GameObject root)
+    static void MenuSlot(GameObject p)
     {
-        GameObject p = MenuPanel(root, "slot_panel");
-        MenuLabel(p, "price_txt");
-        MenuLabel(p, "time_txt");
+        Labels(p, "price_txt", "time_txt");
         p.AddComponent<NGUIButSlotPanel>();
-        SlotContents(p);
-        return p;
-    }
-
-    static GameObject MenuLimited(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "limited_panel");
-        Kit.Add<NGUILimitedPanel>(p);
-        LimitedContents(p);
-        return p;
-    }
-
-    static GameObject MenuSettings(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "settings_panel");
-        SettingsContents(p);
-        return p;
-    }
-
-    static GameObject MenuVideoReward(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "video_reward_panel");
-        Kit.Add<NGUIVideoReward>(p);
-        return p;
-    }
-
-    static GameObject MenuStatement(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "statement_panel");
-        PvpStatement(p);
-        return p;
+        Button("slot_buy", p);
     }
 
     // The campaign result: win/lose, stars, rewards and the three tasks.
@@ -342,52 +283,15 @@ public static partial class Scenes
         marks.AddComponent<NotShow>();
         foreach (string n in new[] { "level_star1_on", "level_star2_on", "level_star3_on", "winlose_logo_win", "winlose_logo_lose", "bottomline" })
             Kit.Obj(n, marks).active = false;
-        foreach (string n in new[] { "level_name", "task1_txt", "task2_txt", "task3_txt", "cash_count_txt", "diiamond_count_txt" }) MenuLabel(p, n);
+        Labels(p, "level_name", "task1_txt", "task2_txt", "task3_txt", "cash_count_txt", "diiamond_count_txt");
         NGUIAlonePanel a = Kit.Add<NGUIAlonePanel>(p);
         a.zhaxingxing = new UISprite[3];
         for (int i = 0; i < 3; i++)
         {
-            a.zhaxingxing[i] = MenuSprite(p, "zhaxingxing_" + (i + 1));
+            a.zhaxingxing[i] = Sprite("zhaxingxing_" + (i + 1), p);
             a.zhaxingxing[i].gameObject.AddComponent<TweenScale>().enabled = false;
         }
-        MenuButton("alone_next", p);
-        return p;
-    }
-
-    static GameObject MenuInfo(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "info_panel");
-        PvpInfo(p);
-        return p;
-    }
-
-    static GameObject MenuOthersInfo(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "others_info_panel");
-        PvpOthersInfo(p);
-        return p;
-    }
-
-    static GameObject MenuRank(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "rank_panel");
-        PvpRank(p);
-        MenuButton("rank_dialog_1", p);
-        MenuButton("rank_dialog_2", p);
-        return p;
-    }
-
-    static GameObject MenuRegister(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "register_panel");
-        PvpRegister(p);
-        return p;
-    }
-
-    static GameObject MenuRankBonus(GameObject root)
-    {
-        GameObject p = MenuPanel(root, "rank_bonus_panel");
-        PvpRankBonus(p);
+        Button("alone_next", p);
         return p;
     }
 
@@ -412,7 +316,7 @@ public static partial class Scenes
         ce.mat = new Material();
         TapView tap = Kit.Obj("tap_view", mb.gameObject).AddComponent<TapView>();
         tap.views = new GameObject[3];
-        for (int i = 0; i < 3; i++) tap.views[i] = MenuSprite(tap.gameObject, "view_" + i).gameObject;
+        for (int i = 0; i < 3; i++) tap.views[i] = Sprite("view_" + i, tap.gameObject).gameObject;
         FingerListenner f = mb.gameObject.AddComponent<FingerListenner>();
         f.cc = mb.cc;
         f.uiCamera = ui;

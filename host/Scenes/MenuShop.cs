@@ -1,4 +1,4 @@
-// The menu's shop, upgrade, energy and limited-offer panel contents that Menu.cs's panel methods add: stat bars, systems, price labels and buy buttons.
+// The menu's shop and upgrade panel contents that Menu.cs's panel methods add: stat bars, the ship title, systems and the upgrade button.
 using UnityEngine;
 
 public static partial class Scenes
@@ -7,20 +7,21 @@ public static partial class Scenes
     static void ShopDetail(GameObject panel)
     {
         GameObject right = Kit.Obj("shop_right", panel);
-        MenuLabel(right, "shipinfo_info_txt");
+        Label("shipinfo_info_txt", right);
         right.AddComponent<NGUIShipRightPanel>();
         foreach (PogressType t in System.Enum.GetValues(typeof(PogressType)))
         {
             GameObject bar = Kit.Obj("bar_" + t, panel);
             Kit.Obj("progress_1", bar).AddComponent<UIStretch>();
-            MenuLabel(bar, "num_txt");
+            Label("num_txt", bar);
             bar.AddComponent<NGUIShopPogressBar>().type = t;
         }
     }
 
-    // The four systems (NotShow leaves their max, chosed and arrow marks to NGUIUpgradeItem), the next step's level and price, the upgrade button.
+    // The ship title, the four systems (NotShow leaves their max, chosed and arrow marks to NGUIUpgradeItem), the next step's level and price, the upgrade button.
     static void UpgradeContents(GameObject panel)
     {
+        MenuShipTitle(panel, "upgrade_left").AddComponent<NGUIUpgradeLeftPanel>();
         string[] systems = { "weapon_system", "armor_system", "engine_system", "fire_control_system" };
         for (int i = 0; i < 4; i++)
         {
@@ -29,16 +30,6 @@ public static partial class Scenes
             Kit.Add<NGUIUpgradeItem>(item).num = i;
         }
         Kit.Add<NGUIUpgradePanelRight>(Kit.Obj("upgrade_right", panel));
-        MenuButton("upgrade_button", panel);
-    }
-
-    static void SlotContents(GameObject panel)
-    {
-        MenuButton("slot_buy", panel);
-    }
-
-    static void LimitedContents(GameObject panel)
-    {
-        MenuButton("limited_buy", panel);
+        Button("upgrade_button", panel);
     }
 }

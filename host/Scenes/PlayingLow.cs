@@ -5,26 +5,14 @@ public static partial class Scenes
 {
     static void PlayingLow()
     {
-        GameObject rig = Kit.Root("CameraController");
-        CameraController ca = rig.AddComponent<CameraController>();
-        GameObject cam = Kit.Obj("Main Camera", rig);
-        cam.tag = "MainCamera";
-        cam.transform.localPosition = new Vector3(0, 6, -12);
-        ca.c = cam.AddComponent<Camera>();
-        ca.cm = cam.transform;
+        CameraController ca = CameraRig();
 
         GameObject hud = Kit.Obj("Playing_Low", Kit.Root("UI Root"));
         hud.transform.parent.position = new Vector3(0, -1000, 0);
         NGUIPlayingLow ui = hud.AddComponent<NGUIPlayingLow>();
         ui.ca = ca;
         ui.gears = new[] { -0.3f, -0.1f, 0.1f, 0.3f };
-        GameObject panel = Kit.Obj("shoot_panel", hud);
-        Button("shoot_fire_button", panel, true, false);
-        Button("shoot_left_button", panel, true, false);
-        Button("shoot_right_button", panel, true, false);
-        Button("shoot_up_button", panel, true, true).AddComponent<BoxCollider>().size = new Vector3(100, 60, 1);
-        Button("shoot_down_button", panel, true, true).AddComponent<BoxCollider>().size = new Vector3(100, 60, 1);
-        Button("shoot_scroll", panel, true, true);
+        ShootPanel(hud);
         Kit.Fill(ui);
 
         GameController game = Kit.Add<GameController>(Kit.Root("GameController"));

@@ -1,5 +1,4 @@
 // The PVP battle scene ri: the battle builder with ai off, plus the matching panel, the scoreboard rows, the kill feed and the start countdown.
-using Saber.Constant;
 using UnityEngine;
 
 public static partial class Scenes
@@ -13,15 +12,15 @@ public static partial class Scenes
         NGUIMatchingPanel m = Kit.Add<NGUIMatchingPanel>(ui.matching);
         m.lvs = new GameObject[6];
         for (int i = 0; i < 6; i++) m.lvs[i] = Kit.Obj("ship_lv_" + (i + 1), ui.matching);
-        for (int i = 1; i <= 9; i++) Label("tip_" + i, m.tips.gameObject, MyEnvironment.GetInstance().getTips(i).text);
+        Tips(m.tips.gameObject);
 
         // The scoreboard (info_panel): my team's three rows, then the other team's.
         ui.players = new NGUIPlayerItem[6];
         for (int i = 0; i < 6; i++)
         {
             GameObject row = Kit.Obj("player_item_" + (i + 1), ui.info_panel);
-            foreach (string n in new[] { "shipname", "playername", "killcount", "deathcount" }) Label(n, row, "");
-            foreach (string n in new[] { "flag", "ship_icon", "mvp_icon" }) Kit.Obj(n, row).AddComponent<UISprite>();
+            Labels(row, "shipname", "playername", "killcount", "deathcount");
+            Sprites(row, "flag", "ship_icon", "mvp_icon");
             ui.players[i] = Kit.Add<NGUIPlayerItem>(row);
             ui.players[i].player_color = Color.yellow;
         }
@@ -29,7 +28,7 @@ public static partial class Scenes
         KillInfoList kills = Kit.Add<KillInfoList>(Kit.Obj("kill_info_list", hud));
         kills.item.AddComponent<UILabel>();
         kills.item.AddComponent<UIAnchor>();
-        GameObject count = Label("daojishi", hud, "").gameObject;
+        GameObject count = Label("daojishi", hud).gameObject;
         count.AddComponent<TweenAlpha>().enabled = false;
         count.AddComponent<daojishi>();
         Kit.Done();

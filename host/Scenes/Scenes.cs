@@ -19,10 +19,51 @@ public static partial class Scenes
     {
         GameObject root = Kit.Root("Loading");
         Loading loading = Kit.Add<Loading>(root);
-        for (int i = 1; i <= 9; i++)
-            Kit.Add<UILabel>(Kit.Obj("tip_" + i, loading.tips.gameObject)).text = MyEnvironment.GetInstance().getTips(i).text;
+        Tips(loading.tips.gameObject);
         Kit.Add<ClientApp>(Kit.Root("ClientApp"));
         Kit.Add<AndroidReceiver>(Kit.Root("AndroidReceiver"));
         Kit.Done();
+    }
+
+    // The scenes' sound object: `_AudioManager`, found by AudioManager.Instance; its Awake picks the scene's music.
+    static void SoundManager()
+    {
+        Kit.Add<AudioManager>(Kit.Root("_AudioManager"));
+    }
+
+    // The nine loading tips (Loading and the PVP matching panel).
+    static void Tips(GameObject parent)
+    {
+        for (int i = 1; i <= 9; i++) Label("tip_" + i, parent, MyEnvironment.GetInstance().getTips(i).text);
+    }
+
+    // A button: NGUIClick hands its taps to the scene's listener, which tells buttons apart by name.
+    static GameObject Button(string name, GameObject parent)
+    {
+        GameObject go = Kit.Obj(name, parent);
+        Kit.Add<NGUIClick>(go);
+        return go;
+    }
+
+    static UILabel Label(string name, GameObject parent, string text = "")
+    {
+        UILabel l = Kit.Obj(name, parent).AddComponent<UILabel>();
+        l.text = text;
+        return l;
+    }
+
+    static UISprite Sprite(string name, GameObject parent)
+    {
+        return Kit.Obj(name, parent).AddComponent<UISprite>();
+    }
+
+    static void Labels(GameObject parent, params string[] names)
+    {
+        foreach (string n in names) Label(n, parent);
+    }
+
+    static void Sprites(GameObject parent, params string[] names)
+    {
+        foreach (string n in names) Sprite(n, parent);
     }
 }

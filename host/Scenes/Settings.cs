@@ -23,11 +23,4 @@ public static partial class Scenes
         Kit.Add<BoxCollider>(Kit.Obj(name + "_off", go));
         Kit.Add<NGUIToggle>(go).type = type;
     }
-
-    // The battle's settings panel (its help, quit and back buttons are the HUD's): SettingPanel shows the ad, and the settings.
-    static void BattleSettings(PlayingButton ui)
-    {
-        Kit.Add<SettingPanel>(ui.setting_panel).ui = ui;
-        SettingsContents(ui.setting_panel);
-    }
 }

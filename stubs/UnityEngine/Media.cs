@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class AudioClip : Object { public float length { get; set; } = 1f; }
+    public class AudioClip : Object { public float length => 1f; }
 
     public class AudioListener : Behaviour { public static bool pause { get; set; } }
 
@@ -56,13 +56,12 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material sharedMaterial;
+        Material shared;
         [NonSerialized] bool own;
         public bool enabled { get; set; } = true;
         public Material material
         {
-            get { if (!own) { sharedMaterial = sharedMaterial == null ? new Material { name = "Default-Diffuse" } : sharedMaterial.Copy(); own = true; } return sharedMaterial; }
-            set { sharedMaterial = value; own = true; }
+            get { if (!own) { shared = shared == null ? new Material { name = "Default-Diffuse" } : shared.Copy(); own = true; } return shared; }
         }
     }
     public class MeshRenderer : Renderer { }
@@ -70,12 +69,11 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool enableEmission { get; set; } = true;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum FogMode { Linear = 1 }
     public sealed class RenderSettings : Object
     {
         public static Color ambientLight { get; set; }
@@ -95,25 +93,18 @@ namespace UnityEngine
         public static LightProbes lightProbes { get; set; }
     }
 
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient http = new HttpClient();
         readonly Task<byte[]> task;
         AssetBundle bundle;
-        public string url { get; }
         public WWW(string url)
         {
-            this.url = url;
             try { task = url.StartsWith("file://") ? Task.FromResult(File.ReadAllBytes(new Uri("file:///" + url.Substring(7).TrimStart('/')).LocalPath)) : http.GetByteArrayAsync(url); }
             catch (Exception e) { task = Task.FromException<byte[]>(e); }
         }
         public bool isDone => task.IsCompleted;
-        public float progress => isDone ? 1f : 0f;
-        public string error { get { try { task.Wait(); return null; } catch (Exception e) { return (e.InnerException ?? e).Message; } } }
-        public byte[] bytes => error == null ? task.Result : new byte[0];
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
-        public AssetBundle assetBundle => bundle ??= error == null ? new AssetBundle(text) : null;
-        public void Dispose() { }
+        public AssetBundle assetBundle { get { try { return bundle ??= new AssetBundle(System.Text.Encoding.UTF8.GetString(task.Result)); } catch (AggregateException) { return null; } } }
     }
 
     public sealed class AssetBundle : Object
@@ -137,10 +128,10 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
-        internal readonly string className;
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        readonly string className;
+        internal AndroidJavaObject(string className) { this.className = className; }
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(FieldType) == typeof(AndroidJavaObject))
@@ -164,7 +155,6 @@ namespace UnityEngine
             Debug.Log($"[android] {methodName}({string.Join(", ", args)})");
             if (methodName == "Exit" || methodName == "quit") Application.Quit();
         }
-        public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+    public enum HideFlags { DontSave = 4 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -73,14 +73,11 @@ namespace UnityEngine
         }
 
         public GameObject gameObject => this;
-        public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
-        public void SetActive(bool value)
+        public bool active
         {
-            if (activeSelfFlag == value) return;
-            activeSelfFlag = value;
-            Player.SyncTree(this);
+            get => activeInHierarchy;
+            set { if (activeSelfFlag == value) return; activeSelfFlag = value; Player.SyncTree(this); }
         }
         public void SetActiveRecursively(bool state)
         {
@@ -89,9 +86,6 @@ namespace UnityEngine
         }
 
         public Collider collider => GetComponent<Collider>();
-        public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public Renderer renderer => GetComponent<Renderer>();
-        public Camera camera => GetComponent<Camera>();
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t) => Player.AddComponent(this, t, true);
@@ -103,10 +97,10 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             Player.Tree(this, !includeInactive).SelectMany(g => g.comps).Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public void SendMessage(string methodName) => Player.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => Player.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => Player.Send(this, methodName, null, false, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => Player.Send(this, methodName, value, true, options);
+        public void SendMessage(string methodName) => Player.Send(this, methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => Player.Send(this, methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => Player.Send(this, methodName, null, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => Player.Send(this, methodName, value, options);
 
         public static GameObject Find(string name)
         {
@@ -114,7 +108,7 @@ namespace UnityEngine
             var segs = name.Trim('/').Split(new[] { '/' }, 2);
             foreach (var g in Player.world.ToArray())
             {
-                if (g.destroyed || !g.activeInHierarchy || g.name != segs[0] || (rooted && g.transform.parent != null)) continue;
+                if (!g.activeInHierarchy || g.name != segs[0] || (rooted && g.transform.parent != null)) continue;
                 if (segs.Length == 1) return g;
                 var t = g.transform.Find(segs[1]);
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
@@ -131,7 +125,6 @@ namespace UnityEngine
         public Collider collider => GetComponent<Collider>();
         public Renderer renderer => GetComponent<Renderer>();
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
@@ -157,7 +150,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, live, started;
-        public MonoBehaviour() { }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Player.StartRoutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName)
@@ -167,7 +159,6 @@ namespace UnityEngine
             return Player.StartRoutine(this, m.Invoke(this, null) as IEnumerator, methodName);
         }
         public void StopCoroutine(string methodName) => Player.StopRoutines(this, methodName);
-        public void StopAllCoroutines() => Player.StopRoutines(this, null);
         public static void print(object message) => Debug.Log(message);
     }
 }

@@ -24,11 +24,9 @@ namespace UnityEngine
             }
         }
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
+    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; }
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
@@ -47,49 +45,39 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
+        public GameObject gameObject { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
     }
 
     public struct LayerMask
     {
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "qiang", "shan", "chuanti", "team1", "team2", "platform" };
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-        internal struct Box { public Vector3 center, half; public Quaternion rot; public float radius; public bool sphere; }
+        const int DefaultRaycastLayers = ~4;
+        internal struct Box { public Vector3 center, half; public Quaternion rot; }
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static void Reset() => touching = new HashSet<(Collider, Collider)>();
 
         internal static Box Shape(Collider c)
         {
             var t = c.transform; var s = t.lossyScale; var abs = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-            switch (c)
+            var half = abs * 0.5f;
+            if (c is BoxCollider b) half = Vector3.Scale(b.size * 0.5f, abs);
+            else if (c is CapsuleCollider cp)
             {
-                case SphereCollider sp:
-                    float r = sp.radius * Math.Max(abs.x, Math.Max(abs.y, abs.z));
-                    return new Box { center = t.TransformPoint(sp.center), rot = t.rotation, half = new Vector3(r, r, r), radius = r, sphere = true };
-                case CapsuleCollider cp:
-                    var h = new Vector3(cp.radius, cp.radius, cp.radius);
-                    if (cp.direction == 0) h.x = Math.Max(cp.radius, cp.height / 2); else if (cp.direction == 2) h.z = Math.Max(cp.radius, cp.height / 2); else h.y = Math.Max(cp.radius, cp.height / 2);
-                    return new Box { center = t.TransformPoint(cp.center), rot = t.rotation, half = Vector3.Scale(h, abs) };
-                case BoxCollider b:
-                    return new Box { center = t.TransformPoint(b.center), rot = t.rotation, half = Vector3.Scale(b.size * 0.5f, abs) };
-                default:
-                    return new Box { center = t.position, rot = t.rotation, half = abs * 0.5f };
+                var h = new Vector3(cp.radius, cp.radius, cp.radius);
+                if (cp.direction == 0) h.x = Math.Max(cp.radius, cp.height / 2); else if (cp.direction == 2) h.z = Math.Max(cp.radius, cp.height / 2); else h.y = Math.Max(cp.radius, cp.height / 2);
+                half = Vector3.Scale(h, abs);
             }
+            return new Box { center = t.position, rot = t.rotation, half = half };
         }
 
         static IEnumerable<Collider> Colliders() =>
-            Player.world.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.comps).OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToArray();
+            Player.LiveComponents().OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToArray();
 
         static bool Cast(Ray ray, float radius, out RaycastHit hit, float distance, int mask)
         {
@@ -100,7 +88,7 @@ namespace UnityEngine
                 var s = Shape(c);
                 if (!Intersect(ray, s, radius, out float d, out Vector3 n) || d > distance || d >= best) continue;
                 best = d;
-                hit = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d - n * radius, normal = n };
+                hit = new RaycastHit { collider = c, point = ray.origin + ray.direction * d - n * radius, normal = n };
             }
             return best < float.MaxValue;
         }
@@ -108,17 +96,6 @@ namespace UnityEngine
         static bool Intersect(Ray ray, Box s, float inflate, out float dist, out Vector3 normal)
         {
             dist = 0; normal = -ray.direction;
-            if (s.sphere)
-            {
-                float r = s.radius + inflate; var oc = ray.origin - s.center;
-                float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r;
-                if (c <= 0) return false; // as in Unity, a cast ignores the colliders it starts in
-                float disc = b * b - c;
-                if (b > 0 || disc < 0) return false;
-                dist = -b - (float)Math.Sqrt(disc);
-                normal = (ray.GetPoint(dist) - s.center).normalized;
-                return true;
-            }
             var inv = Quaternion.Inverse(s.rot);
             var o = inv * (ray.origin - s.center); var dir = inv * ray.direction;
             var half = s.half + new Vector3(inflate, inflate, inflate);
@@ -133,8 +110,7 @@ namespace UnityEngine
                 tmax = Math.Min(tmax, t2);
                 if (tmin > tmax) return false;
             }
-            if (tmax < 0) return false;
-            if (tmin <= 0) return false;
+            if (tmin <= 0) return false; // as in Unity, a cast ignores the colliders it starts in
             dist = tmin;
             var ln = new Vector3(axis == 0 ? -Math.Sign(dir.x) : 0, axis == 1 ? -Math.Sign(dir.y) : 0, axis == 2 ? -Math.Sign(dir.z) : 0);
             normal = s.rot * ln;
@@ -154,11 +130,6 @@ namespace UnityEngine
         static bool Overlap(Box a, Box b)
         {
             if ((a.center - b.center).magnitude > a.half.magnitude + b.half.magnitude) return false;
-            if (a.sphere || b.sphere)
-            {
-                var sp = a.sphere ? a : b; var other = a.sphere ? b : a;
-                return (Closest(other, sp.center) - sp.center).magnitude <= sp.radius;
-            }
             var ax = new[] { a.rot * Vector3.right, a.rot * Vector3.up, a.rot * Vector3.forward };
             var bxs = new[] { b.rot * Vector3.right, b.rot * Vector3.up, b.rot * Vector3.forward };
             var axes = new List<Vector3>(ax.Concat(bxs));
@@ -171,7 +142,6 @@ namespace UnityEngine
 
         static Vector3 Closest(Box s, Vector3 p)
         {
-            if (s.sphere) { var d = p - s.center; return d.magnitude <= s.radius ? p : s.center + d.normalized * s.radius; }
             var l = Quaternion.Inverse(s.rot) * (p - s.center);
             return s.center + s.rot * new Vector3(Mathf.Clamp(l.x, -s.half.x, s.half.x), Mathf.Clamp(l.y, -s.half.y, s.half.y), Mathf.Clamp(l.z, -s.half.z, s.half.z));
         }
@@ -179,7 +149,7 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Time.deltaTime;
-            foreach (var rb in Player.world.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.comps).OfType<Rigidbody>().ToArray())
+            foreach (var rb in Player.LiveComponents().OfType<Rigidbody>())
             {
                 if (rb.isKinematic) continue;
                 if (rb.drag > 0) rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
@@ -218,12 +188,12 @@ namespace UnityEngine
             if (!trigger)
             {
                 var mid = Closest(Shape(other), Shape(self).center);
-                arg = new Collision { collider = other, contacts = new[] { new ContactPoint { point = mid } } };
+                arg = new Collision { gameObject = other.gameObject, contacts = new[] { new ContactPoint { point = mid } } };
             }
             string msg = (trigger ? "OnTrigger" : "OnCollision") + phase;
-            Player.Send(self.gameObject, msg, arg, true, SendMessageOptions.DontRequireReceiver);
+            Player.Send(self.gameObject, msg, arg, SendMessageOptions.DontRequireReceiver);
             var rb = self.attachedRigidbody;
-            if (rb != null && rb.gameObject != self.gameObject) Player.Send(rb.gameObject, msg, arg, true, SendMessageOptions.DontRequireReceiver);
+            if (rb != null && rb.gameObject != self.gameObject) Player.Send(rb.gameObject, msg, arg, SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -231,7 +201,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60;
         public float near { get; set; } = 0.3f;
-        public float far { get; set; } = 1000;
         public float orthographicSize { get; set; } = 5;
         public RenderTexture targetTexture { get; set; }
 
@@ -239,7 +208,7 @@ namespace UnityEngine
         {
             get
             {
-                var cams = Player.world.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.comps).OfType<Camera>().Where(c => c.enabled).ToArray();
+                var cams = Player.LiveComponents().OfType<Camera>().Where(c => c.enabled).ToArray();
                 return cams.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? cams.FirstOrDefault();
             }
         }

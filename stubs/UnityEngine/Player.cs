@@ -8,18 +8,17 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1f : 0f;
     }
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string name;
@@ -32,7 +31,7 @@ namespace UnityEngine
 
     public static class Player
     {
-        public static string DataDir = "data";
+        internal static string DataDir = "data";
         public static bool QuitRequested;
         internal static readonly List<GameObject> world = new List<GameObject>();
         internal static int assetDepth;
@@ -82,21 +81,14 @@ namespace UnityEngine
             Physics.Step();
             for (var due = Due(); due.Length > 0; due = Due()) foreach (var d in due) { doomed.Remove(d); DestroyNow(d.obj); }
             if (pendingLevel != null) { var n = pendingLevel; pendingLevel = null; DoLoad(n, pendingOp); }
-            Input.EndFrame();
         }
 
         static (Object obj, float at)[] Due() => doomed.Where(d => d.at <= Time.time + 1e-5f).ToArray();
 
         // ---- lifecycle
         static bool IsLive(MonoBehaviour m) => !m.destroyed && m.live && m.enabled && m.gameObject.activeInHierarchy;
-        static List<MonoBehaviour> LiveBehaviours()
-        {
-            var list = new List<MonoBehaviour>();
-            foreach (var g in world.ToArray())
-                if (!g.destroyed && g.activeInHierarchy)
-                    foreach (var c in g.comps) if (c is MonoBehaviour m && IsLive(m)) list.Add(m);
-            return list;
-        }
+        static MonoBehaviour[] LiveBehaviours() => LiveComponents().OfType<MonoBehaviour>().Where(IsLive).ToArray();
+        internal static Component[] LiveComponents() => world.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).ToArray();
 
         internal static IEnumerable<GameObject> Tree(GameObject g, bool activeOnly = false)
         {
@@ -117,12 +109,7 @@ namespace UnityEngine
         {
             var g = m.gameObject;
             if (m.destroyed || g == null || g.asset || suspend > 0) return;
-            if (!g.activeInHierarchy)
-            {
-                routines.RemoveAll(r => r.owner == m);
-                if (m.live) { m.live = false; Call(m, "OnDisable"); }
-                return;
-            }
+            if (!g.activeInHierarchy) { Disable(m); return; }
             if (!m.awoken) { m.awoken = true; Call(m, "Awake"); if (m.destroyed || !g.activeInHierarchy) return; }
             if (m.enabled && !m.live) { m.live = true; Call(m, "OnEnable"); }
             else if (!m.enabled && m.live) { m.live = false; Call(m, "OnDisable"); }
@@ -149,7 +136,7 @@ namespace UnityEngine
             return methods[(t, name)] = mi;
         }
 
-        internal static bool Call(MonoBehaviour m, string name, object arg = null, bool hasArg = false)
+        internal static bool Call(MonoBehaviour m, string name, object arg = null)
         {
             var mi = FindMethod(m.GetType(), name);
             if (mi == null) return false;
@@ -164,15 +151,15 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void Send(GameObject g, string name, object arg, bool hasArg, SendMessageOptions opt)
+        internal static void Send(GameObject g, string name, object arg, SendMessageOptions opt)
         {
             bool any = false;
             if (g != null && g.activeInHierarchy)
-                foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour m && !m.destroyed) any |= Call(m, name, arg, hasArg);
+                foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour m && !m.destroyed) any |= Call(m, name, arg);
             if (!any && opt == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {name} has no receiver!");
         }
 
-        public static void LogException(Exception ex)
+        internal static void LogException(Exception ex)
         {
             while (ex is TargetInvocationException && ex.InnerException != null) ex = ex.InnerException;
             var top = (ex.StackTrace ?? "").Split('\n').Select(s => s.Trim()).FirstOrDefault(s => s.Length > 0) ?? "";
@@ -197,7 +184,7 @@ namespace UnityEngine
 
         internal static void StopRoutines(MonoBehaviour m, string name)
         {
-            foreach (var r in routines.Where(r => r.owner == m && (name == null || r.name == name))) r.done = true;
+            foreach (var r in routines.Where(r => r.owner == m && r.name == name)) r.done = true;
             routines.RemoveAll(r => r.done);
         }
 
@@ -382,9 +369,9 @@ namespace UnityEngine
 
         internal static Object LoadAsset(string path, Type type)
         {
+            int slash = path.LastIndexOf('/');
             if (!assets.TryGetValue(path, out var a) || a == null)
             {
-                int slash = path.LastIndexOf('/');
                 if (prefabs.TryGetValue(path, out var build) || (slash > 0 && prefabs.TryGetValue(path.Substring(0, slash) + "/*", out build)))
                 {
                     assetDepth++;
@@ -395,7 +382,7 @@ namespace UnityEngine
             }
             if (a != null && type.IsInstanceOfType(a)) return a;
             string key = path + "\n" + type.FullName;
-            if (!assets.TryGetValue(key, out var p) || p == null) assets[key] = p = Placeholder(path.Substring(path.LastIndexOf('/') + 1), type);
+            if (!assets.TryGetValue(key, out var p) || p == null) assets[key] = p = Placeholder(path.Substring(slash + 1), type);
             return p;
         }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public const float Frame = 1f / 30f;
+        internal const float Frame = 1f / 30f;
         static float scale = 1;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
@@ -57,7 +57,7 @@ namespace UnityEngine
                 if (i > 0) values[Unescape(line.Substring(0, i))] = Unescape(line.Substring(i + 1));
             }
         }
-        public static void Save()
+        static void Save()
         {
             Directory.CreateDirectory(Player.DataDir);
             File.WriteAllLines(FilePath, values.Select(kv => Escape(kv.Key) + "\t" + Escape(kv.Value)));
@@ -82,50 +82,31 @@ namespace UnityEngine
         public static void DeleteKey(string key) { if (values.Remove(key)) Save(); }
     }
 
-    public enum KeyCode { None = 0, Tab = 9, Return = 13, Escape = 27, Space = 32, S = 115, W = 119, LeftShift = 304 }
+    public enum KeyCode { Tab = 9, Escape = 27, Space = 32, S = 115, W = 119, LeftShift = 304 }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(),
-            pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>(), once = new HashSet<KeyCode>();
-        public static Vector3 mousePosition { get; set; }
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), pending = new HashSet<KeyCode>();
         public static int touchCount { get; private set; }
 
-        public static void PressKey(KeyCode k) { pendingDown.Add(k); once.Add(k); }
-        public static void HoldKey(KeyCode k) { once.Remove(k); if (!held.Contains(k)) pendingDown.Add(k); pendingUp.Remove(k); }
-        public static void ReleaseKey(KeyCode k) { pendingUp.Add(k); }
+        public static void PressKey(KeyCode k) { pending.Add(k); }
+        public static void HoldKey(KeyCode k) { if (held.Add(k)) pending.Add(k); }
+        public static void ReleaseKey(KeyCode k) { held.Remove(k); }
         public static void SetTouches(int count) { touchCount = Math.Max(0, count); }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetButtonDown(string buttonName) => buttonName == "Jump" && down.Contains(KeyCode.Space);
 
-        internal static void Reset()
-        {
-            held.Clear(); down.Clear(); pendingDown.Clear(); pendingUp.Clear(); once.Clear();
-            mousePosition = Vector3.zero; touchCount = 0;
-        }
-        internal static void BeginFrame()
-        {
-            down.Clear();
-            foreach (var k in pendingUp) held.Remove(k);
-            foreach (var k in pendingDown) { down.Add(k); held.Add(k); }
-            pendingDown.Clear(); pendingUp.Clear();
-        }
-        internal static void EndFrame()
-        {
-            foreach (var k in once) if (down.Contains(k)) pendingUp.Add(k);
-            once.RemoveWhere(k => down.Contains(k));
-        }
+        internal static void Reset() { held.Clear(); down.Clear(); pending.Clear(); touchCount = 0; }
+        internal static void BeginFrame() { down.Clear(); down.UnionWith(pending); pending.Clear(); }
     }
 
-    public enum TouchScreenKeyboardType { Default = 0, NamePhonePad = 6 }
+    public enum TouchScreenKeyboardType { NamePhonePad = 6 }
 
     public class TouchScreenKeyboard
     {
-        public static TouchScreenKeyboard current { get; internal set; }
+        internal static TouchScreenKeyboard current;
         public string text { get; set; }
-        public bool done { get; private set; }
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
         {
             Debug.Log("[keyboard] open");
@@ -134,7 +115,7 @@ namespace UnityEngine
         public static void HostType(string text)
         {
             if (current == null) { Debug.Log("[keyboard] no keyboard is open"); return; }
-            current.text = text; current.done = true;
+            current.text = text;
         }
     }
 
@@ -147,7 +128,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         internal static void Write(string s) => Console.WriteLine(s);
     }

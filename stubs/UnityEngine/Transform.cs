@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine (Unity 4.x): Transform, the scene graph with local/world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentT;
@@ -26,7 +25,7 @@ namespace UnityEngine
                 position = pos; rotation = rot;
                 var ps = value == null ? Vector3.one : value.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-                if (!gameObject.asset) Player.SyncTree(gameObject);
+                Player.SyncTree(gameObject);
             }
         }
         internal void SetParentRaw(Transform p) { parentT = p; p?.children.Add(this); }
@@ -45,9 +44,8 @@ namespace UnityEngine
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -60,8 +58,6 @@ namespace UnityEngine
             var v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void LookAt(Vector3 worldPosition)
         {
@@ -85,6 +81,5 @@ namespace UnityEngine
             }
             return t;
         }
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 }

@@ -1,7 +1,5 @@
 // The audio manager: each scene's music, the pooled effects with their limits, distance, ducking, and silence on a low tier.
-using System.Collections;
 using System.Linq;
-using Saber.Scenes;
 using UnityEngine;
 using Xunit;
 
@@ -12,15 +10,12 @@ public class AudioTests
     [Fact]
     public void ScenesPlayTheirMusicAndTheMenuClicks()
     {
-        World.Start();
-        World.Run("wait 5");
+        World.Menu();
         Assert.True(Source("Music_Menu").isPlaying);
         World.Run("key Escape");
         Assert.True(Source("Effect_button").isPlaying);
 
-        SceneManager.GetInstance().SetSceneParams("Loading", new Hashtable { { "Scene", "cao" } });
-        Application.LoadLevel("Loading");
-        World.Run("wait 3");
+        World.Battle();
         Assert.Equal("cao", Application.loadedLevelName);
         Assert.True(Source("Music_Game").isPlaying);
         Assert.False(Source("Music_Menu").isPlaying);
@@ -30,8 +25,7 @@ public class AudioTests
     [Fact]
     public void EffectsAreQuieterFartherAway()
     {
-        World.Start();
-        World.Run("wait 5");
+        World.Menu();
         AudioManager am = AudioManager.Instance;
         am.Water(3);
         am.Water(27);
@@ -53,8 +47,7 @@ public class AudioTests
     [Fact]
     public void AnEleventhEffectStopsTheOldest()
     {
-        World.Start();
-        World.Run("wait 5");
+        World.Menu();
         AudioManager am = AudioManager.Instance;
         am.click();
         for (int i = 0; i < 10; i++) am.Fire();
@@ -65,8 +58,7 @@ public class AudioTests
     [Fact]
     public void WinDucksTheMusicForFiveSeconds()
     {
-        World.Start();
-        World.Run("wait 5");
+        World.Menu();
         AudioManager.Instance.Win();
         Assert.True(Source("Music_Win").isPlaying);
         Assert.Equal(0.3f, Source("Music_Menu").volume);

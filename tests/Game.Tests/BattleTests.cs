@@ -12,14 +12,6 @@ public class BattleTests
 {
     static GameController Game => GameController.instance;
 
-    // What the menu's start button does (MainButton.Change(Playing) on a high-tier device): Loading, then cao with its briefing.
-    static void StartMission()
-    {
-        SceneManager.GetInstance().SetSceneParams("Loading", new Hashtable { { "Scene", "cao" } });
-        Application.LoadLevel("Loading");
-        World.Run("wait 3");
-    }
-
     // A player's aim: a drag on the scroll pad that turns the camera until its aim point lies on p.
     static void AimAt(Vector3 p)
     {
@@ -69,7 +61,7 @@ public class BattleTests
     {
         World.Start();
         MyEnvironment.GetInstance().NoviceguidanceFinish();
-        StartMission();
+        World.Battle();
         Assert.Equal("MISSION 1 - 1", World.Get<UILabel>("level_num_txt").text);
         Assert.Equal(0f, Time.timeScale);
         World.Run("click mission_back");
@@ -136,7 +128,7 @@ public class BattleTests
     public void MissionIsLostWhenTheClockRunsOut()
     {
         World.Start();
-        StartMission();
+        World.Battle();
         World.Run("click mission_back", "wait 1");
         Game.time = 2;
         World.Run("wait 3");
@@ -148,18 +140,21 @@ public class BattleTests
         Assert.Equal("RESTART", World.Get<NGUIAlonePanel>("alone_panel").txt.text);
     }
 
+    // The settings pause the game (with the ad), help pauses until its back, back resumes; quit leaves for the menu with a loss.
     [Fact]
     public void SettingsPauseHelpAndBackCloseAndQuitLeavesWithTheLoss()
     {
         World.Start();
-        StartMission();
-        World.Run("click mission_back", "wait 1", "click shoot_setting_icon");
+        World.Battle();
+        Assert.Contains("[ad] fullscreen 18", World.Output("click mission_back", "wait 1", "click shoot_setting_icon"));
         Assert.NotNull(World.Find("setting_panel"));
+        Assert.NotNull(World.Find("sound_on"));
         Assert.Equal(0f, Time.timeScale);
         World.Run("frames 16", "click help");
         Assert.NotNull(World.Find("help_panel"));
         Assert.Null(World.Find("info_help"));
         Assert.Null(World.Find("setting_panel"));
+        Assert.Equal(0f, Time.timeScale);
         World.Run("frames 16", "click help_back");
         Assert.Null(World.Find("help_panel"));
         Assert.Equal(1f, Time.timeScale);
@@ -170,6 +165,7 @@ public class BattleTests
         Assert.Equal(1f, Time.timeScale);
         World.Run("frames 16", "click shoot_setting_icon", "frames 16", "click quit");
         Assert.False((bool)Results()["1"]);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     // A floating damage number shows one shell or the few that hit together: n shells of lo..hi.
@@ -183,7 +179,7 @@ public class BattleTests
     {
         World.Start();
         MyEnvironment.GetInstance().Ship = 2;
-        StartMission();
+        World.Battle();
         World.Run("click mission_back");
         HashSet<GameObject> shown = new HashSet<GameObject>();
         List<float> drops = new List<float>();
@@ -204,8 +200,7 @@ public class BattleTests
         };
         phase(0, 341, 390);
         phase(1, 341 * 1.5f, 390 * 1.5f);
-        Game.setBox("2").transform.position = Game.ship.transform.position;
-        World.Run("frames 2");
+        Pick(2);
         phase(0, 443, 507);
     }
 
@@ -219,7 +214,7 @@ public class BattleTests
     public void BoxesHealHalfTheArmourAndBoostDamageAndSpeedForThirtySeconds()
     {
         World.Start();
-        StartMission();
+        World.Battle();
         World.Run("click mission_back");
         ShipController me = Game.ship;
         me.dam(me.max_hp * 0.8f);

@@ -74,15 +74,6 @@ public class DownloadTests : IDisposable
 
     static string Md5(byte[] b) { return string.Concat(MD5.HashData(b).Select(x => x.ToString("x2"))); }
 
-    string Captured(params string[] commands)
-    {
-        TextWriter was = Console.Out;
-        StringWriter sw = new StringWriter();
-        Console.SetOut(TextWriter.Synchronized(sw));
-        try { return World.Run(commands) + sw; }
-        finally { Console.SetOut(was); }
-    }
-
     // A download writes <dst>.tmp, reports progress, checks the MD5, renames to dst and calls back; again over an existing file;
     // a comma-separated source is a MultiDownloader that reports itself complete, and a body of unknown length is written whole.
     [Fact]
@@ -121,22 +112,17 @@ public class DownloadTests : IDisposable
         Assert.False(File.Exists(dir + "h3") || File.Exists(dir + "h3.tmp"));
     }
 
-    // A wrong MD5, a missing file and a body that ends early all fail and leave neither dst nor .tmp.
+    // A wrong MD5, a missing file and a body that ends early all fail and leave neither dst nor .tmp;
+    // Logger.E prints the error, Logger.D the message with its caller's file, line and method.
     [Fact]
-    public void FailedDownloadsLeaveNoFile()
+    public void FailedDownloadsLeaveNoFileAndAreLogged()
     {
-        string list = World.Run($"download {url}ok bad.txt 0123", $"download {url}none gone.txt", $"download {url}short short.txt", "download wait", "download");
+        string outp = World.Output($"download {url}ok bad.txt 0123", $"download {url}none gone.txt", $"download {url}short short.txt", "download wait");
+        string list = World.Run("download");
         Assert.Contains("bad.txt ErrorMd5", list);
         Assert.Contains("gone.txt Error", list);
         Assert.Contains("short.txt Error", list);
         Assert.Empty(Directory.GetFiles(dir));
-    }
-
-    // Logger.E prints the error, Logger.D the message with its caller's file, line and method.
-    [Fact]
-    public void LoggerPrintsErrorsAndCaller()
-    {
-        string outp = Captured($"download {url}none gone.txt", "download wait");
         Assert.Contains("System.Net.WebException: The remote server returned an error: (404)", outp);
         Assert.Matches(@"done:http://127\.0\.0\.1:\d+/none:Error,\n File:\S*SingleDownloader\.cs, Line:\d+, Method:OnDownloadCompleted", outp);
     }
@@ -153,7 +139,7 @@ public class DownloadTests : IDisposable
         Assert.Equal("[bundle] Loaded Ship2 (ships.assetbundle)", World.Run("bundle ships/Ship2"));
         World.Run("bundle test");
         foreach (string n in new[] { "Tank1", "Ship2", "Terrain_Cargo_2-Cargo_1" }) Assert.NotNull(World.Find(n + "(Clone)"));
-        Assert.Contains("Ship2:UnityEngine.GameObject", Captured("bundle print Downloads/ships.assetbundle"));
+        Assert.Contains("Ship2:UnityEngine.GameObject", World.Output("bundle print Downloads/ships.assetbundle"));
         File.Delete(dir + "gone.assetbundle");
         Assert.Equal("[bundle] Error Boat (gone.assetbundle)", World.Run("bundle Boat"));
         AssetBundleLoader loader = AssetBundleLoader.Instance;

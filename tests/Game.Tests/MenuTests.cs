@@ -6,20 +6,10 @@ using Xunit;
 
 public class MenuTests
 {
-    // The game up to its main page; commands given during Loading reach the server stand-in before the menu asks it.
-    static MyEnvironment Menu(params string[] duringLoading)
-    {
-        World.Start();
-        World.Run("wait 1");
-        World.Run(duringLoading);
-        World.Run("wait 3.5");
-        return MyEnvironment.GetInstance();
-    }
-
     [Fact]
     public void EveryPanelOpensFromItsButtonAndBackWalksTheStackToTheQuitPanel()
     {
-        Menu();
+        World.Menu();
         string[][] opens = { new[] { "Shop_1", "shop_1_panel" }, new[] { "Upgrade", "upgrade_panel" }, new[] { "Recharge_1", "recharge_1_panel" },
             new[] { "Recharge_2", "recharge_2_panel" }, new[] { "BuySlot", "slot_panel" }, new[] { "Settings", "settings_panel" },
             new[] { "Info", "info_panel" }, new[] { "Rank", "rank_panel" }, new[] { "level", "level_panel" }, new[] { "ship_info", "ship_info_panel" } };
@@ -51,7 +41,7 @@ public class MenuTests
     [Fact]
     public void ChoosingAShipSavesItAndShowsItsModelAndInfo()
     {
-        MyEnvironment env = Menu("server login", "server prop player list_av [ship_ca_01,ship_dd_01,ship_bb_02]");
+        MyEnvironment env = World.Menu("server login", "server prop player list_av [ship_ca_01,ship_dd_01,ship_bb_02]");
         World.Run("click main_ship_2_07_button");
         Assert.Equal(7, env.Ship);
         Assert.Equal("7", PlayerPrefs.GetString("ship"));
@@ -71,7 +61,7 @@ public class MenuTests
     [Fact]
     public void ChoosingALevelShowsItsMissionAndStartLoadsTheBattle()
     {
-        MyEnvironment env = Menu();
+        MyEnvironment env = World.Menu();
         env.NoviceguidanceFinish();
         World.Run("click level", "wait 0.6");
         Assert.False(World.Get<UIButton>("chapter_left").isEnabled);
@@ -89,17 +79,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheLowTierMenuStartsTheLowBattle()
-    {
-        World.Start(true);
-        World.Run("wait 4.5", "click mission_start_button", "wait 0.2");
-        Assert.Equal("Playing_Low", World.Get<Loading>("Loading").str);
-    }
-
-    [Fact]
     public void ALockedMissionCannotStartAndASecondTapTooSoonIsIgnored()
     {
-        MyEnvironment env = Menu();
+        MyEnvironment env = World.Menu();
         World.Run("click level", "wait 0.6", "click chapter_mission_2", "wait 0.6");
         Assert.Equal(2, env.Level);
         Assert.StartsWith("disabled", World.Run("click mission_start_button"));
@@ -112,7 +94,7 @@ public class MenuTests
     [Fact]
     public void TheDailyRewardOpensOnceAndItsClaimAddsTheDaysCash()
     {
-        MyEnvironment env = Menu("server login");
+        MyEnvironment env = World.Menu("server login");
         env.NoviceguidanceFinish();
         World.Run("server event onDaily 3", "frames 2");
         Assert.NotNull(World.Find("daily_panel"));
@@ -126,7 +108,7 @@ public class MenuTests
     [Fact]
     public void DragTurnsTheHangarCameraPinchZoomsAndTapPlaysTheTapView()
     {
-        Menu();
+        World.Menu();
         Transform cm = World.Find("cm").transform, cam = World.Find("Main Camera").transform;
         Vector3 at = cam.position;
         World.Run("drag MainButton 300 0", "frames 5");

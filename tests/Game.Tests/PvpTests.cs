@@ -7,8 +7,6 @@ using Xunit;
 
 public class PvpTests
 {
-    static string Text(string name) { return World.Get<UILabel>(name).text; }
-
     static string Sprite(string name) { return World.Get<UISprite>(name).spriteName; }
 
     // The texts (or sprite names) of an active object's children, joined by spaces.
@@ -22,9 +20,7 @@ public class PvpTests
     // The menu after level 1-4, logged in with a registered account.
     static void Menu(bool registered = true)
     {
-        World.Start();
-        World.Run("wait 5");
-        MyEnvironment.GetInstance().getLevel(4).complete = 1;
+        World.Menu().getLevel(4).complete = 1;
         World.Run("server login", "server prop player avatar_array [1]", "server prop player pvp_score 800",
             "server prop player energy_time 0", "server prop player now_time 0", "server prop player energy 6", "server event refreshCash 100 5 6");
         if (registered) World.Run("server prop player name Bob");
@@ -54,12 +50,12 @@ public class PvpTests
     [Fact]
     public void PvpButtonGatesInOrder()
     {
-        World.Start();
-        World.Run("wait 5", "click pvp");
-        Assert.Equal("COMPLETE LEVEL 1-4 TO UNLOCK", Text("pop_text"));
+        World.Menu();
+        World.Run("click pvp");
+        Assert.Equal("COMPLETE LEVEL 1-4 TO UNLOCK", World.Text("pop_text"));
         MyEnvironment.GetInstance().getLevel(4).complete = 1;
         World.Run("wait 0.6", "click pvp");
-        Assert.Equal("Network connection failed", Text("pop_text"));
+        Assert.Equal("Network connection failed", World.Text("pop_text"));
         World.Run("server login", "server prop player avatar_array [1]", "server prop player energy_time 0", "server prop player now_time 0",
             "server prop player energy 1", "wait 0.6", "click pvp");
         Assert.NotNull(World.Find("register_panel"));
@@ -89,10 +85,10 @@ public class PvpTests
     {
         Menu(false);
         World.Run("click pvp", "wait 0.6", "click register_ok_button");
-        Assert.Equal("name is wrong.", Text("pop_text"));
+        Assert.Equal("name is wrong.", World.Text("pop_text"));
         World.Run("wait 0.6", "click register_name_button", "type A!?", "wait 0.6", "click register_ok_button");
         Assert.Equal("A", Shown("register_panel", "name_txt"));
-        Assert.Equal("name is wrong.", Text("pop_text"));
+        Assert.Equal("name is wrong.", World.Text("pop_text"));
         Assert.DoesNotContain(ServerStandIn.Calls, c => c.Contains("firstTimePvp"));
     }
 
@@ -106,7 +102,7 @@ public class PvpTests
         Assert.Equal(2, ServerStandIn.Calls.Count(c => c == "Avatar.paidui()"));
         Match();
         Assert.Null(World.Find("matching"));
-        Assert.Equal("HP:900/1000 05:00 2 1", Text("hp") + " " + Text("time") + " " + Text("tem1") + " " + Text("tem2"));
+        Assert.Equal("HP:900/1000 05:00 2 1", World.Text("hp") + " " + World.Text("time") + " " + World.Text("tem1") + " " + World.Text("tem2"));
         World.Run("server prop 10 position [5,0,40]");
         Assert.Equal(new Vector3(5, 0, 40), World.Find("player_Foe1").transform.position);
 
@@ -124,10 +120,10 @@ public class PvpTests
         Assert.True(GameController.instance.ship.paokong.paotas[1].transform.Find("paokoupenhuo(Clone)").gameObject.active);
 
         World.Run("server event addHP 10 120", "wait 0.3");
-        Assert.Equal("120", Text("hp_text(Clone)"));
+        Assert.Equal("120", World.Text("hp_text(Clone)"));
         World.Run("server event onKilled 10 7", "server event KilledBy Foe1", "server prop 7 hp 0", "server prop 10 kills 1", "server event MVPGET 10", "wait 0.5");
-        Assert.Equal("killed by [ff0000]Foe1[-]", Text("killed_by_txt"));
-        Assert.Equal("[D2691E]Foe1       [-]killed[00F5FF]         Me[-]", Text("item(Clone)"));
+        Assert.Equal("killed by [ff0000]Foe1[-]", World.Text("killed_by_txt"));
+        Assert.Equal("[D2691E]Foe1       [-]killed[00F5FF]         Me[-]", World.Text("item(Clone)"));
         World.Run("server prop 7 hp 1000", "wait 0.5");
         Assert.Null(World.Find("die"));
         World.Run("click shoot_info_button");
@@ -147,8 +143,8 @@ public class PvpTests
         Assert.NotNull(World.Find("winlose_logo_win"));
         Assert.Null(World.Find("winlose_logo_lose"));
         Assert.Equal("+200 300 20 1200 2 14 1", string.Join(" ", new[] { "cash_mvp_txt", "cash_count_txt", "pvp_count_txt",
-            "damage_count_txt", "kills_count_txt", "hits_count_txt", "death_count_txt" }.Select(Text)));
-        Assert.Equal("bg_rank_icon02 500 999", Sprite("honor_rank_0") + " " + Text("honor0_txt") + " " + Text("honor1_txt"));
+            "damage_count_txt", "kills_count_txt", "hits_count_txt", "death_count_txt" }.Select(World.Text)));
+        Assert.Equal("bg_rank_icon02 500 999", Sprite("honor_rank_0") + " " + World.Text("honor0_txt") + " " + World.Text("honor1_txt"));
         TweenStretch bar = World.Get<TweenStretch>("honor_progress_1");
         Assert.Equal(325f / 499, bar.to.x, 3);
         Assert.Equal(300f / 499, bar.from.x, 3);
@@ -175,7 +171,7 @@ public class PvpTests
         Assert.Equal("1 Ann 3200 Belgium.jpg", Shown("rank_item_001", "num_txt", "name_txt", "pvp_score_txt", "rank_flag_icon"));
         Assert.Equal("3 Player 0 flag0", Shown("rank_item_003", "num_txt", "name_txt", "pvp_score_txt", "rank_flag_icon"));
         Assert.Equal("12 Bob 800", Shown("my_rank", "num_txt", "name_txt", "pvp_score_txt"));
-        Assert.Equal("2d 7h 500", Text("rank_time_txt") + " " + Text("reward_count_txt"));
+        Assert.Equal("2d 7h 500", World.Text("rank_time_txt") + " " + World.Text("reward_count_txt"));
 
         string[] career = { "name_txt", "pvp_score_txt", "accuracy_txt", "flag_icon" };
         World.Run("click rank_item_002", "server event OthersInfo {season:5,win_season:2,death:7,max_damage:4000,mvp_time:3,pvp_score:2900,"
@@ -203,7 +199,7 @@ public class PvpTests
         World.Run("click Info", "wait 0.5");
         Assert.Equal("Bob 25% 2250 800/999", Shown("info_panel", "name_txt", "accuracy_txt", "average_damage_txt", "pvp_score_txt"));
         World.Run("click info_panel_back", "wait 0.6", "server event onGetRankBonus 500 2", "wait 0.5");
-        Assert.Equal("You got [ff5809][ Rank 3 ][-] in this season. x500", Text("info_txt") + " " + Text("cash_txt"));
+        Assert.Equal("You got [ff5809][ Rank 3 ][-] in this season. x500", World.Text("info_txt") + " " + World.Text("cash_txt"));
         World.Run("click rank_bonus_panel_back", "wait 1");
         Assert.Null(World.Find("rank_bonus_panel"));
     }

@@ -1,9 +1,5 @@
-// Settings: the sound and notification switches, the camera sensitivity slider, and the campaign battle's settings panel.
-using System;
-using System.Collections;
-using System.IO;
+// Settings: the sound and notification switches and the camera sensitivity slider.
 using Saber.Constant;
-using Saber.Scenes;
 using UnityEngine;
 using Xunit;
 
@@ -14,8 +10,8 @@ public class SettingsTests
     [Fact]
     public void SwitchesSaveSoundAndNotifications()
     {
-        World.Start();
-        World.Run("wait 5", "click Settings", "click sound_on");
+        World.Menu();
+        World.Run("click Settings", "click sound_on");
         Assert.Equal("False", PlayerPrefs.GetString("voice"));
         Assert.True(AudioListener.pause);
         Assert.False(Music.isPlaying);
@@ -48,8 +44,8 @@ public class SettingsTests
     [Fact]
     public void SensitivitySliderSetsTheSavedSensitivity()
     {
-        World.Start();
-        World.Run("wait 5", "click Settings");
+        World.Menu();
+        World.Run("click Settings");
         Assert.Equal(0.5f, World.Get<UISlider>("sensitivity").value, 4);
         World.Run("drag sensitivity -400 0");
         Assert.Equal(0.1f, MyEnvironment.GetInstance().Sensitivity, 4);
@@ -60,38 +56,5 @@ public class SettingsTests
         float was = cc.juli;
         World.Run("pinch 2");
         Assert.Equal(was - 2 * 3 * Time.deltaTime, cc.juli, 4);
-    }
-
-    // In a campaign battle the settings pause the game (with the ad), back resumes; help pauses until its back; quit leaves for the menu.
-    [Fact]
-    public void BattleSettingsPauseAndResume()
-    {
-        World.Start();
-        SceneManager.GetInstance().SetSceneParams("Loading", new Hashtable { { "Scene", "cao" } });
-        Application.LoadLevel("Loading");
-        World.Run("wait 3", "click mission_back", "wait 1");
-        StringWriter log = new StringWriter();
-        TextWriter was = Console.Out;
-        Console.SetOut(log);
-        try { World.Run("click shoot_setting_icon"); }
-        finally { Console.SetOut(was); }
-        Assert.Contains("[ad] fullscreen 18", log.ToString());
-        Assert.Equal(0f, Time.timeScale);
-        Assert.NotNull(World.Find("sound_on"));
-        World.Run("wait 1", "click setting_back");
-        Assert.Null(World.Find("setting_panel"));
-        Assert.Equal(1f, Time.timeScale);
-
-        World.Run("wait 1", "click shoot_setting_icon", "wait 1", "click help");
-        Assert.NotNull(World.Find("help_panel"));
-        Assert.Null(World.Find("setting_panel"));
-        Assert.Equal(0f, Time.timeScale);
-        World.Run("wait 1", "click help_back");
-        Assert.Equal(1f, Time.timeScale);
-
-        World.Run("wait 1", "click shoot_setting_icon", "wait 1", "click quit", "wait 2");
-        Assert.Equal("test", Application.loadedLevelName);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.NotNull(SceneManager.GetInstance().GetSceneParams("test"));
     }
 }

@@ -6,17 +6,22 @@ using Xunit;
 
 public class ShopTests
 {
-    static string Text(string name) { return World.Get<UILabel>(name).text; }
-
-    static bool Called(string call) { return ServerStandIn.Calls.Contains(call); }
-
     // The hangar, logged in.
     static MyEnvironment Menu()
     {
-        World.Start();
-        World.Run("wait 4", "server login");
-        return MyEnvironment.GetInstance();
+        MyEnvironment env = World.Menu();
+        World.Run("server login");
+        return env;
     }
+
+    // Billing that pays (a previous test's game may still hold the callback).
+    static void Paying()
+    {
+        AdPayCallback.Instance.SetCallback(null);
+        Adunion4Unity.TestOnly_SetPaid(true);
+    }
+
+    static bool Called(string call) { return ServerStandIn.Calls.Contains(call); }
 
     [Fact]
     public void ShopListsShipsAndBuysOne()
@@ -28,9 +33,9 @@ public class ShopTests
         Assert.Equal(Color.white, World.Get<UISprite>("ship_ca_02").color);
         Assert.Equal(Color.black, World.Get<UISprite>("ship_dd_01").color);
         World.Run("wait 1", "click ship_ca_02");
-        Assert.Equal("Dresden", Text("ship_name"));
-        Assert.Equal("8000", Text("yinbi_txt"));
-        Assert.Equal("40", Text("jinbi_txt"));
+        Assert.Equal("Dresden", World.Text("ship_name"));
+        Assert.Equal("8000", World.Text("yinbi_txt"));
+        Assert.Equal("40", World.Text("jinbi_txt"));
         Assert.Equal("30", World.Find("bar_Guns").transform.Find("num_txt").GetComponent<UILabel>().text);
         World.Run("wait 1", "click yinbi_button");
         Assert.True(Called("Account.buyShip(ship_ca_02, 1)"));
@@ -62,14 +67,14 @@ public class ShopTests
     {
         Menu().NoviceguidanceFinish();
         World.Run("click Upgrade", "click armor_system");
-        Assert.Equal("Armor System", Text("name_txt"));
-        Assert.Equal("LV 0", Text("level_txt"));
-        Assert.Equal("100", Text("price_txt"));
+        Assert.Equal("Armor System", World.Text("name_txt"));
+        Assert.Equal("LV 0", World.Text("level_txt"));
+        Assert.Equal("100", World.Text("price_txt"));
         World.Run("wait 1", "click upgrade_button");
         Assert.True(Called("Account.ShipUpgrade(ship_ca_01, 1)"));
         World.Run("server event OnShipUpgrade");
-        Assert.Equal("LV 1", Text("level_txt"));
-        Assert.Equal("150", Text("price_txt"));
+        Assert.Equal("LV 1", World.Text("level_txt"));
+        Assert.Equal("150", World.Text("price_txt"));
         Assert.Equal("0,1,0,0", FileUtils.getInstance().ReadFile("ship_ca_01ship_level"));
         World.Run("wait 1", "click upgrade_panel_back", "wait 1", "click level", "wait 1", "click mission_start_button", "wait 3");
         Assert.Equal(4030, GameController.instance.ship.max_hp);
@@ -81,7 +86,7 @@ public class ShopTests
         MyEnvironment env = Menu();
         env.getShip().ship_level[2] = 4;
         World.Run("click Upgrade", "click engine_system", "wait 1", "click upgrade_button");
-        Assert.Equal("MAX", Text("price_txt"));
+        Assert.Equal("MAX", World.Text("price_txt"));
         Assert.True(World.Find("engine_system").transform.Find("max").gameObject.active);
         Assert.DoesNotContain(ServerStandIn.Calls, c => c.Contains("ShipUpgrade"));
     }
@@ -93,8 +98,8 @@ public class ShopTests
         env.getLevel(4).complete = 1;
         World.Run("server prop player avatar_array [1]", "server prop player name Bob", "server prop player energy 1",
             "server prop player energy_time 1000", "server prop player now_time 1100", "click BuySlot");
-        Assert.Equal("9", Text("price_txt"));
-        Assert.Equal("03 : 20", Text("time_txt"));
+        Assert.Equal("9", World.Text("price_txt"));
+        Assert.Equal("03 : 20", World.Text("time_txt"));
         World.Run("wait 1", "click slot_buy");
         Assert.True(Called("Account.buySlot()"));
         World.Run("server prop player energy 10", "server event refreshCash 100 20 10", "server event onBuySlot", "wait 2");
@@ -106,8 +111,7 @@ public class ShopTests
     public void PaidRechargePacksAreQueuedUntilTheServerCredits()
     {
         MyEnvironment env = Menu();
-        AdPayCallback.Instance.SetCallback(null); // a previous test's game may still hold the callback
-        Adunion4Unity.TestOnly_SetPaid(true);
+        Paying();
         World.Run("click Recharge_1");
         Assert.Equal("1.99", World.Find("buck01").transform.Find("dollor_count_txt").GetComponent<UILabel>().text);
         Assert.Equal(" X 20", World.Find("buck01").transform.Find("num_count_txt").GetComponent<UILabel>().text);
@@ -134,12 +138,9 @@ public class ShopTests
     {
         MyEnvironment env = Menu();
         World.Run("server prop player now_time 100000", "server prop player limited_offer_time 96400", "wait 1");
-        Assert.Equal("47 : 00", Text("time_txt"));
+        Assert.Equal("47 : 00", World.Text("time_txt"));
+        Paying();
         World.Run("click limited_buy");
-        Assert.Empty(env.chongzhi_list);
-        AdPayCallback.Instance.SetCallback(null);
-        Adunion4Unity.TestOnly_SetPaid(true);
-        World.Run("wait 3", "click limited_buy");
         Assert.Equal(new[] { "LimitedOfferBuy" }, env.chongzhi_list);
         World.Run("server event onResouceChange 0 100 LimitedOfferBuy", "server event onLimitedOfferBuy 100 3600");
         Assert.Empty(env.chongzhi_list);

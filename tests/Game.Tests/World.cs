@@ -36,9 +36,39 @@ public static class World
         return output;
     }
 
+    // The commands' output and what the game printed meanwhile (from any thread).
+    public static string Output(params string[] commands)
+    {
+        TextWriter was = Console.Out;
+        StringWriter sw = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(sw));
+        try { return Run(commands) + sw; }
+        finally { Console.SetOut(was); }
+    }
+
+    // The game up to its main page; commands given during Loading reach the server stand-in before the menu asks it.
+    public static Saber.Constant.MyEnvironment Menu(params string[] duringLoading)
+    {
+        Start();
+        Run("wait 1");
+        Run(duringLoading);
+        Run("wait 3.5");
+        return Saber.Constant.MyEnvironment.GetInstance();
+    }
+
+    // What the menu's start button does on a high-tier device (MainButton.Change(Playing)): Loading, then cao with its briefing.
+    public static void Battle()
+    {
+        Saber.Scenes.SceneManager.GetInstance().SetSceneParams("Loading", new Hashtable { { "Scene", "cao" } });
+        Application.LoadLevel("Loading");
+        Run("wait 3");
+    }
+
     public static GameObject Find(string name) { return GameHost.Find(name); }
 
     public static T Get<T>(string name) where T : Component { return GameHost.Find(name).GetComponent<T>(); }
+
+    public static string Text(string name) { return Get<UILabel>(name).text; }
 
     static Dictionary<FieldInfo, object> first;
 

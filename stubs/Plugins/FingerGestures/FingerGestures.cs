@@ -13,7 +13,7 @@ public static class FingerGestures
 public class FingerEvent
 {
 	public FingerGestures.Finger Finger { get; set; }
-	public virtual Vector2 Position { get; set; }
+	public Vector2 Position { get; set; }
 }
 
 public class FingerDownEvent : FingerEvent

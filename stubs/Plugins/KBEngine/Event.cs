@@ -1,6 +1,5 @@
 // Stand-in for the KBEngine client plugin's event bus (Event.cs): registerOut/deregisterOut/fireOut by method name, queued and handed out by processOutEvents.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
@@ -113,23 +112,6 @@ namespace KBEngine
 			if (t.IsInstanceOfType(v)) return v;
 			if (typeof(Entity).IsAssignableFrom(t)) return KBEngineApp.app.findEntity(Convert.ToInt32(v, CultureInfo.InvariantCulture));
 			if (t == typeof(string)) return Convert.ToString(v, CultureInfo.InvariantCulture);
-			if (t.IsGenericType && v is IEnumerable)
-			{
-				Type[] ga = t.GetGenericArguments();
-				if (t.GetGenericTypeDefinition() == typeof(List<>))
-				{
-					IList list = (IList)Activator.CreateInstance(t);
-					foreach (object o in (IEnumerable)v) list.Add(ConvertArg(o, ga[0]));
-					return list;
-				}
-				if (t.GetGenericTypeDefinition() == typeof(Dictionary<,>) && v is IDictionary)
-				{
-					IDictionary dict = (IDictionary)Activator.CreateInstance(t);
-					foreach (DictionaryEntry de in (IDictionary)v) dict[ConvertArg(de.Key, ga[0])] = ConvertArg(de.Value, ga[1]);
-					return dict;
-				}
-			}
-			if (t.IsEnum) return Enum.ToObject(t, Convert.ToInt32(v, CultureInfo.InvariantCulture));
 			return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 		}
 	}

@@ -25,23 +25,15 @@ namespace KBEngine
 			Debug.Log("[server] connected");
 		}
 
-		public static void Disconnect()
-		{
-			foreach (Entity e in App.entities.Values.ToList()) DestroyEntity(e.id);
-			App.entity_id = 0;
-			App.connected = false;
-			Debug.Log("[server] disconnected");
-		}
-
-		public static Entity Login()
+		public static void Login()
 		{
 			if (!App.connected) Connect();
 			while (App.entities.ContainsKey(nextId)) nextId++;
 			App.entity_id = nextId;
-			return CreateEntity("Account", nextId, null);
+			CreateEntity("Account", nextId, null);
 		}
 
-		public static Entity CreateEntity(string type, int id, Dictionary<string, object> props)
+		public static void CreateEntity(string type, int id, Dictionary<string, string> props)
 		{
 			Type t = typeof(Entity).Assembly.GetType("KBEngine." + type);
 			if (t == null || !typeof(Entity).IsAssignableFrom(t))
@@ -53,11 +45,10 @@ namespace KBEngine
 			e.id = id;
 			e.className = type;
 			if (props != null)
-				foreach (KeyValuePair<string, object> kv in props) e.defpropertys[kv.Key] = Typed(kv.Key, Value(kv.Value), null);
+				foreach (KeyValuePair<string, string> kv in props) e.defpropertys[kv.Key] = Typed(kv.Key, Parse(kv.Value), null);
 			App.entities[id] = e;
 			Debug.Log("[server] created " + type + " " + id + (id == App.entity_id ? " (player)" : ""));
 			e.__init__();
-			return e;
 		}
 
 		public static void SetPlayer(int id)
@@ -75,21 +66,21 @@ namespace KBEngine
 			e.onDestroy();
 		}
 
-		// entity: an Entity, its id, or "player".
-		public static void SetProp(object entity, string key, object value)
+		// entity: its id, or "player".
+		public static void SetProp(string entity, string key, string value)
 		{
-			Entity e = entity as Entity ?? ("player".Equals(entity) ? App.player() : App.findEntity(Convert.ToInt32(entity, CultureInfo.InvariantCulture)));
+			Entity e = entity == "player" ? App.player() : App.findEntity(int.Parse(entity, CultureInfo.InvariantCulture));
 			if (e == null)
 			{
 				Debug.LogError("[server] no entity " + entity);
 				return;
 			}
-			e.setDefinedProperty(key, Typed(key, Value(value), e.getDefinedProperty(key)));
+			e.setDefinedProperty(key, Typed(key, Parse(value), e.getDefinedProperty(key)));
 		}
 
-		public static void FireEvent(string name, params object[] args)
+		public static void FireEvent(string name, params string[] args)
 		{
-			Event.fireOut(name, (args ?? new object[0]).Select(Value).ToArray());
+			Event.fireOut(name, args.Select(Parse).ToArray());
 		}
 
 		public static void Reset()
@@ -117,7 +108,7 @@ namespace KBEngine
 		}
 
 		// A value typed on the host's command line: 12 -> int, 1.5 -> double, true/false -> bool, "x" -> string, [a,b] -> List<string>, {k:v,...} -> Dictionary<string,object>.
-		public static object Parse(string s)
+		static object Parse(string s)
 		{
 			s = s.Trim();
 			int i;
@@ -147,14 +138,8 @@ namespace KBEngine
 			return s.Substring(1, s.Length - 2).Split(',').Select(x => x.Trim()).Where(x => x.Length > 0);
 		}
 
-		static object Value(object v)
-		{
-			return v is string ? Parse((string)v) : v;
-		}
-
 		static object Typed(string key, object v, object old)
 		{
-			if (v == null) return null;
 			if (old != null && old.GetType() != v.GetType())
 			{
 				try { return Event.ConvertArg(v, old.GetType()); }

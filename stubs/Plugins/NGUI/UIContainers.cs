@@ -1,34 +1,18 @@
-// Stand-in for NGUI 3.x containers and controls (UITable with the project's patch field `show`, UIProgressBar/UISlider, UIButton, UIImageButton, scroll views).
+// Stand-in for NGUI 3.x containers and controls (UITable with the project's patch field `show`, UIProgressBar/UISlider, UIButton, UIImageButton, scroll views): no layout is computed.
 using UnityEngine;
 
-public class UIWidgetContainer : MonoBehaviour
-{
-}
-
-public class UITable : UIWidgetContainer
+public class UITable : MonoBehaviour
 {
 	public bool show = true;
-
-	bool mReposition;
-
-	public bool repositionNow
-	{
-		get { return mReposition; }
-		set { if (value) { mReposition = true; enabled = true; } }
-	}
-
-	void LateUpdate()
-	{
-		if (mReposition) Reposition();
-	}
+	public bool repositionNow;
 
 	public void Reposition()
 	{
-		mReposition = false;
+		repositionNow = false;
 	}
 }
 
-public class UIProgressBar : UIWidgetContainer
+public class UIProgressBar : MonoBehaviour
 {
 	[SerializeField] float mValue = 1f;
 
@@ -43,14 +27,11 @@ public class UISlider : UIProgressBar
 	void OnDrag(Vector2 delta) { value += delta.x / length; }
 }
 
-public class UIButtonColor : UIWidgetContainer
+public class UIButton : MonoBehaviour
 {
 	public Color disabledColor = Color.grey;
-}
 
-public class UIButton : UIButtonColor
-{
-	public virtual bool isEnabled
+	public bool isEnabled
 	{
 		get
 		{

@@ -9,7 +9,7 @@ public class UIAnchor : MonoBehaviour
 
 public class UIStretch : MonoBehaviour
 {
-	public enum Style { None, Horizontal, Vertical, Both, BasedOnHeight, FillKeepingRatio, FitInternalKeepingRatio }
+	public enum Style { None, Both }
 
 	public Camera uiCamera;
 	public GameObject container;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public Style style = Style.Once;
 	public float delay = 0f;
@@ -40,11 +40,7 @@ public abstract class UITweener : MonoBehaviour
 		if (time < mStartTime) return;
 
 		mFactor += amountPerDelta * delta;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f)
 			{

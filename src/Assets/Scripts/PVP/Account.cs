@@ -1,13 +1,10 @@
-using System;
+// 登录后的账号实体 (主界面)
 using System.Collections;
 using System.Collections.Generic;
 using Saber.Constant;
 
 namespace KBEngine
 {
-    /// <summary>
-    /// 登录后的账号实体 (主界面)
-    /// </summary>
     public class Account : Entity
     {
         // 角色列表, 空时不能进入PVP
@@ -23,8 +20,6 @@ namespace KBEngine
             {
                 List<string> list = new List<string>();
                 object v = getDefinedProperty("list_av");
-                if (v is string)
-                    return new List<string>(((string)v).Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries));
                 if (v is IEnumerable)
                     foreach (object o in (IEnumerable)v)
                         list.Add(o.ToString());

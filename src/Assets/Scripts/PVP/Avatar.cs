@@ -1,11 +1,9 @@
+// PVP战斗中的角色实体
 using System;
 using UnityEngine;
 
 namespace KBEngine
 {
-    /// <summary>
-    /// PVP战斗中的角色实体
-    /// </summary>
     public class Avatar : Entity
     {
         public int team
