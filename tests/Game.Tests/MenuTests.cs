@@ -92,17 +92,25 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheDailyRewardOpensOnceAndItsClaimAddsTheDaysCash()
+    public void TheDailyRewardOpensOnceAndItsClaimAddsTheDaysCashOrDiamonds()
     {
         MyEnvironment env = World.Menu("server login");
         env.NoviceguidanceFinish();
-        World.Run("server event onDaily 3", "frames 2");
-        Assert.NotNull(World.Find("daily_panel"));
-        World.Run("wait 0.6", "click daily_claim", "wait 1.5");
-        Assert.Null(World.Find("daily_panel"));
-        Assert.Equal(1600, env.Cash_1);
-        Assert.Equal("1600", PlayerPrefs.GetString("cash_1"));
-        Assert.Equal("1600", World.Get<UILabel>("money1_txt").text);
+        int cash = env.Cash_1, diamonds = env.Cash_2;
+        int[][] days = { new[] { 800, 0 }, new[] { 0, 5 }, new[] { 1500, 0 } };
+        for (int day = 1; day <= 3; day++)
+        {
+            World.Run("server event onDaily " + day, "frames 2");
+            Assert.NotNull(World.Find("daily_panel"));
+            World.Run("wait 0.6", "click daily_claim", "wait 1.5");
+            Assert.Null(World.Find("daily_panel"));
+            cash += days[day - 1][0];
+            diamonds += days[day - 1][1];
+            Assert.Equal(cash.ToString(), PlayerPrefs.GetString("cash_1"));
+            Assert.Equal(diamonds.ToString(), PlayerPrefs.GetString("cash_2"));
+        }
+        Assert.Equal(cash.ToString(), World.Text("money1_txt"));
+        Assert.Equal(diamonds.ToString(), World.Text("money2_txt"));
     }
 
     [Fact]

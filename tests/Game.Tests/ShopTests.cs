@@ -63,10 +63,12 @@ public class ShopTests
     }
 
     [Fact]
-    public void UpgradeRaisesTheChosenSystem()
+    public void UpgradeRaisesTheRequestedSystem()
     {
         Menu().NoviceguidanceFinish();
-        World.Run("click Upgrade", "click armor_system");
+        World.Run("click Upgrade", "click weapon_system", "wait 1", "click upgrade_button", "click armor_system", "server event OnShipUpgrade");
+        Assert.Equal("1,0,0,0", FileUtils.getInstance().ReadFile("ship_ca_01ship_level"));
+        World.Run("click armor_system");
         Assert.Equal("Armor System", World.Text("name_txt"));
         Assert.Equal("LV 0", World.Text("level_txt"));
         Assert.Equal("100", World.Text("price_txt"));
@@ -75,7 +77,7 @@ public class ShopTests
         World.Run("server event OnShipUpgrade");
         Assert.Equal("LV 1", World.Text("level_txt"));
         Assert.Equal("150", World.Text("price_txt"));
-        Assert.Equal("0,1,0,0", FileUtils.getInstance().ReadFile("ship_ca_01ship_level"));
+        Assert.Equal("1,1,0,0", FileUtils.getInstance().ReadFile("ship_ca_01ship_level"));
         World.Run("wait 1", "click upgrade_panel_back", "wait 1", "click level", "wait 1", "click mission_start_button", "wait 3");
         Assert.Equal(4030, GameController.instance.ship.max_hp);
     }

@@ -599,6 +599,7 @@ namespace Saber.Constant
         {
             Cash_1 += a.cash;
             if (onbuyCash_1 != null) onbuyCash_1.Invoke((int)a.cash);
+            Cash_2 += a.buck;
             data.WriteFile("last_date_reward_time", ticks);
             data.WriteFile("daily_day", daily_day);
             daily = false;
@@ -797,11 +798,17 @@ namespace Saber.Constant
            }
        }
 
+       private ShipInfo upgrade_ship;   //请求升级的军舰
+       private int upgrade_system;      //请求升级的系统
+       public void ShipUpgrade()
+       {
+           upgrade_ship = getShip();
+           upgrade_system = chosed_system;
+       }
        public void OnShipUpgrade()
        {
-           ShipInfo s = getShip();
-           s.ship_level[chosed_system]++;
-           s.save();
+           upgrade_ship.ship_level[upgrade_system]++;
+           upgrade_ship.save();
        }
 
        public void UpgradeFirst()

@@ -1048,6 +1048,7 @@ public class MainButton : UIButtonListenner
 			return true;
 		case "daily_claim":
 			environment.last_cash1 = environment.Cash_1;
+			environment.last_cash2 = environment.Cash_2;
 			environment.getAward(environment.getAward(environment.daily_day));
 			back();
 			return true;
@@ -1072,6 +1073,7 @@ public class MainButton : UIButtonListenner
 			return true;
 		case "upgrade_button":
 			if (environment.getShip().ship_level[environment.ChosedSystem] < 4) {
+				environment.ShipUpgrade();
 				request("ShipUpgrade", environment.getShip().key, environment.ChosedSystem);
 			}
 			return true;
