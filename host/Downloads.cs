@@ -15,9 +15,6 @@ public static class Downloads
     static readonly ConcurrentDictionary<string, int> quarters = new ConcurrentDictionary<string, int>();
     static readonly ConcurrentDictionary<string, bool> finished = new ConcurrentDictionary<string, bool>();
 
-    // The downloader's workers block pool threads while they read, as Mono's pool allows.
-    static Downloads() { ThreadPool.SetMinThreads(16, 16); }
-
     // download URL [DST [MD5]] [next] | download NAME (a bundle under DOWNLOAD_DIR) | download pause|continue|stop ID | download wait [ID] (all but the paused) | download
     public static string Download(string[] a)
     {

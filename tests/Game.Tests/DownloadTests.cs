@@ -44,7 +44,7 @@ public class DownloadTests : IDisposable
             try { while (true) _ = Answer(await listener.AcceptTcpClientAsync()); } catch (Exception) { }
     }
 
-    // /ok the body; /nolen the body with no length; /short 100 bytes of 5000; /hold/N the body once hold N is released; /ships.assetbundle a bundle; else 404.
+    // /ok, /ok/NAME the body; /nolen the body with no length; /short 100 bytes of 5000; /hold/N the body once hold N is released; /ships.assetbundle a bundle; else 404.
     async System.Threading.Tasks.Task Answer(TcpClient c)
     {
         using (c)
@@ -60,7 +60,7 @@ public class DownloadTests : IDisposable
                 if (path == "/nolen") await Send(s, "HTTP/1.0 200 OK\r\n\r\n", body);
                 else if (path == "/short") await Send(s, ok + "5000\r\n\r\n", body.Take(100).ToArray());
                 else if (path.StartsWith("/hold/")) { await Send(s, ok + body.Length + "\r\n\r\n", new byte[0]); await holds[int.Parse(path.Substring(6))].WaitAsync(); await Send(s, "", body); }
-                else if (path == "/ok" || path == "/ships.assetbundle") await Send(s, ok + data.Length + "\r\n\r\n", data);
+                else if (path.StartsWith("/ok") || path == "/ships.assetbundle") await Send(s, ok + data.Length + "\r\n\r\n", data);
                 else await Send(s, "HTTP/1.1 404 Not Found\r\nConnection: close\r\nContent-Length: 0\r\n\r\n", new byte[0]);
             }
             catch (Exception) { }
@@ -75,21 +75,22 @@ public class DownloadTests : IDisposable
     static string Md5(byte[] b) { return string.Concat(MD5.HashData(b).Select(x => x.ToString("x2"))); }
 
     // A download writes <dst>.tmp, reports progress, checks the MD5, renames to dst and calls back; again over an existing file;
-    // a comma-separated source is a MultiDownloader that reports itself complete, and a body of unknown length is written whole.
+    // a comma-separated source is a MultiDownloader that reports itself complete once when its parts end together, and a body of unknown length is written whole.
     [Fact]
     public void DownloadWritesCheckedFileAndCallsBack()
     {
+        SynchronizationContext.SetSynchronizationContext(null); // the workers call back on pool threads, as in the host, not through xunit's context
         string md5 = Md5(body);
-        string outp = World.Run($"download {url}ok a.txt {md5}", $"download {url}ok,{url}nolen m", "download wait");
-        Assert.Contains("[download] m Completed", outp);
+        string outp = World.Run($"download {url}ok/0,{url}ok/1 m", $"download {url}ok a.txt {md5}", $"download {url}nolen", "download wait");
+        Assert.Single(Regex.Matches(outp, @"\[download\] m Completed"));
         outp += World.Run($"download {url}ok a.txt {md5}", "download wait");
         Assert.Contains("[download] a.txt 50%", outp);
         Assert.Equal(2, Regex.Matches(outp, @"\[download\] a.txt Completed 3000/3000").Count);
-        foreach (string f in new[] { "a.txt", "ok", "nolen" }) Assert.Equal(body, File.ReadAllBytes(dir + f));
+        foreach (string f in new[] { "a.txt", "nolen", "0", "1" }) Assert.Equal(body, File.ReadAllBytes(dir + f));
         Assert.Empty(Directory.GetFiles(dir, "*.tmp"));
     }
 
-    // At most 3 at once, the rest wait and `next` jumps the queue; a paused download holds until continued; a stopped one leaves nothing.
+    // At most 3 at once, the rest wait and `next` jumps the queue; a paused download holds, without spinning, until continued; a stopped one leaves nothing.
     [Fact]
     public void QueueThreeAtOncePauseContinueStop()
     {
@@ -107,28 +108,34 @@ public class DownloadTests : IDisposable
         list = World.Run("download wait w4", "download");
         Assert.Contains("h2 Paused", list);
         Assert.False(File.Exists(dir + "h2"));
+        System.Diagnostics.Process self = System.Diagnostics.Process.GetCurrentProcess();
+        TimeSpan cpu = self.TotalProcessorTime;
+        Thread.Sleep(1000);
+        self.Refresh();
+        Assert.True((self.TotalProcessorTime - cpu).TotalMilliseconds < 400);
         Assert.Contains("h2 Completed", World.Run("download continue h2", "download wait", "download"));
         foreach (string f in new[] { "h1", "h2", "w4", "w5" }) Assert.Equal(body, File.ReadAllBytes(dir + f));
         Assert.False(File.Exists(dir + "h3") || File.Exists(dir + "h3.tmp"));
     }
 
-    // A wrong MD5, a missing file and a body that ends early all fail and leave neither dst nor .tmp;
+    // A wrong MD5 (also one of a multi-file download's), a missing file and a body that ends early all fail and leave neither dst nor .tmp;
     // Logger.E prints the error, Logger.D the message with its caller's file, line and method.
     [Fact]
     public void FailedDownloadsLeaveNoFileAndAreLogged()
     {
-        string outp = World.Output($"download {url}ok bad.txt 0123", $"download {url}none gone.txt", $"download {url}short short.txt", "download wait");
+        string outp = World.Output($"download {url}ok bad.txt 0123", $"download {url}none gone.txt", $"download {url}short short.txt", $"download {url}ok,{url}nolen pack 0123,4567", "download wait");
         string list = World.Run("download");
         Assert.Contains("bad.txt ErrorMd5", list);
         Assert.Contains("gone.txt Error", list);
         Assert.Contains("short.txt Error", list);
+        Assert.Contains("pack Error", list);
         Assert.Empty(Directory.GetFiles(dir));
         Assert.Contains("System.Net.WebException: The remote server returned an error: (404)", outp);
         Assert.Matches(@"done:http://127\.0\.0\.1:\d+/none:Error,\n File:\S*SingleDownloader\.cs, Line:\d+, Method:OnDownloadCompleted", outp);
     }
 
     // Bundles fetched from DOWNLOAD_DIR are loaded and instantiated by name and by path, by AssetBundleTest and AssetBundlePrinter;
-    // a listed bundle that is gone reports Error; Release and Unload unload them.
+    // a listed bundle that is gone reports Error; Release and Unload unload them, and they load again after.
     [Fact]
     public void BundlesLoadInstantiateAndUnload()
     {
@@ -145,8 +152,10 @@ public class DownloadTests : IDisposable
         AssetBundleLoader loader = AssetBundleLoader.Instance;
         World.Run("bundle release Tank1");
         Assert.True(loader.GetAssetBundleData("Tank1").assetBundle == null);
+        Assert.Equal("[bundle] Loaded Tank1 (ships.assetbundle)", World.Run("bundle Tank1"));
         Assert.False(loader.GetAssetBundleData("Terrain_Cargo_2-Cargo_1").assetBundle == null);
         World.Run("bundle unload");
         Assert.True(loader.GetAssetBundleData("Terrain_Cargo_2-Cargo_1").assetBundle == null);
+        Assert.Equal("[bundle] Loaded Ship2 (ships.assetbundle)", World.Run("bundle ships/Ship2"));
     }
 }

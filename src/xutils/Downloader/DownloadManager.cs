@@ -235,7 +235,7 @@ namespace jalriNor.Net
 			{
                 if (src.Contains(',')) 
                 {
-                    sd = new MultiDownloader(id, src, string.Empty, string.Empty);
+                    sd = new MultiDownloader(id, src, string.Empty, md5);
                 }else 
                 {
     				sd = new SingleDownloader(id, src, dst, md5);

@@ -12,6 +12,7 @@ namespace jalriNor.Net
         Action<IDownloader> onProgress;
 
         private List<IDownloader> downloaders;
+        private bool reported;  //完成只通知一次
 
         public MultiDownloader(string ids, string srcs, string dsts = "", string md5s = "")
         {
@@ -108,6 +109,7 @@ namespace jalriNor.Net
                 return;
             this.onFinish = onFinish;
             this.onProgress = onProgress;
+            reported = false;
             CurrentState = State.Downloading;
             for (int i = 0; i < downloaders.Count; i++)
             {
@@ -172,6 +174,11 @@ namespace jalriNor.Net
             }
             if (isComplete && CurrentState == State.Downloading)
                 CurrentState = downloaders.TrueForAll(d => d.CurrentState == State.Completed) ? State.Completed : State.Error;
+            lock (downloaders)
+            {
+                isComplete &= !reported;
+                reported |= isComplete;
+            }
 
             if (isComplete && onFinish != null)
                 onFinish(this);

@@ -262,6 +262,10 @@ namespace jalriNor.Net
                             }
                             worker.ReportProgress(progressPercentage);
                         }
+                        else
+                        {
+                            System.Threading.Thread.Sleep(10);
+                        }
                     }
                 }
                 catch (Exception ex)

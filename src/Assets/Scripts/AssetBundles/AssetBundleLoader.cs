@@ -334,6 +334,7 @@ public class AssetBundleLoader : MonoBehaviour
             if (abd.assetBundle != null)
             {
                 abd.assetBundle.Unload(true);
+                wwwDict.Remove(abd.localUrl);
             }
         }
     }
@@ -346,6 +347,7 @@ public class AssetBundleLoader : MonoBehaviour
             if (abd.assetBundle != null && abd.name.Equals(name))
             {
                 abd.assetBundle.Unload(true);
+                wwwDict.Remove(abd.localUrl);
             }
         }
     }

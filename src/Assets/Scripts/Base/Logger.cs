@@ -15,11 +15,13 @@ namespace jalriNor.Devs
 
         public static void E(object message)
         {
+            if (!ERROR) return;
             logAction(message);
         }
 
         public static void D(object message)
         {
+            if (!DEBUG) return;
             try
             {
                 StackTrace st = new StackTrace(true);
@@ -40,6 +42,7 @@ namespace jalriNor.Devs
 
         public static void D(Func<string> func)
         {
+            if (!DEBUG) return;
             try
             {
                 string message = func();
