@@ -34,8 +34,6 @@ public static class GameHost
                 case "drag": return Drag(Need(a[1]), new Vector2(F(a[2]), F(a[3])));
                 case "pinch": Finger("OnPinch", new PinchGesture { Delta = F(a[1]) }); Player.Frame(); return "";
                 case "key": Input.PressKey(Key(a[1])); Player.Frame(); return "";
-                case "hold": Input.HoldKey(Key(a[1])); return "";
-                case "up": Input.ReleaseKey(Key(a[1])); return "";
                 case "type": TouchScreenKeyboard.HostType(line.Trim().Substring(4).Trim()); Player.Frame(); return "";
                 case "show": return Show(a.Length > 1 ? a[1] : null);
                 case "server": return Server(a.Skip(1).ToArray());
@@ -142,6 +140,7 @@ public static class GameHost
             if (c is UILabel) sb.Append(" \"").Append(((UILabel)c).text).Append('"');
             else if (c is UISprite) sb.Append(" sprite=").Append(((UISprite)c).spriteName);
             else if (c is UIProgressBar) sb.Append(" value=").Append(((UIProgressBar)c).value.ToString("0.##", CultureInfo.InvariantCulture));
+            else if (c is AudioSource) sb.Append(((AudioSource)c).isPlaying && !AudioListener.pause ? " playing" : " silent").Append(" volume=").Append(((AudioSource)c).volume.ToString("0.##", CultureInfo.InvariantCulture));
             if (c is UIWidget && ((UIWidget)c).color != Color.white) sb.Append(" color=").Append(((UIWidget)c).color);
         }
         sb.Append('\n');

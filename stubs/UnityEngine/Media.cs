@@ -142,7 +142,7 @@ namespace UnityEngine
         {
             object r = methodName switch
             {
-                "getDeviceId" => Environment.GetEnvironmentVariable("GAME_DEVICE_ID") is string s && s.Length > 0 ? s : "device-0",
+                "getDeviceId" => "device-0",
                 "getTime" => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                 _ => null,
             };

@@ -86,18 +86,16 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), pending = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), pending = new HashSet<KeyCode>();
         public static int touchCount { get; private set; }
 
         public static void PressKey(KeyCode k) { pending.Add(k); }
-        public static void HoldKey(KeyCode k) { if (held.Add(k)) pending.Add(k); }
-        public static void ReleaseKey(KeyCode k) { held.Remove(k); }
         public static void SetTouches(int count) { touchCount = Math.Max(0, count); }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetButtonDown(string buttonName) => buttonName == "Jump" && down.Contains(KeyCode.Space);
 
-        internal static void Reset() { held.Clear(); down.Clear(); pending.Clear(); touchCount = 0; }
+        internal static void Reset() { down.Clear(); pending.Clear(); touchCount = 0; }
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pending); pending.Clear(); }
     }
 

@@ -61,7 +61,7 @@ public class AudioTests
         World.Menu();
         AudioManager.Instance.Win();
         Assert.True(Source("Music_Win").isPlaying);
-        Assert.Equal(0.3f, Source("Music_Menu").volume);
+        Assert.EndsWith("[AudioSource] playing volume=0.3", World.Run("show Music_Menu"));
         World.Run("wait 5");
         Assert.Equal(0.5f, Source("Music_Menu").volume);
         Assert.True(Source("Music_Menu").isPlaying);

@@ -15,6 +15,7 @@ public class SettingsTests
         Assert.Equal("False", PlayerPrefs.GetString("voice"));
         Assert.True(AudioListener.pause);
         Assert.False(Music.isPlaying);
+        Assert.EndsWith("[AudioSource] silent volume=0.5", World.Run("show Music_Menu"));
         Assert.NotNull(World.Find("sound_off"));
         World.Run("click sound_off");
         Assert.False(AudioListener.pause);

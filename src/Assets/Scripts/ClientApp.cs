@@ -1,4 +1,3 @@
-// 启动物体, 跨场景保留: 每帧分发KBEngine事件, 定时把充值(chongzhi_list)和通关(wait_list)报给服务器
 using UnityEngine;
 using System.Collections.Generic;
 using KBEngine;

@@ -1,4 +1,3 @@
-// 服务器实体(KBEngine.Entity)与场景物体之间的桥: 多人模式的战舰, 对象池里的炮弹和鱼雷; hp, max_hp, move_speed, position, direction 读自实体的同名属性
 using System;
 using System.Collections;
 using System.Globalization;

@@ -1,5 +1,4 @@
-// 设备档次: true 高配, false 低配 (Playing_Low, low_main)
 public static class SysInfoManager
 {
-    public static bool SysLevelHigh = true;
+    public static bool SysLevelHigh = true;//设备档次: true 高配, false 低配
 }

@@ -1,4 +1,3 @@
-// 登录后的账号实体 (主界面)
 using System.Collections;
 using System.Collections.Generic;
 using Saber.Constant;

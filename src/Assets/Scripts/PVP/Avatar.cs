@@ -1,4 +1,3 @@
-// PVP战斗中的角色实体
 using System;
 using UnityEngine;
 

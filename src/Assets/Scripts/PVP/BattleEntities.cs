@@ -1,4 +1,3 @@
-// PVP battle entities the server creates besides the Avatars: the shells (Paodan) and the item boxes (Box).
 using System;
 using UnityEngine;
 
