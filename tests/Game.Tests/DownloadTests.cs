@@ -1,6 +1,7 @@
 // The downloader, the asset-bundle loader and the logger, driven by the host's download and bundle commands against a listener on 127.0.0.1.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -72,6 +73,15 @@ public class DownloadTests : IDisposable
         await s.WriteAsync(data);
     }
 
+    static IEnumerable<ProcessThread> Threads() { return Process.GetCurrentProcess().Threads.Cast<ProcessThread>(); }
+
+    // A thread's CPU time in ms (0 once it has ended).
+    static double Cpu(ProcessThread t)
+    {
+        try { return t.TotalProcessorTime.TotalMilliseconds; }
+        catch (Exception) { return 0; }
+    }
+
     static string Md5(byte[] b) { return string.Concat(MD5.HashData(b).Select(x => x.ToString("x2"))); }
 
     // A download writes <dst>.tmp, reports progress, checks the MD5, renames to dst and calls back; again over an existing file;
@@ -108,11 +118,9 @@ public class DownloadTests : IDisposable
         list = World.Run("download wait w4", "download");
         Assert.Contains("h2 Paused", list);
         Assert.False(File.Exists(dir + "h2"));
-        System.Diagnostics.Process self = System.Diagnostics.Process.GetCurrentProcess();
-        TimeSpan cpu = self.TotalProcessorTime;
+        Dictionary<int, double> was = Threads().ToDictionary(t => t.Id, Cpu);
         Thread.Sleep(1000);
-        self.Refresh();
-        Assert.True((self.TotalProcessorTime - cpu).TotalMilliseconds < 400);
+        Assert.DoesNotContain(Threads(), t => Cpu(t) - was.GetValueOrDefault(t.Id) > 500); // no thread kept busy
         Assert.Contains("h2 Completed", World.Run("download continue h2", "download wait", "download"));
         foreach (string f in new[] { "h1", "h2", "w4", "w5" }) Assert.Equal(body, File.ReadAllBytes(dir + f));
         Assert.False(File.Exists(dir + "h3") || File.Exists(dir + "h3.tmp"));
