@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class GameHost
@@ -20,7 +21,7 @@ public static class GameHost
 
     public static string Run(string line)
     {
-        string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] a = Regex.Matches(line, "(?:\"[^\"]*\"|\\S)+").Select(m => m.Value).ToArray(); // words; a quoted part stays whole
         if (a.Length == 0 || a[0].StartsWith("#")) return "";
         try
         {
@@ -163,7 +164,7 @@ public static class GameHost
             case "player": KBEngine.ServerStandIn.SetPlayer(int.Parse(a[1])); break;
             case "destroy": KBEngine.ServerStandIn.DestroyEntity(int.Parse(a[1])); break;
             case "event": KBEngine.ServerStandIn.FireEvent(a[1], a.Skip(2).ToArray()); break;
-            case "calls": return string.Join("\n", KBEngine.ServerStandIn.Calls);
+            case "calls": return string.Join("\n", KBEngine.ServerStandIn.Calls.Append(KBEngine.ServerStandIn.PlayerUpdate()));
             default: return "unknown server command: " + a[0];
         }
         Player.Frame();

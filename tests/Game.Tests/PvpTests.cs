@@ -33,10 +33,10 @@ public class PvpTests
     }
 
     // From the menu's PVP button into ri, with the map loaded and my Avatar queueing.
-    static void EnterRi()
+    static void EnterRi(string heading = "")
     {
         Menu();
-        World.Run("click pvp", "wait 3", "server event onLoadChangejing 1", "server player 7", Avatar(7, 0, "Me", "[0,0,-60]"));
+        World.Run("click pvp", "wait 3", "server event onLoadChangejing 1", "server player 7", Avatar(7, 0, "Me", "[0,0,-60]") + heading);
     }
 
     // The match found: time and scores on my Avatar, and the other five ships.
@@ -73,8 +73,8 @@ public class PvpTests
             "wait 0.6", "click register_name_button", "type Bob!! the_Great", "wait 0.6", "click register_ok_button");
         Assert.Equal("Bob the Denmark.jpg", Shown("register_panel", "name_txt", "choosed_flag"));
         Assert.Equal("Account.firstTimePvp(Bob the, 14)", ServerStandIn.Calls.Last());
-        World.Run("server prop player name Bob", "server event ChangeName Bob", "server event ChangeFlag 14", "frames 1");
-        Assert.Equal("Bob Denmark.jpg", Shown("main_id_info", "name_txt", "flag_icon"));
+        World.Run("server prop player name \"Bob the\"", "server event ChangeName \"Bob the\"", "server event ChangeFlag 14", "frames 1");
+        Assert.Equal("Bob the Denmark.jpg", Shown("main_id_info", "name_txt", "flag_icon"));
         World.Run("server event onRegister", "wait 3");
         Assert.Equal("ri", Application.loadedLevelName);
     }
@@ -90,6 +90,40 @@ public class PvpTests
         Assert.Equal("A", Shown("register_panel", "name_txt"));
         Assert.Equal("name is wrong.", World.Text("pop_text"));
         Assert.DoesNotContain(ServerStandIn.Calls, c => c.Contains("firstTimePvp"));
+    }
+
+    // The PVP button asks to enter once ri is up, the answer makes the player an Avatar; Escape on the matching panel asks
+    // to go back, and the answer gives the menu back with Rank and pvp working.
+    [Fact]
+    public void EnterAndLeaveReachTheServer()
+    {
+        Menu();
+        World.Run("click pvp", "wait 3.5");
+        Assert.Equal("Account.enterGame()", ServerStandIn.Calls.Last());
+        World.Run("server event onLoadChangejing 1", "server player 7", Avatar(7, 0, "Me", "[0,0,-60]"), "wait 1");
+        Assert.NotNull(World.Find("matching"));
+        string outp = World.Output("key Escape", "frames 2");
+        Assert.Equal("Avatar.backToAccount()", ServerStandIn.Calls.Last());
+        outp += World.Output("server player 1", "wait 4", "click Rank", "wait 1");
+        Assert.Equal("Account.reqRankList()", ServerStandIn.Calls.Last());
+        outp += World.Output("click rank_panel_back", "wait 1", "click pvp", "wait 3.5");
+        Assert.Equal("Account.enterGame()", ServerStandIn.Calls.Last());
+        Assert.DoesNotContain("Exception", outp);
+    }
+
+    // A ship spawned with a heading is placed before the camera takes its aim from it, so it fires at once; its movement reaches the server.
+    [Fact]
+    public void AShipSpawnedWithAHeadingFiresAtOnceAndItsMovesAreSent()
+    {
+        EnterRi(" direction=[0,180,0]");
+        World.Run("wait 5");
+        Match();
+        World.Run("press shoot_fire_button", "wait 0.5", "release shoot_fire_button");
+        Assert.Contains(ServerStandIn.Calls, c => c.StartsWith("Avatar.Fire("));
+        World.Run("click shoot_up_button", "wait 2");
+        Transform me = GameController.instance.ship.transform;
+        Assert.True(me.position.z < -61);
+        Assert.EndsWith("update Avatar 7 position " + me.position + " direction " + me.eulerAngles, World.Run("server calls"));
     }
 
     [Fact]

@@ -8,6 +8,7 @@ public class ClientApp : MonoBehaviour {
     public bool game = false;//PVP中
     public float check_time = 0;
     public float chongzhi_time = 0;//到0时上报, 之后每10秒一次
+    private bool entered = false;//已进入战斗(请求过或服务器已换成Avatar)
 
     void Awake() {
         if (instance != null && instance != this) {
@@ -20,6 +21,17 @@ public class ClientApp : MonoBehaviour {
 
     void Update() {
         KBEngine.Event.processOutEvents();
+        Entity player = KBEngineApp.app.player();
+        check_time += Time.deltaTime;
+        if (game && !entered && check_time >= 0) {
+            entered = true;
+            if (player is Account)
+                player.baseCall("enterGame");//回: 玩家换成Avatar实体
+        } else if (!game && entered) {
+            entered = false;
+            if (player is Avatar)
+                player.baseCall("backToAccount");//回: 玩家换回Account实体, 战斗中还有 onBackToAccount
+        }
         chongzhi_time -= Time.deltaTime;
         if (chongzhi_time > 0)
             return;

@@ -24,15 +24,21 @@ public class GameEntity : MonoBehaviour {
         get { return Vec(en.getDefinedProperty("move_speed")); }
     }
 
-    // 出生时就位; 别人的实体每帧跟随服务器位置, 自己的船只在出生和复活时
+    // 出生时就位; 别人的实体每帧跟随服务器位置, 自己的船只在出生和复活时, 平时把位置和朝向写回实体(插件发给服务器)
     void Start() {
         if (en != null && !isPaodan)
             place();
     }
 
     void Update() {
-        if (en != null && !isPaodan && !isPlayer)
+        if (en == null || isPaodan)
+            return;
+        if (!isPlayer) {
             place();
+            return;
+        }
+        en.position = transform.position;
+        en.direction = transform.eulerAngles;
     }
 
     public void place() {

@@ -36,6 +36,7 @@ namespace KBEngine
 		public string className;
 		public object renderObj;
 		public ShipController ship;
+		public Vector3 position, direction; // the player's, set by the game and sent by the plugin's player update
 
 		internal readonly Dictionary<string, object> defpropertys = new Dictionary<string, object>();
 

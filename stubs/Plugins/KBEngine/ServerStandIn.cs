@@ -93,6 +93,13 @@ namespace KBEngine
 			nextId = 1;
 		}
 
+		// The player's position and direction as the plugin's player update last sent them.
+		public static string PlayerUpdate()
+		{
+			Entity p = App.player();
+			return p == null ? "" : "update " + p.className + " " + p.id + " position " + p.position + " direction " + p.direction;
+		}
+
 		internal static void Record(Entity e, string method, object[] args)
 		{
 			string call = e.className + "." + method + "(" + string.Join(", ", (args ?? new object[0]).Select(Show)) + ")";

@@ -25,6 +25,7 @@ namespace KBEngine
             sc.ai = false;
             sc.team = team;
             g.AddComponent<GameEntity>().en = this;
+            g.GetComponent<GameEntity>().place();
             renderObj = g;
             ship = sc;
             Avatar me = KBEngineApp.app.player() as Avatar;
