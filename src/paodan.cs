@@ -116,7 +116,7 @@ public class paodan : MonoBehaviour {
             }
         }
         transform.position = p;
-        if (transform.position.y <= 0) {
+        if (transform.position.y <= 0 && gameObject.active) {
             luoshui(transform.position);
             return;
         }

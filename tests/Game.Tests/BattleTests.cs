@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Saber.Constant;
 using Saber.Scenes;
 using UnityEngine;
@@ -76,6 +77,8 @@ public class BattleTests
         Assert.Empty(Game.enemy_ships);
         Assert.True(Game.ship.hp < Game.ship.max_hp);
         Assert.NotNull(World.Find("Mission_complete"));
+        World.Run("wait 2");
+        Assert.Equal(200, ((ICollection<GameObject>)typeof(GameController).GetField("paodans", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game)).Count);
 
         Dictionary<string, object> results = Results();
         Assert.Equal(new object[] { true, true, true }, new[] { results["1"], results["2"], results["3"] });
@@ -88,6 +91,7 @@ public class BattleTests
         World.Run("click alone_next", "wait 3");
         Assert.Equal("cao", Application.loadedLevelName);
         Assert.Equal("MISSION 1 - 2", World.Get<UILabel>("level_num_txt").text);
+
     }
 
     // The results as a battle hands them to the menu (PlayingButton.quit): Loading, then the menu's results panel.
