@@ -87,6 +87,14 @@ public static partial class Prefabs
                 At("paota_" + x + "_" + z, cj.paota_position.gameObject, new Vector3(x + 5, 0, z + 5));
             }
         cj.enemy_position.gameObject.active = cj.paota_position.gameObject.active = false;
+        // the map's edge: walls on layer qiang, which the AI's casts turn away from
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject wall = At("qiang" + i, g, Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 0, cj.map_size));
+            wall.transform.eulerAngles = new Vector3(0, 90 * i, 0);
+            wall.layer = LayerMask.NameToLayer("qiang");
+            wall.AddComponent<BoxCollider>().size = new Vector3(cj.map_size * 2, 10f, 2f);
+        }
         return g;
     }
 

@@ -92,6 +92,16 @@ public class BattleTests
         Assert.Equal("cao", Application.loadedLevelName);
         Assert.Equal("MISSION 1 - 2", World.Get<UILabel>("level_num_txt").text);
 
+        // Replayed with ship 7: a wave-2 ship that ends up facing away from the player turns back at the map's edge.
+        MyEnvironment.GetInstance().Ship = 7;
+        MyEnvironment.GetInstance().Level = 1;
+        World.Battle();
+        World.Run("click mission_back");
+        Fight(() => World.Text("alone_title") == "Wave 2/3", 60);
+        ShipController away = Game.enemy_ships.Select(s => s.ship).OrderBy(s => Vector3.Distance(s.transform.position, Game.ship.transform.position)).Last();
+        away.transform.LookAt(away.transform.position * 2 - Game.ship.transform.position);
+        Fight(() => World.Text("alone_title") == "Wave 3/3", 120);
+        Assert.Equal("Wave 3/3", World.Text("alone_title"));
     }
 
     // The results as a battle hands them to the menu (PlayingButton.quit): Loading, then the menu's results panel.
