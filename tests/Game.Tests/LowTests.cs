@@ -25,7 +25,7 @@ public class LowTests
             World.Run("frames 1");
         }
         Assert.True(mine < 1 && theirs < 1);
-        Assert.True(ui.ship.hp <= 0 || ui.ship_2.hp <= 0);
+        Assert.True(ui.ship.hp > 0 && ui.ship_2.hp <= 0);
         World.Run("wait 2");
         Assert.Equal("low_main", Application.loadedLevelName);
     }
