@@ -139,7 +139,7 @@ public static class GameHost
         foreach (Component c in comps)
         {
             if (c is UILabel) sb.Append(" \"").Append(((UILabel)c).text).Append('"');
-            else if (c is UISprite) sb.Append(" sprite=").Append(((UISprite)c).spriteName);
+            else if (c is UISprite) sb.Append(" sprite=").Append(((UISprite)c).spriteName).Append(((UISprite)c).fillAmount < 1 ? " fill=" + ((UISprite)c).fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "");
             else if (c is UIProgressBar) sb.Append(" value=").Append(((UIProgressBar)c).value.ToString("0.##", CultureInfo.InvariantCulture));
             else if (c is AudioSource) sb.Append(((AudioSource)c).isPlaying && !AudioListener.pause ? " playing" : " silent").Append(" volume=").Append(((AudioSource)c).volume.ToString("0.##", CultureInfo.InvariantCulture));
             if (c is UIWidget && ((UIWidget)c).color != Color.white) sb.Append(" color=").Append(((UIWidget)c).color);
