@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// 标记: 界面根物体给它挂上 onPress / onDrag
-public class DragAndPress : MonoBehaviour {
+public class DragAndPress : MonoBehaviour {//标记: 界面根物体给它挂上 onPress / onDrag
     public bool press;
     public bool drag;
 }

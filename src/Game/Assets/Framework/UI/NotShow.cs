@@ -1,5 +1,4 @@
 using UnityEngine;
 
-// 标记: show() 打开此物体, 但不打开它的子物体
-public class NotShow : MonoBehaviour {
+public class NotShow : MonoBehaviour {//标记: show() 打开此物体, 但不打开它的子物体
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// 看视频奖励面板: VideoType.qian 银币, VideoType.you 油(体力)
-public class NGUIVideoReward : MonoBehaviour {
+public class NGUIVideoReward : MonoBehaviour {//看视频奖励面板: VideoType.qian 银币, VideoType.you 油(体力)
 
     public UISprite cash_icon;
 

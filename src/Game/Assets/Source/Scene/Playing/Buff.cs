@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// 增益图标: on(秒) 显示, 时间到隐藏
-public class Buff : MonoBehaviour {
+public class Buff : MonoBehaviour {//增益图标: on(秒) 显示, 时间到隐藏
     float time = 0;
 
     public void on(int seconds)

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// 武器装填状态: 同一物体上的 UISprite 按装填进度填充, 装好为 d 色, 装填中为 e 色
-public class Condition : MonoBehaviour {
+public class Condition : MonoBehaviour {//武器装填状态: 同一物体上的 UISprite 按装填进度填充, 装好为 d 色, 装填中为 e 色
     public paota p;
     public torpedoController tor;
     public Color d, e;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// 数字滚动, 同 SpriteScroll, 显示在同一物体的 UILabel 上
-public class NumScroll : SpriteScroll {
+public class NumScroll : SpriteScroll {//数字滚动, 同 SpriteScroll, 显示在同一物体的 UILabel 上
     UILabel txt;
 
 	void Awake () {
