@@ -59,6 +59,9 @@ public class pao : MonoBehaviour {
         return b;
     }
 	void Update () {
+        if (ship.hp <= 0) {
+            return;
+        }
         if (game.low) {
             if (ship.ai) {
                 if (ship.target == null)
@@ -131,9 +134,6 @@ public class pao : MonoBehaviour {
                     }
                 }
             }
-            return;
-        }
-        if (ship.hp <= 0) {
             return;
         }
         if (!ship.isPlayer && !ship.ai) {

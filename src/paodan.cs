@@ -69,6 +69,7 @@ public class paodan : MonoBehaviour {
                             id = tans.GetComponent<GameEntity>().en.id;
                             int tea = tans.GetComponent<ShipController>().team;
                             if (tea == team) {
+                                last = tt;
                                 continue;
                             }
                         }

@@ -201,7 +201,7 @@ public class paota : MonoBehaviour {
         transform.LookAt(position + new Vector3(0, transform.position.y - position.y, 0));
         float f = transform.localEulerAngles.y;
         if (f > jj && f < 360 - jj) {
-            if (Mathf.Abs(f - jj) < Mathf.Abs(f - jj - 90)) {
+            if (Mathf.Abs(f - jj) < Mathf.Abs(360 - jj - f)) {
                 transform.localEulerAngles = new Vector3(0, jj, 0);
             } else {
                 transform.localEulerAngles = new Vector3(0, 360 - jj, 0);
@@ -265,7 +265,7 @@ public class paota : MonoBehaviour {
         transform.LookAt(pp + new Vector3(0, transform.position.y - pp.y, 0));
         float f = transform.localEulerAngles.y;
         if (f > jj && f < 360 - jj) {
-            if (Mathf.Abs(f - jj) < Mathf.Abs(f - jj - 90)) {
+            if (Mathf.Abs(f - jj) < Mathf.Abs(360 - jj - f)) {
                 transform.localEulerAngles = new Vector3(0, jj, 0);
             } else {
                 transform.localEulerAngles = new Vector3(0, 360 - jj, 0);

@@ -104,6 +104,22 @@ public class BattleTests
         Assert.Equal("Wave 3/3", World.Text("alone_title"));
     }
 
+    // A ship with a single torpedo tube fires its torpedo straight at the aim point abeam.
+    [Fact]
+    public void AShipWithOneTorpedoFiresItAtTheAim()
+    {
+        World.Start();
+        MyEnvironment.GetInstance().Ship = 7;
+        MyEnvironment.GetInstance().getShip(7).yulei_num = 1;
+        World.Battle();
+        World.Run("click mission_back", "wait 10");
+        Vector3 aim = Game.ship.transform.position + Game.ship.transform.right * 40;
+        AimAt(aim);
+        World.Run("press shoot_yulei_button", "frames 2", "release shoot_yulei_button");
+        torpedo t = Player.AllObjects().Select(g => g.GetComponent<torpedo>()).Single(c => c != null && c.gameObject.active);
+        Assert.True(Vector3.Angle(t.transform.forward, Game.ca.mubiao - Game.ship.transform.position) < 10, "" + t.transform.forward);
+    }
+
     // The results as a battle hands them to the menu (PlayingButton.quit): Loading, then the menu's results panel.
     static void ShowResults(bool win, bool task2, bool task3)
     {

@@ -29,4 +29,17 @@ public class LowTests
         World.Run("wait 2");
         Assert.Equal("low_main", Application.loadedLevelName);
     }
+
+    // The AI ship sunk in the duel fires no more in the frame before the game leaves for low_main.
+    [Fact]
+    public void ASunkShipHoldsItsFire()
+    {
+        World.Start(low: true);
+        World.Run("wait 4", "click mission_start_button", "wait 2");
+        ShipController enemy = World.Get<NGUIPlayingLow>("Playing_Low").ship_2;
+        foreach (paota p in enemy.paokong.paotas) p.refresh();
+        enemy.hp = 0;
+        World.Run("frames 1");
+        Assert.All(enemy.paokong.paotas, p => Assert.True(p.time <= 0, "fired, reloading " + p.time));
+    }
 }

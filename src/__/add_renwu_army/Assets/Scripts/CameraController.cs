@@ -50,7 +50,7 @@ public class CameraController : MonoBehaviour {
 
         game = GameController.instance;
 
-        pengzhuang = ( 1 << LayerMask.NameToLayer( Constant.shan ) ) | ( 2 << LayerMask.NameToLayer( "qiang" ) );
+        pengzhuang = ( 1 << LayerMask.NameToLayer( Constant.shan ) ) | ( 1 << LayerMask.NameToLayer( "qiang" ) );
 
 
         c.fieldOfView = 50;

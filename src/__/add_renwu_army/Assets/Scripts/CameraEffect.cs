@@ -88,6 +88,7 @@ public class CameraEffect : MonoBehaviour {
     void OnDestroy() {
         if ( texture != null ) {
             texture.Release();
+            Destroy( texture );
         }
 
         KBEngine.Event.deregisterOut( this );

@@ -93,7 +93,7 @@ namespace Saber.Constant
             target *= 1000;
             float x = Mathf.Abs(p.z);
             float z= Mathf.Abs(p.x);
-            while (z * 10f < 1000f && x * 10f < 1000f)
+            while ((x > 0 || z > 0) && z * 10f < 1000f && x * 10f < 1000f)
             {
                 x *= 10f;
                 z *= 10f;
