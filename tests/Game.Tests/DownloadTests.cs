@@ -100,6 +100,36 @@ public class DownloadTests : IDisposable
         Assert.Empty(Directory.GetFiles(dir, "*.tmp"));
     }
 
+    // A multi-file download given no MD5 (null: no check) downloads; a second caller of a running multi-file download is called back.
+    [Fact]
+    public void MultiDownloadWithoutMd5CallsBackItsSecondCaller()
+    {
+        SynchronizationContext.SetSynchronizationContext(null);
+        DownloadManager.Instance.Download("m", $"{url}hold/1,{url}hold/2", "", null);
+        World.Run($"download {url}hold/1,{url}hold/2 m");
+        holds[1].Release();
+        holds[2].Release();
+        Assert.Contains("[download] m Completed 6000/6000", World.Run("download wait m"));
+        foreach (string f in new[] { "1", "2" }) Assert.Equal(body, File.ReadAllBytes(dir + f));
+    }
+
+    // A download stopped while its body is held and started again at once goes on once the stopped one has ended, and completes.
+    [Fact]
+    public void DownloadStoppedAndStartedAgainAtOnceCompletes()
+    {
+        SynchronizationContext.SetSynchronizationContext(null);
+        World.Run($"download {url}hold/1 s");
+        for (int i = 0; i < 500 && !World.Run("download").Contains("s Downloading 0/3000"); i++) Thread.Sleep(10);
+        World.Run("download stop s");
+        using (new Timer(_ => holds[1].Release(), null, 300, Timeout.Infinite)) World.Run($"download {url}hold/1 s"); // the stopped one's body comes
+        holds[1].Release();
+        string list = "";
+        for (int i = 0; i < 500 && !(list = World.Run("download")).Contains("s Completed"); i++) Thread.Sleep(10);
+        Assert.Contains("s Completed 3000/3000", list);
+        Assert.Equal(body, File.ReadAllBytes(dir + "s"));
+        Assert.False(File.Exists(dir + "s.tmp"));
+    }
+
     // At most 3 at once, the rest wait and `next` jumps the queue; a paused download holds, without spinning, until continued; a stopped one leaves nothing.
     [Fact]
     public void QueueThreeAtOncePauseContinueStop()

@@ -20,7 +20,7 @@ namespace jalriNor.Net
             string[] idsArray = ids.Split(',');
             string[] srcsArray = srcs.Split(',');
             string[] dstsArray = dsts.Split(',');
-            string[] md5sArray = md5s.Split(',');
+            string[] md5sArray = (md5s ?? string.Empty).Split(',');
 
             downloaders = new List<IDownloader>();
             for (int i = 0; i < srcsArray.Length; i++)
@@ -57,7 +57,7 @@ namespace jalriNor.Net
         {
             get
             {
-                return CurrentSize * 1.0f / TotalSize; 
+                return TotalSize > 0 ? CurrentSize * 1.0f / TotalSize : 0; 
             }
             set
             {
@@ -105,10 +105,10 @@ namespace jalriNor.Net
 
         public void Start(Action<IDownloader> onFinish = null, Action<IDownloader> onProgress = null, int timeout = 30)
         {
-            if (CurrentState == State.Downloading || CurrentState == State.Paused)
-                return;
             this.onFinish = onFinish;
             this.onProgress = onProgress;
+            if (CurrentState == State.Downloading || CurrentState == State.Paused)
+                return;
             reported = false;
             CurrentState = State.Downloading;
             for (int i = 0; i < downloaders.Count; i++)
@@ -167,6 +167,8 @@ namespace jalriNor.Net
 
         private void OnChildFinish(IDownloader downloader)
         {
+            if (CurrentState == State.Downloading && downloader.CurrentState == State.Idle)
+                return; //停止后马上重新开始时, 停止的那次下载结束, 不算
             bool isComplete = true;
             for (int i = 0; i < downloaders.Count; i++)
             {

@@ -15,7 +15,7 @@ namespace jalriNor.Net
     {
         private const string TMP = ".tmp";
 
-        private const int sDefaultTimeout = 10 * 1000;
+        private const int sDefaultTimeout = 10;
 
         /// <summary>
         /// 缓存每次读取到的资源大小
@@ -23,6 +23,7 @@ namespace jalriNor.Net
         private const int sBufferSize = 1024;
 
         BackgroundWorker downloadWorker;
+        System.Threading.ManualResetEvent ended = new System.Threading.ManualResetEvent(true); // 上次的下载线程已结束(含完成回调)
         WebResponse webResponse;
         WebRequest webRequest;
         /// <summary>
@@ -33,7 +34,7 @@ namespace jalriNor.Net
         Action<IDownloader> onFinish;
         Action<IDownloader> onProgress;
 
-        private int timeout = 10 * 1000;
+        private int timeout = 10;
 
         #region Properties
 
@@ -125,6 +126,8 @@ namespace jalriNor.Net
 
         public void Start(Action<IDownloader> onFinish = null, Action<IDownloader> onProgress = null, int timeout = sDefaultTimeout)
         {
+            if (CurrentState == State.Idle)
+                ended.WaitOne(); // 刚停止的下载先结束, 再重新开始
             this.onFinish = onFinish;
             this.onProgress = onProgress;
             this.Start(Src, Dst, Md5, onFinish, onProgress, timeout);
@@ -144,6 +147,7 @@ namespace jalriNor.Net
             this.timeout = timeout;
 
             downloadWorker = new BackgroundWorker();
+            ended.Reset();
 
             CurrentState = State.Downloading;
 
@@ -296,6 +300,7 @@ namespace jalriNor.Net
                 Logger.E(ex.ToString());
                 Error = ex.ToString();
                 CurrentState = State.Error;
+                if (webResponse != null) webResponse.Close();
 				File.Delete(Dst+TMP);
             }
         }
@@ -312,7 +317,7 @@ namespace jalriNor.Net
         {
             if (e.Cancelled || CurrentState == State.Idle)
                 CurrentState = State.Idle;
-            else if (!IsMatchMd5())
+            else if (CurrentState != State.Error && !IsMatchMd5())
             {
                 CurrentState = State.ErrorMd5;
             }
@@ -324,6 +329,7 @@ namespace jalriNor.Net
             Logger.D("done:" + Src + ":" + CurrentState);
             if (onFinish != null)
                 onFinish(this);
+            ended.Set();
         }
         #endregion
 
@@ -334,10 +340,10 @@ namespace jalriNor.Net
         public static String GetMd5Hash(String path)
         {
             try { 
-            FileStream file = new FileStream(path, FileMode.Open);
-            MD5 md5 = new MD5CryptoServiceProvider();
-            byte[] retVal = md5.ComputeHash(file);
-            file.Close();
+            byte[] retVal;
+            using (FileStream file = new FileStream(path, FileMode.Open))
+            using (MD5 md5 = new MD5CryptoServiceProvider())
+                retVal = md5.ComputeHash(file);
 
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < retVal.Length; i++)
