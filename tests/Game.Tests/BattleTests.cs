@@ -152,6 +152,12 @@ public class BattleTests
         env = MyEnvironment.GetInstance();
         Assert.Equal(new[] { 3, 1, 1, 0 }, new[] { env.getLevel(1).stars, env.getLevel(1).complete, env.getLevel(2).have, env.getLevel(3).have });
         Assert.Equal("1", PlayerPrefs.GetString("wait_list"));
+
+        // A win of mission 2, beyond the highest mission won so far, is still the highest after a restart.
+        World.Run("wait 4", "click level", "wait 0.6", "click chapter_mission_2");
+        ShowResults(true, false, false);
+        World.Restart(dir);
+        Assert.Equal(2, MyEnvironment.GetInstance().NLevel);
     }
 
     [Fact]

@@ -239,7 +239,7 @@ namespace Saber.Constant
             }
             if (nLevel < level)
             {
-                nLevel = level;
+                NLevel = level;
             }
             current.save();
             if (level < 40)
