@@ -21,7 +21,7 @@ public class ClientApp : MonoBehaviour {
 
     void Update() {
         KBEngine.Event.processOutEvents();
-        Entity player = KBEngineApp.app.player();
+        Entity player = KBEngineApp.app == null ? null : KBEngineApp.app.player();
         check_time += Time.deltaTime;
         if (game && !entered && check_time >= 0) {
             entered = true;

@@ -267,6 +267,8 @@ public class AssetBundleLoader : MonoBehaviour
                 }
                 yield return www;
                 assetBundleData.assetBundle = www.assetBundle;
+                if (www.assetBundle != null)
+                    assetBundleDict[assetBundleData.localUrl] = www.assetBundle;
             }
             if (asetBundleCallback != null)
             {
@@ -335,6 +337,7 @@ public class AssetBundleLoader : MonoBehaviour
             {
                 abd.assetBundle.Unload(true);
                 wwwDict.Remove(abd.localUrl);
+                assetBundleDict.Remove(abd.localUrl);
             }
         }
     }
@@ -348,6 +351,7 @@ public class AssetBundleLoader : MonoBehaviour
             {
                 abd.assetBundle.Unload(true);
                 wwwDict.Remove(abd.localUrl);
+                assetBundleDict.Remove(abd.localUrl);
             }
         }
     }

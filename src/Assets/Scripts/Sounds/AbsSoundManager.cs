@@ -68,7 +68,8 @@ namespace Jalrinor.Sounds
         public virtual void PlayEffect(float volume, string name)
         {
             AudioSource audioSource = GetAudioSource(name);
-            audioSource.volume = volume;
+            if (audioSource != null)
+                audioSource.volume = volume;
             PlayEffect(audioSource);
         }
         /// <summary>

@@ -38,7 +38,7 @@ public class FileUtils
 	
 	public void WriteFile(string name, string info, bool overwrite = true)
     {
-		    if (overwrite == true)
+		    if (overwrite == true || !PlayerPrefs.HasKey(name))
 		    {
 		    	PlayerPrefs.SetString(name,info);
 		    }
