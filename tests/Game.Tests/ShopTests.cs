@@ -93,6 +93,20 @@ public class ShopTests
         Assert.DoesNotContain(ServerStandIn.Calls, c => c.Contains("ShipUpgrade"));
     }
 
+    // The camera flies from the weapon's spot to the engine's, 8 m apart, in 0.9 s: a frame takes it 1/27 of the way.
+    [Fact]
+    public void UpgradeCameraFliesEvenlyToTheChosenSystem()
+    {
+        Menu();
+        World.Run("click Upgrade", "wait 1");
+        Transform cam = World.Find("Main Camera").transform;
+        Transform[] spots = World.Get<ShipShow>("1(Clone)").cams;
+        World.Run("click engine_system");
+        Assert.Equal(8f / 27, (cam.position - spots[0].position).magnitude, 3);
+        World.Run("wait 0.9");
+        Assert.Equal(spots[2].position, cam.position);
+    }
+
     [Fact]
     public void BuyingEnergyRetriesPvp()
     {

@@ -98,8 +98,8 @@ public class UpgradeCm : MonoBehaviour {
             else
             {
                 time -= Time.deltaTime;
-                transform.position = Vector3.Lerp(fa, a, 1 - time);
-                transform.eulerAngles = Vector3.Lerp(fb, b, 1 - time);
+                transform.position = Vector3.Lerp(fa, a, 1 - time / d_time);
+                transform.eulerAngles = Vector3.Lerp(fb, b, 1 - time / d_time);
             }
         }
         else
