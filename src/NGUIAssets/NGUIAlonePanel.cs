@@ -123,7 +123,8 @@ public class NGUIAlonePanel : MonoBehaviour {
 		cash_count_txt.text=string.Empty+0;
 		diiamond_count_txt.text="0";
 		if (getBool(info["1"])) {
-			star++;
+			star=1;
+			p=0;
 			zha=true;
 			foreach (UISprite o in zhaxingxing) {
 				o.alpha=0;

@@ -73,7 +73,7 @@ public class NGUILevelRightPanel : MonoBehaviour
     {
         if (level != this.level)
         {
-            level = en.Level;
+            this.level = en.Level;
             info = en.getLevel();
 
             money1_txt.text = "X" + info.cash;
