@@ -158,6 +158,7 @@ public class NGUIInfoPanel : MonoBehaviour {
 			file.WriteFile("accuracy",accuracy);
 			file.WriteFile("average_damage",average_damage);
 			file.WriteFile("average_kill",average_kill);
+			file.WriteFile("last_ship",last_ship);
 		}
 		else {
 			if (file.ReadFile("season")!=null) {
@@ -174,6 +175,8 @@ public class NGUIInfoPanel : MonoBehaviour {
 				accuracy=file.ReadFloat("accuracy");
 				average_damage=file.ReadFloat("average_damage");
 				average_kill=file.ReadFloat("average_kill");
+				name=file.ReadFile("name");
+				last_ship=file.ReadFile("last_ship");
 			}
 			else {
 				season=0;

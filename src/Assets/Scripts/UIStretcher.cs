@@ -82,19 +82,20 @@ public class UIStretcher : MonoBehaviour
 		float y = 0f;
 		float num = (float)Screen.width * 1f / (float)this.origScreenWidth;
 		float num2 = (float)Screen.height * 1f / (float)this.origScreenHeight;
+		UIStretcher.ScaleType type = this.scaleType;
 		if (this.scaleType == UIStretcher.ScaleType.Min)
 		{
 			bool flag = num < num2;
 			if (flag)
 			{
-				this.scaleType = UIStretcher.ScaleType.Width;
+				type = UIStretcher.ScaleType.Width;
 			}
 			else
 			{
-				this.scaleType = UIStretcher.ScaleType.Height;
+				type = UIStretcher.ScaleType.Height;
 			}
 		}
-		switch (this.scaleType)
+		switch (type)
 		{
 		case UIStretcher.ScaleType.Width:
 			x = (float)this.width * 1f / (float)this.origScreenWidth;

@@ -39,6 +39,11 @@ public class NGUIOthersInfoPanel : MonoBehaviour
         en = Saber.Constant.MyEnvironment.GetInstance();
     }
 
+    void OnDestroy()
+    {
+        KBEngine.Event.deregisterOut(this);
+    }
+
     private Saber.Constant.MyEnvironment en;
 
     private int season;

@@ -34,6 +34,11 @@ public class KillInfoList : MonoBehaviour
 	
 	private GameObject getItem()
 	{
+		if(items.Count == 0)
+		{
+			list.First.Value.t = -show_time;
+			Update();
+		}
 		GameObject ret =  items.First.Value;
 		items.RemoveFirst();
 		return ret;

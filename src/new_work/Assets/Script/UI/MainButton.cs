@@ -96,7 +96,7 @@ public class MainButton : UIButtonListenner
 		if (chuan.Equals(ship_names[0])) {
 			return;
 		}
-		list_bu.target.spriteName = list_bu.normalSprite = "filter_all";
+		list_bu.target.spriteName = list_bu.normalSprite = "filter_" + list_bu.name.Substring(5);
 		list_bu = list_all_bu;
 		list_bu.normalSprite = "guangxiao_all";
 		list_bu.target.spriteName = list_bu.normalSprite = "guangxiao_all";
