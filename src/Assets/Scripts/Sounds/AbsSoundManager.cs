@@ -16,6 +16,7 @@ namespace Jalrinor.Sounds
         public List<AudioSource> currentEffects = new List<AudioSource>();
 
         public bool toggle = true;
+        private Dictionary<AudioSource, float> playTimes = new Dictionary<AudioSource, float>();
 
         public virtual bool IsPlaying(string name)
         {
@@ -189,6 +190,7 @@ namespace Jalrinor.Sounds
 
             Enqueue(audioSource, currentMusics, musicCount);
             audioSource.Play();
+            playTimes[audioSource] = Time.time;
 
             if (!audioSource.loop)
                 StopMusicDelay(audioSource, audioSource.clip.length);
@@ -217,9 +219,11 @@ namespace Jalrinor.Sounds
         }
         private IEnumerator StopMusicDelayC(AudioSource audioSource, float delay)
         {
+            float played = playTimes[audioSource];
             yield return new WaitForSeconds(delay);
 
-            StopMusic(audioSource);
+            if (playTimes[audioSource] == played) // 其间再次播放的, 由那次的计时停止
+                StopMusic(audioSource);
         }
         private void PauseMusic(AudioSource audioSource)
         {
@@ -266,6 +270,7 @@ namespace Jalrinor.Sounds
 
             Enqueue(audioSource, currentEffects, effectCount);
             audioSource.Play();
+            playTimes[audioSource] = Time.time;
 
             if (!audioSource.loop)
                 StopEffectDelay(audioSource, audioSource.clip.length);
@@ -284,9 +289,11 @@ namespace Jalrinor.Sounds
         }
         private IEnumerator StopEffectDelayC(AudioSource audioSource, float delay)
         {
+            float played = playTimes[audioSource];
             yield return new WaitForSeconds(delay);
 
-            StopEffect(audioSource);
+            if (playTimes[audioSource] == played) // 其间再次播放的, 由那次的计时停止
+                StopEffect(audioSource);
         }
         private void PauseEffect(AudioSource audioSource)
         {
