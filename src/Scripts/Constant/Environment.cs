@@ -598,7 +598,7 @@ namespace Saber.Constant
         public void getAward(Info.DailyReward a)
         {
             Cash_1 += a.cash;
-            if (onbuyCash_1 != null) onbuyCash_1.Invoke((int)a.cash);
+            if (onbuyCash_1 != null) onbuyCash_1.Invoke(a.cash);
             Cash_2 += a.buck;
             data.WriteFile("last_date_reward_time", ticks);
             data.WriteFile("daily_day", daily_day);
