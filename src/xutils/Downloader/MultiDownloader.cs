@@ -86,12 +86,12 @@ namespace jalriNor.Net
         {
             get
             {
-                long totalSize = 0;
+                long currentSize = 0;
                 for (int i = 0; i < downloaders.Count; i++)
                 {
-                    totalSize += downloaders[i].CurrentSize;
+                    currentSize += downloaders[i].CurrentSize;
                 }
-                return totalSize;
+                return currentSize;
             }
             set
             {

@@ -27,10 +27,10 @@ namespace jalriNor.Devs
                 StackTrace st = new StackTrace(true);
                 StackFrame sf = st.GetFrame(1);
                 string fileName = sf.GetFileName();
-                string num = sf.GetFileLineNumber().ToString();
+                string lineNumber = sf.GetFileLineNumber().ToString();
                 string methodName = sf.GetMethod().Name;
 				
-                string msg = string.Format("{0},\n File:{1}, Line:{2}, Method:{3}", message, fileName, num, methodName);
+                string msg = string.Format("{0},\n File:{1}, Line:{2}, Method:{3}", message, fileName, lineNumber, methodName);
                 logAction(msg);
             }
             catch (Exception e)

@@ -310,9 +310,9 @@ namespace Jalrinor.Sounds
                 {
                     if (list.Count >= maxCount)
                     {
-                        AudioSource newVar = list[0];
-                        newVar.Stop();
-                        list.Remove(newVar);
+                        AudioSource oldest = list[0];
+                        oldest.Stop();
+                        list.Remove(oldest);
                     }
                     list.Add(audioSource);
                 }
