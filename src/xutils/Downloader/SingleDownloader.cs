@@ -34,7 +34,7 @@ namespace jalriNor.Net
         Action<IDownloader> onFinish;
         Action<IDownloader> onProgress;
 
-        private int timeout = 10;
+        private int timeout = sDefaultTimeout;
 
         #region Properties
 
