@@ -106,8 +106,7 @@ public class pao : MonoBehaviour {
             {
                 p.LookAt(ca.mubiao);
                 reload = Mathf.Max(reload, p.reload());
-                float aq = p.f;
-                if (aq == 0f)
+                if (p.f == 0f)
                 {
                     ca.p += 1;
                 }
@@ -192,8 +191,7 @@ public class pao : MonoBehaviour {
         foreach (paota p in paotas) {
             p.LookAt(ca.mubiao);
             reload = Mathf.Max(reload, p.reload());
-            float aq = p.f;
-            if (aq == 0) {
+            if (p.f == 0) {
                 ca.p+=1;
             }
         }

@@ -178,7 +178,7 @@ public class paota : MonoBehaviour {
         return false;
     }
     public void onFire(KBEngine.Entity en, int num) {
-        if ((object)en == (object)ship.GetComponent<GameEntity>().en && num == this.num) {
+        if (en == ship.GetComponent<GameEntity>().en && num == this.num) {
             time = reload_time;
             Camera.main.GetComponent<cameraShake>().Shake(1);
             penhuo.SetActiveRecursively(true);

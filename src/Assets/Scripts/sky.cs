@@ -10,6 +10,6 @@ public class sky : MonoBehaviour
 
 	private void Update()
 	{
-		base.renderer.material.mainTextureOffset += new Vector2(this.t * 0.003f * Time.deltaTime, 0f);
+		renderer.material.mainTextureOffset += new Vector2(this.t * 0.003f * Time.deltaTime, 0f);
 	}
 }

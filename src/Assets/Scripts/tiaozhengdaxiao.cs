@@ -5,7 +5,7 @@ public class tiaozhengdaxiao : MonoBehaviour {
     // Use this for initialization
 
     void Awake () {
-        float ratio = (float)Screen.width*1f/Screen.height;
+        float ratio = (float)Screen.width/Screen.height;
         transform.localScale = new Vector3(ratio, 1,1f);
     }
 	
