@@ -128,7 +128,7 @@ public class torpedoController : MonoBehaviour {
 
             for(int i=0;i<num;i++){
 
-                float sita = num > 1 ? 0.017453292f*(-5.0f+(10.0f/(num-1))*i) : 0;
+                float sita = num > 1 ? Mathf.Deg2Rad*(-5.0f+(10.0f/(num-1))*i) : 0;
                 
                 Vector3 taoyu =  new Vector3(xx*Mathf.Cos(sita)-zz*Mathf.Sin(sita),0,xx*Mathf.Sin(sita)+zz*Mathf.Cos(sita)).normalized;
                 GameObject tt = GameController.instance.getYulei(w+taoyu*0.1f);
