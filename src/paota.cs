@@ -164,7 +164,7 @@ public class paota : MonoBehaviour {
                     p.GetComponent<paodan>().go(posi, target + new Vector3(xx, 0, yy)*jiange, time_, ps, shanghai);
                     p.GetComponent<paodan>().ship = ship.transform;
                     p.GetComponent<paodan>().team = ship.team;
-                    jalriNor.Unity.SingletonScript<AudioManager>.Instance.Fire();
+                    AudioManager.Instance.Fire();
                 }
             }
             if (!game.ai) {
@@ -184,7 +184,7 @@ public class paota : MonoBehaviour {
             penhuo.SetActiveRecursively(true);
             if (en.isPlayer())
             {
-                jalriNor.Unity.SingletonScript<AudioManager>.Instance.Fire();
+                AudioManager.Instance.Fire();
             }
         }
     }

@@ -121,7 +121,7 @@ public class torpedoController : MonoBehaviour {
 			
         }else{
             if (!ship.ai)
-				jalriNor.Unity.SingletonScript<AudioManager>.Instance.Yulei();
+				AudioManager.Instance.Yulei();
             float xx = handu.x;
             float zz = handu.z;
             

@@ -1,5 +1,4 @@
 using UnityEngine;
-using jalriNor.Unity;
 
 public class ShipAnimation : MonoBehaviour {
 	bool dead;
@@ -48,7 +47,7 @@ public class ShipAnimation : MonoBehaviour {
 		g.SetActiveRecursively( true );
 		rigidbody.isKinematic = true;
 		
-		SingletonScript<AudioManager>.Instance.Die(Vector3.Distance(transform.position , GameController.instance.ship.transform.position));
+		AudioManager.Instance.Die(Vector3.Distance(transform.position , GameController.instance.ship.transform.position));
 
         if (!GetComponent<ShipController>().type.Contains("turrets"))
         {
