@@ -343,7 +343,7 @@ public class CameraController : MonoBehaviour {
 
         Quaternion a = Quaternion.Euler( 10 + cm.eulerAngles.x, cm.eulerAngles.y, 0 );
 
-        float ee = 15;
+        float near = 15;
         float b;
         RaycastHit ray;
 
@@ -354,7 +354,7 @@ public class CameraController : MonoBehaviour {
 
         v = a * Vector3.forward;
 
-        ee = Mathf.Abs( cm.position.y / v.y );
+        near = Mathf.Abs( cm.position.y / v.y );
 
         v = new Vector3( cm.transform.forward.x, 0, cm.transform.forward.z ).normalized;
 
@@ -363,8 +363,8 @@ public class CameraController : MonoBehaviour {
 
         if ( Physics.Raycast( new Vector3( cm.position.x, 0.1f, cm.position.z ), v, out ray, 20, ( 1 << LayerMask.NameToLayer( Constant.shan ) ) ) ) {
             b = Vector3.Distance( ray.point, cm.position ) - 0.5f;
-            if ( b < ee ) {
-                ee = b;
+            if ( b < near ) {
+                near = b;
             }
         }
 
@@ -374,8 +374,8 @@ public class CameraController : MonoBehaviour {
 
         if ( Physics.Raycast( new Vector3( cm.position.x, 0.1f, cm.position.z ), v, out ray, 20, ( 1 << LayerMask.NameToLayer( Constant.shan ) ) ) ) {
             b = Vector3.Distance( ray.point, cm.position ) - 0.5f;
-            if ( b < ee ) {
-                ee = b;
+            if ( b < near ) {
+                near = b;
             }
         }
 
@@ -388,13 +388,13 @@ public class CameraController : MonoBehaviour {
 
         if ( Physics.Raycast( new Vector3( cm.position.x, 0.1f, cm.position.z ), v, out ray, 20, ( 1 << LayerMask.NameToLayer( Constant.shan ) ) ) ) {
             b = Vector3.Distance( ray.point, cm.position ) - 0.5f;
-            if ( b < ee ) {
-                ee = b;
+            if ( b < near ) {
+                near = b;
             }
         }
 
 
-        c.near = ee;
+        c.near = near;
 
     }
 
@@ -545,23 +545,23 @@ public class CameraController : MonoBehaviour {
             Quaternion rotation = Quaternion.Euler( y2, target.eulerAngles.y, 0 );
 
 
-            Vector3 aaa = target.position + ( rotation * offset );
+            Vector3 aim_point = target.position + ( rotation * offset );
 
             float tmpx = transform.eulerAngles.x;
 
-            transform.LookAt( aaa );
+            transform.LookAt( aim_point );
 
             transform.eulerAngles = new Vector3( tmpx, transform.eulerAngles.y, 0 );
 
             float startx = tmpx - 0.1f;
             float endx = tmpx + 0.1f;
 
-            Vector3 fffff = cm.position + cm.forward * ( aaa.y - cm.position.y ) / cm.forward.y;
+            Vector3 view_point = cm.position + cm.forward * ( aim_point.y - cm.position.y ) / cm.forward.y;
 
-            float do1 = Vector3.Distance( fffff, aaa );
-            float do2 = Vector3.Distance( fffff, transform.position );
+            float do1 = Vector3.Distance( view_point, aim_point );
+            float do2 = Vector3.Distance( view_point, transform.position );
 
-            float dddd = Vector3.Distance( transform.position, aaa );
+            float aim_distance = Vector3.Distance( transform.position, aim_point );
 
 
             if ( startx < minj ) {
@@ -572,15 +572,15 @@ public class CameraController : MonoBehaviour {
                 endx = 25;
             }
 
-            int jjjj = 0;
+            int steps = 0;
             if ( do1 > 0.001 ) {
 
                 while ( true ) {
 
-                    jjjj++;
+                    steps++;
 
 
-                    if ( do2 < dddd ) {
+                    if ( do2 < aim_distance ) {
 
                         endx = tmpx;
 
@@ -597,13 +597,13 @@ public class CameraController : MonoBehaviour {
 
 
 
-                    fffff = cm.position + cm.forward * ( aaa.y - cm.position.y ) / cm.forward.y;
+                    view_point = cm.position + cm.forward * ( aim_point.y - cm.position.y ) / cm.forward.y;
 
-                    do1 = Vector3.Distance( fffff, aaa );
+                    do1 = Vector3.Distance( view_point, aim_point );
 
-                    do2 = Vector3.Distance( fffff, transform.position );
+                    do2 = Vector3.Distance( view_point, transform.position );
 
-                    if ( do1 <= 0.001 || jjjj > 20 ) {
+                    if ( do1 <= 0.001 || steps > 20 ) {
                         break;
                     }
                 }

@@ -25,12 +25,12 @@ public class ThirdPersonController : MonoBehaviour
     public bool failed = false;
     private Vector3 fow = new Vector3(0, -90, 0);
     private float y = 0;
-    private float pppx =0;
-    private float pppy = 0;
+    private float movedX =0;
+    private float movedY = 0;
     private float count;
     public int tan=0;
     private float ttt;
-    private float yyy;
+    private float height;
 
     public void Awake()
     {
@@ -103,8 +103,8 @@ public class ThirdPersonController : MonoBehaviour
     }
     void Update()
     {
-        pppx = 0;
-        pppy = 0;
+        movedX = 0;
+        movedY = 0;
         
         if (Input.GetButtonDown("Jump"))
         {
@@ -117,10 +117,10 @@ public class ThirdPersonController : MonoBehaviour
         if (Physics.Raycast(transform.position + Vector3.up, Vector3.down,out hit, 10, 1 << LayerMask.NameToLayer("platform")))
         {
 
-            yyy = transform.position.y - hit.point.y;
-            if (verticalSpeed < 0 && yyy < -verticalSpeed * Time.deltaTime)
+            height = transform.position.y - hit.point.y;
+            if (verticalSpeed < 0 && height < -verticalSpeed * Time.deltaTime)
             {
-                this.move(Vector3.down * yyy);
+                this.move(Vector3.down * height);
             }
             else
             {
@@ -145,18 +145,18 @@ public class ThirdPersonController : MonoBehaviour
         
         if (speed.sqrMagnitude == 0)
             return;
-        pppx += speed.x; 
-        if(Mathf.Abs(pppx)>6)
+        movedX += speed.x; 
+        if(Mathf.Abs(movedX)>6)
         {
             
             int tt = 1;
             if(speed.x<0)
                 tt =-1;
-            speed.x -= tt * (Mathf.Abs(pppx) - 6);
+            speed.x -= tt * (Mathf.Abs(movedX) - 6);
 
         }
         
-        pppy += speed.y; 
+        movedY += speed.y; 
         transform.position += speed;
     }
 
