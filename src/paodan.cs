@@ -102,8 +102,8 @@ public class paodan : MonoBehaviour {
                 {
                     if (t.GetComponent<ShipController>().team != team)
                     {
-                        float xkk = t.GetComponent<ShipController>().dam(shanghai);
-                        if (!GameController.instance.low && xkk > 0 && ship == GameController.instance.ship.transform)
+                        float dealt = t.GetComponent<ShipController>().dam(shanghai);
+                        if (!GameController.instance.low && dealt > 0 && ship == GameController.instance.ship.transform)
                         {
                             GameController.instance.ui.addHPAI(t.GetComponent<ShipController>(), Mathf.FloorToInt(shanghai));
                         }

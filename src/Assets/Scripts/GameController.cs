@@ -78,7 +78,7 @@ public class GameController : MonoBehaviour {
 	float wait=0;
 	bool paidui=false;
 	float refresh_time=0;
-	int ob=0;
+	int wave=0;
 	int diren_num=0;
 	public GameObject[] tu;
 	public void Skip()
@@ -908,8 +908,8 @@ public class GameController : MonoBehaviour {
 					refresh_time=0;
 					if(dr.Count!=0)
 					{
-						ob++;
-						ui.alone_title.text="Wave "+ob+"/"+diren_num;
+						wave++;
+						ui.alone_title.text="Wave "+wave+"/"+diren_num;
 						GameObject[] gos=dr[0];
 						dr.RemoveAt(0);
 						tar=0;
@@ -927,7 +927,7 @@ public class GameController : MonoBehaviour {
 						float x=UnityEngine.Random.Range(-shuaxin_x,shuaxin_x);
 						float z=UnityEngine.Random.Range(-shuaxin_x,shuaxin_x);
 						Vector3 position2=new Vector3(x,0,z);
-						if(ob==1)
+						if(wave==1)
 						{
 							position2=ship.transform.position+ship.transform.forward*50f;
 						}
