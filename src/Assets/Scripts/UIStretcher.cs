@@ -22,7 +22,7 @@ public class UIStretcher : MonoBehaviour
 
 	private bool scale = true;
 
-	public UIStretcher.ScaleType scaleType = UIStretcher.ScaleType.Min;
+	public ScaleType scaleType = ScaleType.Min;
 
 	public int origScreenWidth = 800;
 
@@ -50,16 +50,16 @@ public class UIStretcher : MonoBehaviour
 		this.Set();
 		if (this.runOnlyOnce)
 		{
-			base.enabled = false;
+			enabled = false;
 		}
 	}
 
 	private void Set()
 	{
-		this.uiStretch = base.gameObject.GetComponent<UIStretch>();
+		this.uiStretch = gameObject.GetComponent<UIStretch>();
 		if (this.uiStretch == null)
 		{
-			this.uiStretch = base.gameObject.AddComponent<UIStretch>();
+			this.uiStretch = gameObject.AddComponent<UIStretch>();
 		}
 		this.uiStretch.uiCamera = this.uiCamera;
 		this.uiStretch.style = UIStretch.Style.Both;
@@ -80,36 +80,35 @@ public class UIStretcher : MonoBehaviour
 	{
 		float x = 0f;
 		float y = 0f;
-		float num = (float)Screen.width * 1f / (float)this.origScreenWidth;
-		float num2 = (float)Screen.height * 1f / (float)this.origScreenHeight;
-		UIStretcher.ScaleType type = this.scaleType;
-		if (this.scaleType == UIStretcher.ScaleType.Min)
+		float widthRatio = (float)Screen.width / this.origScreenWidth;
+		float heightRatio = (float)Screen.height / this.origScreenHeight;
+		ScaleType type = this.scaleType;
+		if (this.scaleType == ScaleType.Min)
 		{
-			bool flag = num < num2;
-			if (flag)
+			if (widthRatio < heightRatio)
 			{
-				type = UIStretcher.ScaleType.Width;
+				type = ScaleType.Width;
 			}
 			else
 			{
-				type = UIStretcher.ScaleType.Height;
+				type = ScaleType.Height;
 			}
 		}
 		switch (type)
 		{
-		case UIStretcher.ScaleType.Width:
-			x = (float)this.width * 1f / (float)this.origScreenWidth;
-			y = (float)this.height * num / (float)Screen.height;
+		case ScaleType.Width:
+			x = (float)this.width / this.origScreenWidth;
+			y = this.height * widthRatio / Screen.height;
 			break;
-		case UIStretcher.ScaleType.Height:
-			x = (float)this.width * num2 / (float)Screen.width;
-			y = (float)this.height * 1f / (float)this.origScreenHeight;
+		case ScaleType.Height:
+			x = this.width * heightRatio / Screen.width;
+			y = (float)this.height / this.origScreenHeight;
 			break;
-		case UIStretcher.ScaleType.Min:
-		case UIStretcher.ScaleType.Both:
+		case ScaleType.Min:
+		case ScaleType.Both:
 		default:
-			x = (float)this.width * 1f / (float)this.origScreenWidth;
-			y = (float)this.height * 1f / (float)this.origScreenHeight;
+			x = (float)this.width / this.origScreenWidth;
+			y = (float)this.height / this.origScreenHeight;
 			break;
 		}
 		return new Vector2(x, y);
