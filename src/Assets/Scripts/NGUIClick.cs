@@ -11,8 +11,8 @@ public class NGUIClick : UIEvent
 
 	private void Awake()
 	{
-		UIEventListener.Get(base.gameObject).onClick += new UIEventListener.VoidDelegate(this.ButtonClick);
-		UIEventListener.Get(base.gameObject).onPress += new UIEventListener.BoolDelegate(this.ButtonPressed);
+		UIEventListener.Get(gameObject).onClick += new UIEventListener.VoidDelegate(this.ButtonClick);
+		UIEventListener.Get(gameObject).onPress += new UIEventListener.BoolDelegate(this.ButtonPressed);
 	}
 
 	private void ButtonClick(GameObject button)
@@ -20,10 +20,10 @@ public class NGUIClick : UIEvent
         if (Time.realtimeSinceStartup - lastTime > 0.5f)//防止快速点击
         {
             lastTime = Time.realtimeSinceStartup; 
-		    base.DoAction();
+		    DoAction();
 		    if (this.onClick != null)
 		    {
-			    this.onClick(base.gameObject, this.obj);
+			    this.onClick(gameObject, this.obj);
 		    }
         }
 	}

@@ -14,7 +14,7 @@ public class NGUIFps : MonoBehaviour
 
 	private void Start()
 	{
-		this.uiLabel = base.GetComponent<UILabel>();
+		this.uiLabel = GetComponent<UILabel>();
 	}
 
 	private void Update()

@@ -21,7 +21,7 @@ public class NGUIToggle : MonoBehaviour
 
 	private void Awake()
 	{
-		BoxCollider[] componentsInChildren = base.GetComponentsInChildren<BoxCollider>(true);
+		BoxCollider[] componentsInChildren = GetComponentsInChildren<BoxCollider>(true);
 		foreach (BoxCollider boxCollider in componentsInChildren)
 		{
 			UIEventListener.Get(boxCollider.gameObject).onClick += new UIEventListener.VoidDelegate(this.ButtonClick);

@@ -10,7 +10,7 @@ public class NGUIToggleGroup : MonoBehaviour
 
 	private void Start()
 	{
-		this.toggles = base.GetComponentsInChildren<NGUIToggle>();
+		this.toggles = GetComponentsInChildren<NGUIToggle>();
 		NGUIToggle[] array = this.toggles;
 		foreach (NGUIToggle nguitoggle in array)
 		{

@@ -38,8 +38,8 @@ public class TweenAlphas : UITweener
 
 	private void Awake()
 	{
-		base.style = UITweener.Style.PingPong;
-		base.duration = this.dur;
+		style = UITweener.Style.PingPong;
+		duration = this.dur;
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished)

@@ -30,7 +30,7 @@ public class TweenAnchor : UITweener
 
 	private void Awake()
 	{
-		this.anchor = base.GetComponent<UIAnchor>();
+		this.anchor = GetComponent<UIAnchor>();
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished)

@@ -34,8 +34,8 @@ public class TweenCameraPosition : UITweener
 
 	private void Awake()
 	{
-		this.mCamera = base.GetComponent<Camera>();
-		this.mBoxCollider = base.GetComponent<BoxCollider>();
+		this.mCamera = GetComponent<Camera>();
+		this.mBoxCollider = GetComponent<BoxCollider>();
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished)

@@ -45,7 +45,7 @@ public class TweenCameraScale : UITweener
 
 	private void Awake()
 	{
-		this.mCamera = base.GetComponent<Camera>();
+		this.mCamera = GetComponent<Camera>();
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished)

@@ -31,7 +31,7 @@ public class TweenProgress : UITweener
 
 	private void Awake()
 	{
-		this.sprite = base.GetComponent<UISprite>();
+		this.sprite = GetComponent<UISprite>();
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished)

@@ -30,7 +30,7 @@ public class TweenStretch : UITweener
 
 	private void Awake()
 	{
-		this.stretch = base.GetComponent<UIStretch>();
+		this.stretch = GetComponent<UIStretch>();
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished)

@@ -36,7 +36,7 @@ public class TweenStretchRelative : UITweener
 
 	private void Start()
 	{
-		this.stretch = base.GetComponent<UIStretch>();
+		this.stretch = GetComponent<UIStretch>();
 		this.origRelativeSize = this.stretch.relativeSize;
 	}
 
