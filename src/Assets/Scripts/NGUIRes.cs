@@ -7,11 +7,11 @@ public class NGUIRes
 	{
 		if (!string.IsNullOrEmpty(path))
 		{
-			string[] array = path.Split(new char[]
+			string[] parts = path.Split(new char[]
 			{
 				'.'
 			});
-			return array[1];
+			return parts[1];
 		}
 		return null;
 	}
@@ -20,12 +20,11 @@ public class NGUIRes
 	{
 		if (!string.IsNullOrEmpty(path))
 		{
-			string[] array = path.Split(new char[]
+			string[] parts = path.Split(new char[]
 			{
 				'.'
 			});
-			string path2 = array[0];
-			return ((GameObject)Resources.Load(path2)).GetComponent<UIAtlas>();
+			return ((GameObject)Resources.Load(parts[0])).GetComponent<UIAtlas>();
 		}
 		return null;
 	}
@@ -41,11 +40,11 @@ public class NGUIRes
 
 	public static void SetIcon(string goName, string path)
 	{
-		UISprite component = GameObject.Find(goName).GetComponent<UISprite>();
-		if (component != null)
+		UISprite sprite = GameObject.Find(goName).GetComponent<UISprite>();
+		if (sprite != null)
 		{
-			component.atlas = NGUIRes.GetAtlas(path);
-			component.spriteName = NGUIRes.GetSpriteName(path);
+			sprite.atlas = NGUIRes.GetAtlas(path);
+			sprite.spriteName = NGUIRes.GetSpriteName(path);
 		}
 	}
 }

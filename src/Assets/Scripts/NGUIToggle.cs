@@ -21,8 +21,7 @@ public class NGUIToggle : MonoBehaviour
 
 	private void Awake()
 	{
-		BoxCollider[] componentsInChildren = GetComponentsInChildren<BoxCollider>(true);
-		foreach (BoxCollider boxCollider in componentsInChildren)
+		foreach (BoxCollider boxCollider in GetComponentsInChildren<BoxCollider>(true))
 		{
 			UIEventListener.Get(boxCollider.gameObject).onClick += new UIEventListener.VoidDelegate(this.ButtonClick);
 			if (boxCollider.name.Contains("on"))

@@ -11,10 +11,9 @@ public class NGUIToggleGroup : MonoBehaviour
 	private void Start()
 	{
 		this.toggles = GetComponentsInChildren<NGUIToggle>();
-		NGUIToggle[] array = this.toggles;
-		foreach (NGUIToggle nguitoggle in array)
+		foreach (NGUIToggle toggle in this.toggles)
 		{
-			nguitoggle.SetGroup(this);
+			toggle.SetGroup(this);
 		}
 		if (!this.isMultipleChoose) this.Choose(this.toggles[0]);
 	}
@@ -23,12 +22,11 @@ public class NGUIToggleGroup : MonoBehaviour
 	{
 		if (!this.isMultipleChoose)
 		{
-			NGUIToggle[] array = this.toggles;
-			foreach (NGUIToggle nguitoggle in array)
+			foreach (NGUIToggle other in this.toggles)
 			{
-				if (nguitoggle != toggle)
+				if (other != toggle)
 				{
-					nguitoggle.UnChoose();
+					other.UnChoose();
 				}
 			}
 		}
