@@ -135,15 +135,15 @@ public class NGUIInfoPanel : MonoBehaviour {
 				accuracy=0;
 			}
 			else {
-				accuracy=(float)hit_time*(float)100/shoot_time;
+				accuracy=(float)hit_time*100/shoot_time;
 			}
 			if (season==0) {
 				average_damage=0;
 				average_kill=0;
 			}
 			else {
-				average_damage=(float)damage*(float)1/season;
-				average_kill=(float)kills*(float)1/season;
+				average_damage=(float)damage/season;
+				average_kill=(float)kills/season;
 			}
 			file.WriteFile("season",season);
 			file.WriteFile("win_season",win_season);
@@ -201,7 +201,7 @@ public class NGUIInfoPanel : MonoBehaviour {
         	max_damage_txt.text=ToString(max_damage);
         	mvp_time_txt.text=ToString(mvp_time);
         	average_damage_txt.text=ToString(average_damage);//显示场均伤害
-		flag_icon.spriteName=NGUIFlagInfoPanel.flag_names[(int)MyEnvironment.GetInstance ().Flag];
+		flag_icon.spriteName=NGUIFlagInfoPanel.flag_names[MyEnvironment.GetInstance ().Flag];
 		ship_icon.spriteName=last_ship;
         	kills_txt.text=ToString(kills);
 		int min = MyUtil.jisuan(pvp_score)[0];

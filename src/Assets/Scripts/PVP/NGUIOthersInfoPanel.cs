@@ -96,7 +96,7 @@ public class NGUIOthersInfoPanel : MonoBehaviour
         }
         else
         {
-            accuracy = hit_time * 100f / (float)shoot_time;
+            accuracy = hit_time * 100f / shoot_time;
         }
 
         if (season == 0)

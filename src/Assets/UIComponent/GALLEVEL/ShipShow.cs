@@ -26,7 +26,7 @@ public class ShipShow : MonoBehaviour {
         ship = MyEnvironment.GetInstance().getShip(MyUtil.getNum(name));
         foreach (Material t in m)
         {
-            t.SetFloat("_SpecularZ", (float)x);
+            t.SetFloat("_SpecularZ", x);
             t.SetFloat("_have",  ship.have);
         }
         l = gameObject.GetComponent<CapsuleCollider>().height;
@@ -52,7 +52,7 @@ public class ShipShow : MonoBehaviour {
             
             foreach (Material t in m)
             {
-                t.SetFloat("_SpecularZ", (float)x);
+                t.SetFloat("_SpecularZ", x);
             }
 
             tp = true;
@@ -68,7 +68,7 @@ public class ShipShow : MonoBehaviour {
                 x -= Time.deltaTime * 20;
                 foreach (Material t in m)
                 {
-                    t.SetFloat("_SpecularZ", (float)x);
+                    t.SetFloat("_SpecularZ", x);
                 }
             }
             else
