@@ -124,10 +124,10 @@ public class NGUIResourcesTitle : MonoBehaviour {
 			find(transform);
 			found = false;
 		}
-		bool flag = MainButton.instance.main_panel.active;
-		setings.SetActiveRecursively(flag);
-		main_id_info.SetActiveRecursively(flag);
-		back.SetActiveRecursively(!flag);
+		bool main_active = MainButton.instance.main_panel.active;
+		setings.SetActiveRecursively(main_active);
+		main_id_info.SetActiveRecursively(main_active);
+		back.SetActiveRecursively(!main_active);
 	}	
 	// Update is called once per frame
 	void Update () {

@@ -210,9 +210,9 @@ public class NGUIStatementPanel : MonoBehaviour {
 		
 		int min = MyUtil.jisuan(pvp)[0];
         int max = MyUtil.jisuan(pvp)[1];
-		int frank = MyUtil.fenji(pvp);
-		honor_rank_0.spriteName = "bg_rank_icon0"+frank;
-		honor_rank_1.spriteName = "bg_rank_icon0"+(frank+1);
+		int rank_id = MyUtil.fenji(pvp);
+		honor_rank_0.spriteName = "bg_rank_icon0"+rank_id;
+		honor_rank_1.spriteName = "bg_rank_icon0"+(rank_id+1);
 		
 		win = (int)tt["win"];
 		

@@ -123,13 +123,13 @@ public class NGUIInfoPanel : MonoBehaviour {
 			shoot_time=(int)KBEngine.KBEngineApp.app.player().getDefinedProperty("shoot_time");
 			damage=(int)KBEngine.KBEngineApp.app.player().getDefinedProperty("damage");
 			name=KBEngine.KBEngineApp.app.player().getDefinedProperty("name").ToString();
-			int temp = 1;
+			int chuan = 1;
 			if (MainButton.instance!=null) {
-				temp = MainButton.instance.chuans[KBEngine.KBEngineApp.app.player().getDefinedProperty("last_ship").ToString()];
+				chuan = MainButton.instance.chuans[KBEngine.KBEngineApp.app.player().getDefinedProperty("last_ship").ToString()];
 			}
-			last_ship="ship0"+temp;
-			if (temp>9) {
-				last_ship="ship"+temp;
+			last_ship="ship0"+chuan;
+			if (chuan>9) {
+				last_ship="ship"+chuan;
 			}
 			if (shoot_time==0) {
 				accuracy=0;
@@ -207,12 +207,12 @@ public class NGUIInfoPanel : MonoBehaviour {
 		int min = MyUtil.jisuan(pvp_score)[0];
 		int max = MyUtil.jisuan(pvp_score)[1];
 		pvp_score_txt.text=ToString(pvp_score)+"/"+max;
-		int j = MyUtil.fenji(pvp_score);
-		honor_rank_0.spriteName="bg_rank_icon0"+j;
-		badge_icon.spriteName= "bg_rank_icon0"+j;
-		honor_rank_1.spriteName="bg_rank_icon0"+(j+1);
+		int rank_id = MyUtil.fenji(pvp_score);
+		honor_rank_0.spriteName="bg_rank_icon0"+rank_id;
+		badge_icon.spriteName= "bg_rank_icon0"+rank_id;
+		honor_rank_1.spriteName="bg_rank_icon0"+(rank_id+1);
 		honor_progress_1.relativeSize=new Vector2((float)(pvp_score-min)/(max-min),honor_progress_1.relativeSize.y);
-		badge_txt.text=en.getRankReward (j).rank_name;
+		badge_txt.text=en.getRankReward (rank_id).rank_name;
         	accuracy_txt.text=ToString(accuracy)+"%";
     	}
     }

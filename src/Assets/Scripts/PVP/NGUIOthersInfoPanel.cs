@@ -248,11 +248,11 @@ public class NGUIOthersInfoPanel : MonoBehaviour
 
         kills_txt.text = ToString(kills);
 
-        int[] a = MyUtil.jisuan(pvp_score);
-        int s = MyUtil.jisuan(pvp_score)[1];
+        int[] range = MyUtil.jisuan(pvp_score);
+        int max = MyUtil.jisuan(pvp_score)[1];
         int rank_id = MyUtil.fenji(pvp_score);
 
-        pvp_score_txt.text = ToString(pvp_score) + "/" + s;
+        pvp_score_txt.text = ToString(pvp_score) + "/" + max;
 
         badge_txt.text = en.getRankReward(rank_id).rank_name;
 
@@ -260,7 +260,7 @@ public class NGUIOthersInfoPanel : MonoBehaviour
         honor_rank_1.spriteName = "bg_rank_icon0" + (rank_id + 1);
         badge_icon.spriteName = "bg_rank_icon0" + rank_id;
 
-        honor_progress_1.relativeSize = new Vector2((pvp_score - a[0]) * 1f / (a[1] - a[0]), honor_progress_1.relativeSize.y);
+        honor_progress_1.relativeSize = new Vector2((pvp_score - range[0]) * 1f / (range[1] - range[0]), honor_progress_1.relativeSize.y);
 
         accuracy_txt.text = ToString(accuracy) + "%";
 

@@ -7,9 +7,9 @@ public class Location : MonoBehaviour
 	//将世界坐标转为UI坐标
 	public Vector3 WorldToUI(Vector3 point)
 	{
-		Vector3 language = NGUITools.FindInParents<UICamera>(gameObject).camera.ScreenToWorldPoint(point);
-		language.z = 0;
-		return language;
+		Vector3 uiPoint = NGUITools.FindInParents<UICamera>(gameObject).camera.ScreenToWorldPoint(point);
+		uiPoint.z = 0;
+		return uiPoint;
 	}
 	
 	// Use this for initialization

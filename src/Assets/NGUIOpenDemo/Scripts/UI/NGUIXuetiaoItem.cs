@@ -87,9 +87,9 @@ public class NGUIXuetiaoItem : MonoBehaviour
 		if(Camera.main == null)
 			return Vector3.zero;
 		Vector3 pos = Camera.main.WorldToScreenPoint(point);
-		Vector3 language = uc.ScreenToWorldPoint(pos);
-		language.z = 0;
-		return language;
+		Vector3 uiPoint = uc.ScreenToWorldPoint(pos);
+		uiPoint.z = 0;
+		return uiPoint;
 	}
 	
 	public void LateUpdate()
