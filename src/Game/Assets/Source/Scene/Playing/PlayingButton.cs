@@ -793,7 +793,7 @@ public class PlayingButton : UIButtonListenner
         }
         if (!button.name.Equals("shoot_fire_button") && !button.name.Equals("shoot_yulei_button"))
         {
-            jalriNor.Unity.SingletonScript<AudioManager>.Instance.click();
+            AudioManager.Instance.click();
         }
         
         if (game.freshman)
